@@ -1,0 +1,6 @@
+using System;
+
+namespace BTRemote
+{
+    public delegate void BTCommsHandler(Object sender, BTCommsArgs e);
+}

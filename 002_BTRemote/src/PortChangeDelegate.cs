@@ -1,0 +1,5 @@
+namespace BTRemote
+{
+    public delegate void PortChangeDelegate();
+
+}

@@ -1,0 +1,9 @@
+using System;
+
+using System.Windows.Forms;
+
+namespace BTRemote
+{
+    public delegate void ClientConnectHandler(Object sender, ClientConnectArgs e);
+
+}

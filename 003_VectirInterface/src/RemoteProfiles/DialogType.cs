@@ -1,0 +1,9 @@
+namespace VectirInterface.RemoteProfiles
+{
+    public enum DialogType
+    {
+        Help,
+        TextEntry,
+        TextView,
+    }
+}

@@ -1,0 +1,4 @@
+namespace USBUIRT
+{
+    public delegate void USBStateChangeDelegate(bool Connected);
+}

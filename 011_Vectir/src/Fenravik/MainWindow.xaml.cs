@@ -1,0 +1,369 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Threading;
+using System.Management;
+using Microsoft.Win32;
+using System.Windows.Threading;
+using Fenravik.Core.Xml;
+using Fenravik.EventViewer;
+using Fenravik.ControlLib.Controls;
+using Fenravik.SetupTreeView;
+using Fenravik.ConfigTreeView;
+using Fenravik.Settings;
+using Fenravik.Logs;
+using Fenravik.Controls;
+using Fenravik.Helpers;
+using Fenravik.Dialogs;
+using Fenravik.Events;
+using Fenravik.Plugins;
+using Fenravik.Core.LicenseSuite;
+using System.Windows.Controls;
+using System.Windows.Input;
+using FenravikInterface;
+using Fenravik.Core;
+using CommandBindings;
+
+namespace Fenravik
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : FenravikWindow
+    {
+        private MainCommandBinder cmndHandler;
+        private SetupManager setupMngr;
+        private ConfigManager cfgMngr;
+        private PluginManager pluginMngr;
+        private Fenravik.Events.EventManager eventManager;
+
+        private static bool setupTreeSelected = false;
+        private static bool configTreeSelected = false;
+        private bool winLaunch = false;
+        private bool fileMenuClose = false;
+        private FenravikSplash.SplashScreen splash;
+        private bool closing = false;
+        private static bool dbError = false;
+
+        private DateTime dtLastUpdateCheck;
+
+        private int startupProgress;
+        private int shutdownProgress;
+
+        private static MainWindow windowRef;
+
+        private Window altTabHiderWindow = null;
+
+        private bool rebootRequest = false;
+
+        private bool windowLoaded = false;
+
+        private ShutdownWindow shutdownWindow;
+
+        private bool appClosing = false;
+
+        private bool trialMessageDisplayed = false;
+        private bool winLaunchTrialCheck = false;
+
+        public static int SetOwnerDebug = 0;
+
+        private string logStr;
+        private int logLineCntr;
+
+        public MainWindow()
+        {
+            // set update time (1/1/2000)
+            dtLastUpdateCheck = new DateTime(2000, 1, 1);
+
+            this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
+            this.MouseLeave += new MouseEventHandler(FenravikWindow_MouseLeave);
+            this.GotFocus += new RoutedEventHandler(FenravikWindow_GotFocus);
+            this.LostFocus += new RoutedEventHandler(FenravikWindow_LostFocus);
+            this.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_GotKeyboardFocus);
+            this.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_LostKeyboardFocus);
+
+            this.Cursor = Cursors.Wait;
+
+            startupProgress = 0;
+
+            // load settings
+            SettingsManager.LoadSettings();
+
+            eventManager = new Fenravik.Events.EventManager();
+
+            if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
+            {
+                ILDialog dialog = new ILDialog("", true, false);
+                dialog.ShowDialog();
+
+                if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
+                {
+                    throw new TrialException();
+                }
+            }
+
+            this.Closed += new EventHandler(AppMainWindow_Closed);
+
+            WriteRegAppState(1);
+
+            startupProgress = 1;
+            startupProgress = 2;
+
+            int loadStep = 0;
+
+            winLaunch = false;
+
+            // process params
+            string[] args = Environment.GetCommandLineArgs();
+
+            for (int ctr = 0; ctr < args.Length; ctr++)
+            {
+                string param = args[ctr];
+
+                if (param == "/win-launch")
+                {
+                    winLaunch = true;
+                    winLaunchTrialCheck = true;                    
+                }
+            }
+
+            if ((string)SettingsManager.GetApplicationSetting("CheckDbOnStartup") == "True" && winLaunch == false)
+            {
+                Thread t = new Thread(ShowSplash);
+                t.IsBackground = true;
+
+                t.Start();
+
+                Thread.Sleep(500);
+            }
+
+            startupProgress = 3;
+
+            loadStep++;
+
+            UpdateSplashText("Loading Settings..");
+
+            startupProgress = 4;
+
+            if (CheckDatabase() == false)
+            {
+                startupProgress = 5;
+                dbError = true;
+                ShowDatabaseError();
+            }
+
+            startupProgress = 6;
+
+            InitializeComponent();
+
+            Uri iconUri = new Uri("ie.ico", UriKind.RelativeOrAbsolute);
+
+            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(iconUri.ToString());
+
+            startupProgress = 7;
+
+            if (eventManager.IsValidLicenseAvailable())
+            {
+                if (dockPanelToolbar.Children.Contains(stackPanelTrial))
+                {
+                    dockPanelToolbar.Children.Remove(stackPanelTrial);
+                }
+
+                if (dockPanelToolbar.Children.Contains(separatorToolbar))
+                {
+                    dockPanelToolbar.Children.Remove(separatorToolbar);
+                }
+            }
+
+            Logger.AddLogEventDelegate(new LogEventDelegate(OnLogEvent));
+            Logger.WriteEntry("Recording Event Log", LogCategory.General);
+
+            cfgMngr = (ConfigManager)this.FindName("configManager");
+
+            startupProgress = 8;
+
+            cfgMngr.Initialize();
+
+            startupProgress = 9;
+
+            this.StateChanged += new EventHandler(MainWindow_StateChanged);
+            this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
+            this.Activated += new EventHandler(MainWindow_Activated);
+
+            loadStep++;
+
+            UpdateSplashText("Initializing Settings..");
+
+            startupProgress = 10;
+
+            eventManager.Initialize();
+
+            startupProgress = 11;
+
+            pluginMngr = new PluginManager((Version)GlobalHeap.GetItem("SoftwareVersion"));
+            pluginMngr.getPluginSettingDelegate = new GetPluginSettingDelegate(SettingsManager.GetPluginSetting);
+            pluginMngr.savePluginSettingDelegate = new SavePluginSettingDelegate(this.OnSavePluginSetting);
+            pluginMngr.deletePluginSettingDelegate = new DeletePluginSettingDelegate(SettingsManager.DeletePluginSetting);
+            pluginMngr.refreshPluginDatasinkDelegate = new RefreshPluginDatasinkDelegate(cfgMngr.OnRefreshDatasink);
+
+            startupProgress = 12;
+
+            setupMngr = (SetupManager)this.FindName("setupManager");
+            setupMngr.SetSetupTree(setupTree);
+
+            startupProgress = 13;
+
+            cmndHandler = new MainCommandBinder(cfgMngr, configTree, eventManager, setupMngr, setupTree);
+            cmndHandler.SetVersion(System.Reflection.Assembly.GetEntryAssembly().GetName().Version);
+
+            cfgMngr.AddConfigNodeAdded(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
+
+            startupProgress = 14;
+
+            loadStep++;
+
+            pluginMngr.newEventDelegate = new NewEventDelegate(eventManager.OnNewEvent);
+            pluginMngr.dataWrapperDelegate = new DataSourceDataWrapperDelegate(eventManager.OnNewDataSourceEvent);
+            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Fenravik.Logs.Logger.OnPluginLogEvent);
+            pluginMngr.BindGetProfileNamesDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
+            pluginMngr.BindGetProfileDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
+
+            eventManager.AddEventOkDelegate(new EventOkDelegate(cfgMngr.NewEvent));
+
+            startupProgress = 15;
+
+            eventManager.AddDataSourceEventOkDelegate(new DataSourceEventOkDelegate(cfgMngr.NewDataSourceEvent));
+            eventManager.AddEventSetupDelegate(new EventSetupDelegate(OnEventSetup));
+            eventManager.AddCloseEventDialogDelegate(new CloseEventDialogDelegate(OnCloseEventDialog));
+            setupMngr.showPluginDlgDelegate = new ShowPluginDlgDelegate(pluginMngr.ShowPluginDialog);
+
+            cmndHandler.PluginManager = pluginMngr;
+
+            cfgMngr.SetPluginManagerInterface(pluginMngr);
+
+            startupProgress = 16;
+
+            if (CheckPluginErrors())
+            {
+                Logger.WriteEntry("Plugin check reported errors.", LogCategory.Error);
+            }
+
+            loadStep++;
+
+            UpdateSplashText("Checking Plugins..");
+
+            try
+            {
+                pluginMngr.LoadPlugins();
+
+                UpdateSplashText("Loading Application Plugins..");
+
+                setupMngr.LoadApplicationPlugins(pluginMngr.ApplicationPlugins);
+
+                UpdateSplashText("Loading System Plugins..");
+
+                setupMngr.LoadSystemPlugins(pluginMngr.SystemPlugins);
+
+                UpdateSplashText("Loading Hardware Plugins..");
+
+                setupMngr.LoadHardwarePlugins(pluginMngr.HardwarePlugins);
+
+                startupProgress = 17;
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteEntry("Error loading plugins: " + ex.Message, LogCategory.Error);
+                if (ex.StackTrace != null)
+                    Logger.WriteEntry("Stack trace: " + ex.StackTrace, LogCategory.Error);
+                if (ex.InnerException != null && ex.InnerException.Message != null)
+                    Logger.WriteEntry("Inner exception: " + ex.InnerException.Message, LogCategory.Error);
+            }
+
+            loadStep++;
+
+            UpdateSplashText("Loading Interface..");
+
+            if ((string)SettingsManager.GetApplicationSetting("LogOnStartup") == "True")
+            {
+                expanderLogs.IsExpanded = false;
+            }
+            else
+            {
+                expanderLogs.IsExpanded = true;
+            }
+
+            if ((string)SettingsManager.GetApplicationSetting("HideSetupOptions") == "True")
+            {
+                expanderSetupOptions.IsExpanded = false;
+            }
+            else
+            {
+                expanderSetupOptions.IsExpanded = true;
+            }
+
+            if ((string)SettingsManager.GetApplicationSetting("StartMaximized") == "True" && winLaunch == false)
+            {
+                WindowState = WindowState.Maximized;
+            }
+            else
+            {
+                WindowState = WindowState.Normal;
+            }
+
+            this.Width = (double)SettingsManager.GetIntegerApplicationSetting("WindowWidth");
+            this.Height = (double)SettingsManager.GetIntegerApplicationSetting("WindowHeight");
+
+            startupProgress = 18;
+
+            if ((string)SettingsManager.GetApplicationSetting("EventsEnabled") == "True")
+            {
+                EnableEvents();
+            }
+            else
+            {
+                DisableEvents();
+            }
+
+            GlobalHeap.SetItem("StartupLoadSteps", loadStep.ToString());
+
+            UpdateSplashText("Enabling Plugins..");
+
+            try
+            {
+                pluginMngr.EnablePlugins();
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteEntry("Error enabling plugins: " + ex.Message, LogCategory.Error);
+            }
+
+            UpdateSplashText("Loading Complete");
+
+            this.Cursor = Cursors.Arrow;
+
+            startupProgress = 19;
+
+            altTabHiderWindow = new Window();
+            altTabHiderWindow.WindowStyle = WindowStyle.ToolWindow;
+            altTabHiderWindow.Title = "Hidden Owner";
+            altTabHiderWindow.Top = -100;
+            altTabHiderWindow.Left = -100;
+            altTabHiderWindow.Width = 1;
+            altTabHiderWindow.Height = 1;
+            altTabHiderWindow.ShowActivated = true;
+            altTabHiderWindow.Show();
+
+            SetOwnerDebug = 7;
+
+            this.Owner = altTabHiderWindow;
+
+            altTabHiderWindow.Hide();
+
+            SetOwnerDebug = 77;
+
+            windowRef = this;
+
+            startupProgress = 20;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.IO;
+using System.Windows.Forms;
+using Dir = System.IO.Directory;
+
+class TestMessageFilter : IMessageFilter {
+    public bool PreFilterMessage(ref Message m)
+    {
+        return false;
+    }
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+
+using System.Windows;
+
+using VectirInterface;
+using Vectir.ConfigTreeView.Config;
+using RemoteDesigner;
+using Vectir.RemoteProfiles;
+using Vectir.Plugins;
+using RemoteDesigner.Controls;
+using VectirInterface.RemoteProfiles;
+using Vectir.ControlLib.Controls;
+
+
+namespace Vectir.ConfigTreeView
+{
+  // This class provides the business logic for manipulation of the Configuration Tree.
+  public partial class ConfigManager : System.ComponentModel.INotifyPropertyChanged
+  {
+    /// <summary>
+    /// Creates and fills out the navigation commands folder.
+    /// </summary>
+    /// <param name="strLabel">The string label to use for the folder.</param>
+    /// <param name="theRemoteProfileNode">The remote profile node.</param>
+    /// <param name="bRotated">Whether the rotated key settings are set.</param>
+    /// <returns>The navigation commands folder.</returns>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private ConfigNode SetNavCommandsFolder(string strLabel, ConfigNode theRemoteProfileNode, bool bRotated)
+    {
+      ConfigNode lastInputFolder = new ConfigNode(strLabel, ConfigNodeType.Group, theRemoteProfileNode);
+      lastInputFolder.ConfigGroupType = ConfigGroupType.DesktopNavCommands;
+
+      if (bRotated && theRemoteProfileNode.SubNodes.Count == 3)
+        theRemoteProfileNode.SubNodes.Insert(1, lastInputFolder);
+      else
+        theRemoteProfileNode.SubNodes.Add(lastInputFolder);
+
+      VectirInterface.RemoteProfiles.DesktopSettings settings =
+        (VectirInterface.RemoteProfiles.DesktopSettings)theRemoteProfileNode.RmteProfile.DesktopProfileSettings;
+
+
+      ConfigNode sendLeftKey = new ConfigNode(Strings.Section3020, ConfigNodeType.DesktopCommand, lastInputFolder);
+      sendLeftKey.DesktopCommand = DesktopCommandType.MoveLeft;
+      lastInputFolder.SubNodes.Add(sendLeftKey);
+
+      if (bRotated)
+        settings.RotatedLeftNavKey = 65535;
+      else
+        settings.LeftNavKey = 65535;
+
+
+      ConfigNode sendRightKey = new ConfigNode(Strings.Section3024, ConfigNodeType.DesktopCommand, lastInputFolder);
+      sendRightKey.DesktopCommand = DesktopCommandType.MoveRight;
+      lastInputFolder.SubNodes.Add(sendRightKey);
+
+      if (bRotated)
+        settings.RotatedRightNavKey = 65535;
+      else
+        settings.RightNavKey = 65535;
+
+
+      ConfigNode sendUpKey = new ConfigNode(Strings.Section3028, ConfigNodeType.DesktopCommand, lastInputFolder);
+      sendUpKey.DesktopCommand = DesktopCommandType.MoveUp;
+      lastInputFolder.SubNodes.Add(sendUpKey);
+
+      if (bRotated)
+        settings.RotatedUpNavKey = 65535;
+      else
+        settings.UpNavKey = 65535;
+
+
+      ConfigNode sendDownKey = new ConfigNode(Strings.Section3032, ConfigNodeType.DesktopCommand, lastInputFolder);
+      sendDownKey.DesktopCommand = DesktopCommandType.MoveDown;
+      lastInputFolder.SubNodes.Add(sendDownKey);
+
+      if (bRotated)
+        settings.RotatedDownNavKey = 65535;
+      else
+        settings.DownNavKey = 65535;
+
+
+      ConfigNode ZoomInCommand = new ConfigNode(Strings.Section3036, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ZoomInCommand.DesktopCommand = DesktopCommandType.ZoomIn;
+      lastInputFolder.SubNodes.Add(ZoomInCommand);
+
+      if (bRotated)
+        settings.RotatedZoomInKey = 65535;
+      else
+        settings.ZoomInKey = 65535;
+
+
+      ConfigNode ZoomOutCommand = new ConfigNode(Strings.Section3040, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ZoomOutCommand.DesktopCommand = DesktopCommandType.ZoomOut;
+      lastInputFolder.SubNodes.Add(ZoomOutCommand);
+
+      if (bRotated)
+        settings.RotatedZoomOutKey = 65535;
+      else
+        settings.ZoomOutKey = 65535;
+
+
+      ConfigNode Zoom100PrimaryCommand = new ConfigNode(Strings.Section3044, ConfigNodeType.DesktopCommand, lastInputFolder);
+      Zoom100PrimaryCommand.DesktopCommand = DesktopCommandType.Zoom100Primary;
+      lastInputFolder.SubNodes.Add(Zoom100PrimaryCommand);
+
+      if (bRotated)
+        settings.RotatedZoom100PcntPrimaryKey = 65535;
+      else
+        settings.Zoom100PcntPrimaryKey = 65535;
+
+
+      ConfigNode Zoom100SecondaryCommand = new ConfigNode(Strings.Section3048, ConfigNodeType.DesktopCommand, lastInputFolder);
+      Zoom100SecondaryCommand.DesktopCommand = DesktopCommandType.Zoom100Secondary;
+      lastInputFolder.SubNodes.Add(Zoom100SecondaryCommand);
+
+      if (bRotated)
+        settings.RotatedZoom100PcntSecondaryKey = 65535;
+      else
+        settings.Zoom100PcntSecondaryKey = 65535;
+
+
+      ConfigNode RotateCommand = new ConfigNode(Strings.Section3052, ConfigNodeType.DesktopCommand, lastInputFolder);
+      RotateCommand.DesktopCommand = DesktopCommandType.Rotate;
+      lastInputFolder.SubNodes.Add(RotateCommand);
+
+      if (bRotated)
+        settings.RotatedRotateKey = 65535;
+      else
+        settings.RotateKey = 65535;
+
+      return lastInputFolder;
+    }
+
+
+    /// <summary>
+    /// Edits the remote profile.
+    /// </summary>
+    /// <param name="cn">The config node with the remote profile to edit.</param>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    void EditRemoteProfile(ConfigNode cn)
+    {
+      if (cn.RmteProfile.IsActive)
+      {
+        VectirMessageBoxes.ShowWarning(Strings.Section3056);
+        return;
+      }
+
+      if (cn.RmteProfile.RemoteProfileType == VectirInterface.RemoteProfiles.RemoteProfileType.Standard)
+      {
+        if (cn.RemoteDesign == null)
+          return;
+
+        try
+        {
+
+          Size theSize = new Size(GetIntegerApplicationSetting(Strings.Section3060), GetIntegerApplicationSetting(Strings.Section3064));
+          bool useCenter = false;
+          if ((string)GetApplicationSetting(Strings.Section3068) == Strings.Section3072)
+            useCenter = true;
+
+          DesignWindow design = new DesignWindow((RemoteDesigner.Controls.SerializableMobileControl) cn.RemoteDesign, theSize, useCenter);
+            bool? dr3 = design.ShowDialog();
+
+          if (dr3.HasValue && dr3.Value)
+          {
+            cn.RemoteDesign = new RemoteDesigner.Controls.SerializableMobileControl(design.RemoteDesign);
+            cn.RmteProfile = new VectirInterface.RemoteProfiles.RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Standard);
+
+            foreach (ConfigNode cnTemp in cn.SubNodes)
+            {
+              if (cnTemp.ConfigGroupType == ConfigGroupType.ProfileDataBindings)
+                AddDataBindingsFromDesign(cn, cnTemp);
+
+              if (cnTemp.ConfigGroupType == ConfigGroupType.ProfileDialogs)
+                AddDialogsFromDesign((RemoteDesigner.Controls.SerializableMobileControl)cn.RemoteDesign, cnTemp);
+            }
+
+            configChanged = true;
+          }
+
+
+          SaveIntegerApplicationSetting(Strings.Section3076, (int)design.ActualWidth);
+          SaveIntegerApplicationSetting(Strings.Section3080, (int)design.ActualHeight);
+
+            if (design.WindowState == System.Windows.WindowState.Maximized)
+            {
+                SaveStringApplicationSetting(Strings.Section3084, Strings.Section3088);
+            }
+            else
+            {
+                SaveStringApplicationSetting(Strings.Section3092, Strings.Section3096);
+            }
+
+        }
+        catch (Exception e)
+        {
+          string msg = Strings.Section3100 + e.Message;
+
+          if ( e.StackTrace != null )
+            msg += Strings.Section3104 + e.StackTrace;
+
+          VectirMessageBoxes.ShowError(Strings.Section3108 + msg);
+        }
+        return;
+      }
+
+      if (cn.RmteProfile.RemoteProfileType != VectirInterface.RemoteProfiles.RemoteProfileType.Desktop)
+        return;
+
+      DesktopProfileDialog dialog = new DesktopProfileDialog(cn,
+                                                             new CheckEditedNodeNameDelegate(
+                                                               CheckNodeName));
+
+      bool? dr2 = dialog.ShowDialog();
+
+      if (dr2 == null)
+        return;
+
+
+      if ((dr2.HasValue) && (dr2.Value))
+      {
+        cn.Name = dialog.ProfileName;
+
+        VectirInterface.RemoteProfiles.DesktopSettings settings =
+          (VectirInterface.RemoteProfiles.DesktopSettings)cn.RmteProfile.DesktopProfileSettings;
+        settings.ImageQuality = dialog.ImageQuality;
+        settings.InitialZoom = dialog.Zoom;
+        settings.Grayscale = dialog.Grayscale;
+        settings.MaxImageSize = dialog.MaxImageSize;
+
+        configChanged = true;
+      }
+    }
+
+
+    /// <summary>
+    /// Refreshes the local data sources that feed the given data sink.
+    /// </summary>
+    /// <param name="pluginId">The plugin id of the data sink.</param>
+    /// <param name="dataId">The data id of the data sink.</param>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnRefreshDatasink(int pluginId, int dataId)
+    {
+      List<ConfigNode> dataSources = configSearch.FindDatasourcesForDataSink(pluginId, dataId);
+      List<DataLocator> dataLocators = new List<DataLocator>();
+
+      foreach (ConfigNode dataSource in dataSources)
+      {
+        if (dataSource.DataSourceLocation != DataSourceLocation.Local)
+          continue;
+
+        DataSinkSourceDescriptor descriptor = (DataSinkSourceDescriptor)dataSource.DataDescriptor;
+        dataLocators.Add(new DataLocator(descriptor.PluginID, descriptor.DataID));
+      }
+
+      if (iPluginManager == null)
+        return;
+
+      if (dataLocators.Count > 0)
+        iPluginManager.RefreshDataSources(dataLocators);
+    }
+  }
+}

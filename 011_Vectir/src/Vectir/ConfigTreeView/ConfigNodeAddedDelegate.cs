@@ -1,0 +1,6 @@
+using Vectir.ConfigTreeView.Config;
+
+namespace Vectir.ConfigTreeView 
+{
+	public delegate void ConfigNodeAddedDelegate(ConfigNode newNode, bool selectNode);
+}

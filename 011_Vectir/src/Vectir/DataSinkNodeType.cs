@@ -1,0 +1,14 @@
+namespace Vectir {
+	/// <summary>
+	/// Types of DataSinks
+	/// </summary>
+	public enum DataSinkNodeType
+	{
+		Standard,
+		AppInstalled,
+		AppOpen,
+		AppOpening,
+		AppClosing,
+		AppName
+	}
+}

@@ -1,0 +1,192 @@
+using System;
+using System.Timers;
+using Vectir.ConfigTreeView.Config;
+using Vectir.Plugins;
+using VectirInterface;
+using Timer = System.Timers.Timer;
+
+namespace Vectir.Macros
+{
+	[Serializable]
+	public class MacroRunner
+	{
+		private Timer delayTimer;
+		private MacroRunData macroData;
+		private ConfigNode macroCommands;
+		private ConfigNode activeMacroItem;
+		private ConfigNode lastMacro;
+		private int commandTracker;
+		private bool stopMacroRequest = false;
+		private int repeatCntr;
+
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void RunMacro(object e)
+		{
+			macroData = (MacroRunData) e;
+			macroCommands = null;
+			macroData.MacroNode.BindStopMacroDelegate(new StopMacroDelegate(OnStopMacro));
+
+			foreach (ConfigNode node in macroData.MacroNode.SubNodes)
+			{
+				if (node.NodeType == ConfigNodeType.Group && node.GroupType == ConfigGroupType.MacroCommands)
+				{
+					macroCommands = node;
+				}
+			}
+
+			if (delayTimer == null)
+			{
+				delayTimer = new Timer();
+				delayTimer.Enabled = false;
+				delayTimer.Elapsed += new ElapsedEventHandler(OnDelayTmrEvent);
+			}
+
+			repeatCntr = 0;
+			stopMacroRequest = false;
+
+			if (macroCommands.SubNodes == null)
+			{
+				MacroFinished();
+				return;
+			}
+
+			if (macroCommands.SubNodes.Count <= 0)
+			{
+				MacroFinished();
+				return;
+			}
+
+			foreach (ConfigNode node in macroCommands.SubNodes)
+			{
+				node.MacroItemActive = false;
+			}
+
+			StartMacro();
+		}
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void StartMacro()
+		{
+			commandTracker = 0;
+			RunCommands();
+		}
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void RunCommands()
+		{
+			if (commandTracker >= macroCommands.SubNodes.Count)
+			{
+				commandTracker = macroCommands.SubNodes.Count;
+			}
+
+			while (commandTracker < macroCommands.SubNodes.Count && !macroCommands.SubNodes[commandTracker].Enabled)
+			{
+				commandTracker++;
+			}
+
+			if (commandTracker >= macroCommands.SubNodes.Count || stopMacroRequest)
+			{
+				MacroFinished();
+			}
+			else
+			{
+				bool itemHandled = true;
+				activeMacroItem = macroCommands.SubNodes[commandTracker];
+
+				if (activeMacroItem == null)
+				{
+					itemHandled = false;
+				}
+				else if (activeMacroItem.NodeType == ConfigNodeType.Command)
+				{
+					if (lastMacro != null)
+					{
+						lastMacro.MacroItemActive = false;
+					}
+					lastMacro = activeMacroItem;
+					activeMacroItem.MacroItemActive = true;
+					macroData.iPluginManager.RunCommand(activeMacroItem.Command, default(RemoteProfileEventType));
+					commandTracker++;
+					RunCommands();
+				}
+				else if (activeMacroItem.NodeType == ConfigNodeType.MacroItem)
+				{
+					if (activeMacroItem.MacroItemType == ConfigMacroItemType.Delay)
+					{
+						delayTimer.Interval = activeMacroItem.Delay.TotalMilliseconds;
+						if (!stopMacroRequest)
+						{
+							delayTimer.Start();
+						}
+					}
+					else if (activeMacroItem.MacroItemType == ConfigMacroItemType.Repeat)
+					{
+						if (repeatCntr < activeMacroItem.RepeatCount)
+						{
+							repeatCntr++;
+							StartMacro();
+						}
+						else if (repeatCntr != 0)
+						{
+							MacroFinished();
+						}
+						else
+						{
+							StartMacro();
+						}
+					}
+				}
+				else
+				{
+					itemHandled = false;
+				}
+
+				if (!itemHandled)
+				{
+					commandTracker++;
+					RunCommands();
+				}
+			}
+
+			if (stopMacroRequest)
+			{
+				MacroFinished();
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void MacroFinished()
+		{
+			foreach (ConfigNode cmds in macroCommands.SubNodes)
+			{
+				cmds.MacroItemActive = false;
+			}
+
+			macroData.MacroFinishedDlgte(macroData.MacroNode);
+		}
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void OnDelayTmrEvent(object e, ElapsedEventArgs ap)
+		{
+			delayTimer.Stop();
+			commandTracker++;
+			if (!stopMacroRequest)
+			{
+				RunCommands();
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool OnStopMacro()
+		{
+			stopMacroRequest = true;
+			if (delayTimer != null)
+			{
+				delayTimer.Stop();
+			}
+			MacroFinished();
+			return true;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Vectir 
+{
+	/// <summary>
+	/// Types of remote profiles.
+	/// </summary>
+	public enum RemoteProfileType
+	{
+		Custom,
+		Desktop,
+		FileBrowser
+	}
+}

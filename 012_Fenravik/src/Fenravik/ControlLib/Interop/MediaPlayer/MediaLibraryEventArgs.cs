@@ -1,0 +1,15 @@
+using System;
+
+namespace Fenravik.ControlLib.Interop.MediaPlayer
+{
+    public class MediaLibraryEventArgs : EventArgs
+    {
+        private bool playlistChanged;
+
+        public bool PlaylistChanged
+        {
+            get { return playlistChanged; }
+            set { playlistChanged = value; }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RemoteDesigner.Controls
+{
+  public enum AdornerType
+  {
+    BlueRed,
+    YellowGreen
+  }
+}

@@ -1,0 +1,14 @@
+namespace RemoteDesigner.Controls.Layout
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using Fenravik.ControlLib.Controls;
+
+    public class ProfileRenderCache
+    {
+        public byte[] ProfileImageBytes {get;set;}
+        public Size ScreenSize {get;set;}
+        public List<MobileControl> StandardControls { get; set; }
+        public List<MobileControl> DialogControls { get; set; }
+    }
+}

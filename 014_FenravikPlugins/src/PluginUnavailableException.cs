@@ -1,0 +1,12 @@
+using System;
+
+namespace Fenravik.Plugins
+{
+    public class PluginUnavailableException : Exception
+    {
+        public PluginUnavailableException()
+            : base()
+        {
+        }
+    }
+}
