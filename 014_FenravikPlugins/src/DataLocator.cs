@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     /// <summary>
     /// Very simple struct for storing PluginID and DataID. Used for putting DataSource/Sink pairs

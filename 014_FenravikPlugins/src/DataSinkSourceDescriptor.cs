@@ -1,7 +1,7 @@
 using System;
-using FenravikInterface;
+using VectirInterface;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     [Serializable()]
     public class DataSinkSourceDescriptor

@@ -1,6 +1,6 @@
-using FenravikInterface;
+using VectirInterface;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     /// <summary>
     /// This class is used to pass DataSourceEvent args around the Core and

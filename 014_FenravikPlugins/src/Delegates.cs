@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using FenravikInterface;
+using VectirInterface;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     // delegates used internally for passing data between classes and threads
     public delegate bool DataSourceDataWrapperDelegate(DataSourceDataWrapper dataWrapper);
     public delegate bool DataSourceDelegate(DataSourceEventArgs dataEventArgs);
     public delegate void PluginErrorDelegate(String error);
-    public delegate void NotifyPluginsOfNewDeviceEventDelegate(IEnumerable<PluginWrapper> plugins, FenravikInterface.RemoteDeviceEventArgs remoteDeviceEventArgs);
+    public delegate void NotifyPluginsOfNewDeviceEventDelegate(IEnumerable<PluginWrapper> plugins, VectirInterface.RemoteDeviceEventArgs remoteDeviceEventArgs);
     public delegate bool NewEventDelegate(PluginEvent pluginEvent);
     public delegate bool SavePluginSettingDelegate(int pluginID, string key, string value);
     public delegate string GetPluginSettingDelegate(int pluginID, string key);

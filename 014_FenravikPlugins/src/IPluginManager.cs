@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using FenravikInterface;
+using VectirInterface;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     public interface IPluginManager
     {

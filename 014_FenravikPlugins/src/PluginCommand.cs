@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using FenravikInterface;
+using VectirInterface;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     [Serializable()]
     public class PluginCommand
@@ -10,7 +10,7 @@ namespace Fenravik.Plugins
         public PluginCommand(Guid remoteProfileID)
         {
             this.RemoteProfileID = remoteProfileID;
-            this.TypeOfCommand = CommandType.GlobalSetupMenu;
+            this.TypeOfCommand = CommandType.LoadRemoteProfile;
         }
         public PluginCommand(int pluginID, int commandID, PluginType pluginType, CommandType commandType, ContextMenuCommandType contextMenuCommandType)
         {

@@ -1,4 +1,4 @@
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     public class PluginConstants
     {

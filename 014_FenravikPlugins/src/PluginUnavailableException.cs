@@ -1,6 +1,6 @@
 using System;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     public class PluginUnavailableException : Exception
     {

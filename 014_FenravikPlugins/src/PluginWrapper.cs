@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenravikInterface;
+using VectirInterface;
 using System.Threading;
 using System.Collections;
 using System.Windows;
-using FenravikInterface.RemoteProfiles;
+using VectirInterface.RemoteProfiles;
 using System.Drawing;
 
-namespace Fenravik.Plugins
+namespace Vectir.Plugins
 {
     public partial class PluginWrapper
     {
@@ -38,13 +38,13 @@ namespace Fenravik.Plugins
 
         #endregion
 
-        private IFenravik plugin;
+        private IVectir plugin;
 
         #endregion
 
         #region constructor
         
-        public PluginWrapper(IFenravik newPlugin)
+        public PluginWrapper(IVectir newPlugin)
         {
             plugin = newPlugin;
 
@@ -97,9 +97,9 @@ namespace Fenravik.Plugins
             // yay! our plugin has said something! let's relay it to the main app
             if (newEventDelegate != null && e != null && e.EventString != null)
             {
-                if (e.PluginEventType == PluginEventType.Event)
+                if (e.PluginEventType == PluginEventType.Standard)
                     newEventDelegate(new PluginEvent(Plugin.PluginID, e.EventString, Plugin.PluginName, e.PluginEventType));
-                else if (e.PluginEventType == PluginEventType.RemoteAppProfile)
+                else if (e.PluginEventType == PluginEventType.RemoteProfile)
                     newEventDelegate(new PluginEvent(Plugin.PluginID, e.EventString, Plugin.PluginName, e.PluginEventType, e.RemoteProfileID, e.RemoteProfileName,
                         e.ProfileEventType, e.MenuName, e.MenuItemName, e.ContextMenuIndex, e.ContextMenuItemIndex));
             }
@@ -174,7 +174,7 @@ namespace Fenravik.Plugins
 
         #region public methods
 
-        public IFenravik Plugin
+        public IVectir Plugin
         {
             get { return plugin; }
         }

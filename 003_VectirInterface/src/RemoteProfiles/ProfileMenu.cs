@@ -4,13 +4,6 @@ using System.Windows.Media;
 
 namespace VectirInterface.RemoteProfiles
 {
-    [Serializable]
-    public enum MenuType
-    {
-        Standard,
-        FileBrowser,
-    }
-
     public class ProfileMenu
     {
         private string name;

@@ -92,7 +92,7 @@ namespace Vectir.Plugins
             appPlugins = FindPlugins(PluginType.Application);
             sysPlugins = FindPlugins(PluginType.System);
             hwPlugins = FindPlugins(PluginType.Hardware);
-            genPlugins = FindPlugins(PluginType.General);
+            genPlugins = FindPlugins(PluginType.Other);
         }
         #region Vectir callback helpers
 
@@ -528,18 +528,18 @@ namespace Vectir.Plugins
 
             switch (deviceEventArgs.RemoteDeviceEventArgs.RemoteDeviceEventType)
             {
-                case RemoteDeviceEventType.DeviceConnected:
-                    logEventArgs = new PluginManagerLogEventArgs(deviceName + " connected", PluginLogCategory.Normal, false);
+                case RemoteDeviceEventType.Connected:
+                    logEventArgs = new PluginManagerLogEventArgs(deviceName + " connected", PluginLogCategory.General, false);
                     break;
 
-                case RemoteDeviceEventType.DeviceDisconnected:
-                    logEventArgs = new PluginManagerLogEventArgs(deviceName + " disconnected", PluginLogCategory.Normal, false);
+                case RemoteDeviceEventType.Disconnected:
+                    logEventArgs = new PluginManagerLogEventArgs(deviceName + " disconnected", PluginLogCategory.General, false);
                     break;
 
-                case RemoteDeviceEventType.DeviceRemoteExecuting:
+                case RemoteDeviceEventType.ProfileLoaded:
                     break;
 
-                case RemoteDeviceEventType.DeviceRemoteFinished:
+                case RemoteDeviceEventType.ProfileClosed:
                     break;
             }
 
@@ -678,7 +678,7 @@ namespace Vectir.Plugins
                 case PluginType.Application: pluginWrappers = appPlugins; break;
                 case PluginType.Hardware: pluginWrappers = hwPlugins; break;
                 case PluginType.System: pluginWrappers = sysPlugins; break;
-                case PluginType.General: pluginWrappers = genPlugins; break;
+                case PluginType.Other: pluginWrappers = genPlugins; break;
             }
 
             if (pluginWrappers != null)
@@ -761,8 +761,9 @@ namespace Vectir.Plugins
                 case PluginType.Application: pluginsPath += "Plugins\\Application"; break;
                 case PluginType.Hardware: pluginsPath += "Plugins\\Hardware"; break;
                 case PluginType.System: pluginsPath += "Plugins\\System"; break;
-                case PluginType.General: pluginsPath += "Plugins\\Other"; break;
+                case PluginType.Other: pluginsPath += "Plugins\\Other"; break;
             }
+            pluginsPath = pluginsPath.Replace('\\', Path.DirectorySeparatorChar);
 
             if (Directory.Exists(pluginsPath))
             {
@@ -795,35 +796,35 @@ namespace Vectir.Plugins
                 }
                 catch (BadImageFormatException e)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs("Plugin BadImageFormatException - " + e.Message, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs("Plugin BadImageFormatException - " + e.Message, PluginLogCategory.Error, false);
 
                     if (e.InnerException != null)
                         innerException = e.InnerException.Message;
                 }
                 catch (FileLoadException e)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs("Plugin FileLoadException - " + e.Message, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs("Plugin FileLoadException - " + e.Message, PluginLogCategory.Error, false);
 
                     if (e.InnerException != null)
                         innerException = e.InnerException.Message;
                 }
                 catch (FileNotFoundException e)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin FileNotFoundException - " + e.Message, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin FileNotFoundException - " + e.Message, PluginLogCategory.Error, false);
 
                     if (e.InnerException != null)
                         innerException = e.InnerException.Message;
                 }
                 catch (System.Security.SecurityException e)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin SecurityException - " + e.Message, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin SecurityException - " + e.Message, PluginLogCategory.Error, false);
 
                     if (e.InnerException != null)
                         innerException = e.InnerException.Message;
                 }
                 catch (PathTooLongException e)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin PathTooLongException - " + e.Message, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs(e.Source.ToString() + "Plugin PathTooLongException - " + e.Message, PluginLogCategory.Error, false);
 
                     if (e.InnerException != null)
                         innerException = e.InnerException.Message;
@@ -834,7 +835,7 @@ namespace Vectir.Plugins
 
                 if (innerException != null)
                 {
-                    logEventArgs = new PluginManagerLogEventArgs("Inner exception - " + innerException, PluginLogCategory.Exception, false);
+                    logEventArgs = new PluginManagerLogEventArgs("Inner exception - " + innerException, PluginLogCategory.Error, false);
                     NewPluginLogEvent(logEventArgs);
                 }
 
@@ -879,7 +880,7 @@ namespace Vectir.Plugins
                     }
                     catch (Exception)
                     {
-                        logEventArgs = new PluginManagerLogEventArgs("Exception getting types for " + pluginAssembly.FullName, PluginLogCategory.Exception, false);
+                        logEventArgs = new PluginManagerLogEventArgs("Exception getting types for " + pluginAssembly.FullName, PluginLogCategory.Error, false);
                         NewPluginLogEvent(logEventArgs);
                     }
 
@@ -896,7 +897,7 @@ namespace Vectir.Plugins
                                 }
                                 catch (AmbiguousMatchException e)
                                 {
-                                    logEventArgs = new PluginManagerLogEventArgs("Plugin AmbiguousMatchException exception - " + e.Message, PluginLogCategory.Exception, false);
+                                    logEventArgs = new PluginManagerLogEventArgs("Plugin AmbiguousMatchException exception - " + e.Message, PluginLogCategory.Error, false);
                                     NewPluginLogEvent(logEventArgs);
                                 }
 
@@ -932,13 +933,13 @@ namespace Vectir.Plugins
                                         }
                                         else
                                         {
-                                            logEventArgs = new PluginManagerLogEventArgs("IVectir null from " + type.ToString(), PluginLogCategory.Exception, false);
+                                            logEventArgs = new PluginManagerLogEventArgs("IVectir null from " + type.ToString(), PluginLogCategory.Error, false);
                                             NewPluginLogEvent(logEventArgs);
                                         }
                                     }
                                     catch (Exception e)
                                     {
-                                        logEventArgs = new PluginManagerLogEventArgs("Plugin instantiaton exception - " + e.Message, PluginLogCategory.Exception, false);
+                                        logEventArgs = new PluginManagerLogEventArgs("Plugin instantiaton exception - " + e.Message, PluginLogCategory.Error, false);
                                         NewPluginLogEvent(logEventArgs);
                                     }
 
@@ -954,7 +955,7 @@ namespace Vectir.Plugins
                                         if (ivectir.PluginName != null)
                                             pluginName = ivectir.PluginName;
 
-                                        logEventArgs = new PluginManagerLogEventArgs("Exception initialising " + pluginName + " plugin - " + e.Message, PluginLogCategory.Exception, false);
+                                        logEventArgs = new PluginManagerLogEventArgs("Exception initialising " + pluginName + " plugin - " + e.Message, PluginLogCategory.Error, false);
                                         NewPluginLogEvent(logEventArgs);
 
                                         if (wr != null)
@@ -1049,7 +1050,7 @@ namespace Vectir.Plugins
                 case PluginType.Application: list = appPlugins; break;
                 case PluginType.Hardware: list = hwPlugins; break;
                 case PluginType.System: list = sysPlugins; break;
-                case PluginType.General: list = genPlugins; break;
+                case PluginType.Other: list = genPlugins; break;
             }
 
             return list;

@@ -6,12 +6,12 @@ using System.Windows.Shell;
 using System.Windows.Media;
 using System.Diagnostics;
 
-namespace Fenravik.ControlLib.Controls
+namespace Vectir.ControlLib.Controls
 {
     public delegate void TimeSelectedChangedEventHandler(object sender, TimeSelectedChangedRoutedEventArgs e);
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public interface IMediaLibrary
     {
@@ -27,7 +27,7 @@ namespace Fenravik.ControlLib.Interop.MediaPlayer
     }
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public interface IMediaPlayer
     {
@@ -106,7 +106,7 @@ namespace Fenravik.ControlLib.Interop.MediaPlayer
     }
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public enum LogCategory
     {
@@ -117,7 +117,7 @@ namespace Fenravik.ControlLib.Interop.MediaPlayer
     }
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public enum LoopState
     {
@@ -127,7 +127,7 @@ namespace Fenravik.ControlLib.Interop.MediaPlayer
     }
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public enum MediaType
     {
@@ -137,7 +137,7 @@ namespace Fenravik.ControlLib.Interop.MediaPlayer
     }
 }
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public enum PlaybackState
     {

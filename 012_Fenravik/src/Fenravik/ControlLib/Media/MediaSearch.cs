@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Fenravik.ControlLib.Media
+namespace Vectir.ControlLib.Media
 {
     public class MediaSearch
     {

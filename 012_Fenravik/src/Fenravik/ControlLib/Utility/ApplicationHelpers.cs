@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
-namespace Fenravik.ControlLib.Utility
+namespace Vectir.ControlLib.Utility
 {
     public static class ApplicationHelpers
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Fenravik.ControlLib.Utility
+namespace Vectir.ControlLib.Utility
 {
     public class Enum
     {

@@ -6,7 +6,7 @@
  * quality in steps of five until the output fits a byte limit. Colour helpers pack and unpack
  * 24-bit RGB integers, and list helpers copy, decode or dispose images in bulk.
  */
-namespace Fenravik.ControlLib.Utility 
+namespace Vectir.ControlLib.Utility 
 {
     using System;
     using System.Collections.Generic;
@@ -146,7 +146,7 @@ namespace Fenravik.ControlLib.Utility
         /// <summary>
         /// Constructs WPF ImageSource.
         /// </summary>
-        public static System.Windows.Media.ImageSource GetWPFImageSource(Image image)
+        public static System.Windows.Media.ImageSource GetWPFImageSource(this Image image)
         {
             // The cast throws InvalidCastException for images that are not Bitmaps, such as
             // metafiles.
@@ -330,7 +330,7 @@ namespace Fenravik.ControlLib.Utility
         /// <summary>
         /// Unbinds Image buffer from image in memory to fix locking errors
         /// </summary>
-        public static Image DeepCopyImage(Image imageIn)
+        public static Image DeepCopyImage(this Image imageIn)
         {
             // The image is encoded in its own raw format and decoded from the resulting bytes, so
             // the copy is backed by a new buffer rather than by the stream or file behind the
@@ -339,7 +339,7 @@ namespace Fenravik.ControlLib.Utility
             return imageOut;
         }
 
-        public static List<Image> DeepCopyImages(List<Image> imagesIn)
+        public static List<Image> DeepCopyImages(this List<Image> imagesIn)
         {
             var imagesOut = new List<Image>();
             foreach (var image in imagesIn)

@@ -2,7 +2,7 @@
  * Recognises audio files by matching extensions against one fixed suffix list, either for a single
  * name or across a folder tree, and formats a track length given in seconds.
  */
-namespace Fenravik.ControlLib.Utility 
+namespace Vectir.ControlLib.Utility 
 {
 	using System;
 	using System.Collections.Generic;

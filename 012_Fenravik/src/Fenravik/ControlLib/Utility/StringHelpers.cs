@@ -2,7 +2,7 @@
  * Converts strings to and from their raw in-memory UTF-16 bytes and formats byte counts with
  * binary-unit suffixes.
  */
-namespace Fenravik.ControlLib.Utility
+namespace Vectir.ControlLib.Utility
 {
     using System;
 	

@@ -5,7 +5,7 @@
  * Application.Current and its windows, so they must run on the application's UI thread, where
  * those objects live.
  */
-namespace Fenravik.ControlLib.Utility
+namespace Vectir.ControlLib.Utility
 {
     using System;
     using System.Linq;

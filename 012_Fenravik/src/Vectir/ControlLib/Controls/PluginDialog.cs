@@ -45,6 +45,7 @@ namespace Vectir.ControlLib.Controls
             Window w = Vectir.ControlLib.Utility.UI.GetActiveWindow();
             this.Owner = w;
 
+            PrepareDialog(this);
             InitializeComponent();
         }
 

@@ -69,6 +69,23 @@ namespace Vectir.ControlLib.Controls
 
 		}
 
+		/// <summary>
+		/// Joins the window to the parts of its template: the title bar buttons, and moving and
+		/// sizing by the mouse where the window has no frame of its own.
+		/// </summary>
+		protected void PrepareWindow(VectirWindow window)
+		{
+			window.Loaded += new RoutedEventHandler(SetupTemplateParts);
+			window.MouseMove += new System.Windows.Input.MouseEventHandler(VectirWindow_MouseMove);
+			window.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(VectirWindow_PreviewMouseLeftButtonDown);
+		}
+
+		protected void PrepareDialog(VectirWindow dialog)
+		{
+			PrepareWindow(dialog);
+			dialog.ShowInTaskbar = false;
+		}
+
 		internal bool Maximised
 		{
 			get { return (bool)GetValue(MaximisedProperty); }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Fenravik.ControlLib.Interop.MediaPlayer
+namespace Vectir.ControlLib.Interop.MediaPlayer
 {
     public class PlayerStatusEventArgs : EventArgs
     {

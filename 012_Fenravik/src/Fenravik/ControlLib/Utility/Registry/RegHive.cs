@@ -1,7 +1,7 @@
 /*
  * Holds two predefined registry root-key handles as UIntPtr values for native registry calls.
  */
-namespace Fenravik.ControlLib.Utility.Registry 
+namespace Vectir.ControlLib.Utility.Registry 
 {
     using System;
 	
