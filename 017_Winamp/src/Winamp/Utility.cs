@@ -536,6 +536,7 @@ namespace Winamp
 					writer.WriteLine("#EXTINF:" + length.ToString() + "," + r.Artist + " - " + r.Title);
 					writer.WriteLine(r.FileName);
 				}
+				success = true;
 			}
 			catch (Exception e)
 			{
