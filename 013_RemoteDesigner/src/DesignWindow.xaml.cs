@@ -8,21 +8,21 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using RemoteDesigner.Controls;
-using FenravikInterface;
+using VectirInterface;
 using System.Windows.Documents;
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 using System.Xml.Serialization;
 using System.IO;
 using RemoteDesigner.Controls.Layout;
-using Fenravik.ControlLib.Utility;
-using FenravikInterface.RemoteProfiles;
+using Vectir.ControlLib.Utility;
+using VectirInterface.RemoteProfiles;
 
 namespace RemoteDesigner
 {
     /// <summary>
     /// Interaction logic for DesignWindow.xaml
     /// </summary>
-    public partial class DesignWindow : FenravikWindow
+    public partial class DesignWindow : VectirWindow
     {
         # region Fields
 
@@ -695,7 +695,7 @@ namespace RemoteDesigner
             if (Regex.IsMatch(name, @"[^a-zA-Z_0-9]"))
             {
                 string message = "Invalid character in control name";
-                FenravikMessageBoxes.ShowWarning(message);
+                VectirMessageBoxes.ShowWarning(message);
                 success = false;
             }
             else
@@ -705,7 +705,7 @@ namespace RemoteDesigner
                 {
                     success = false;
                     string message = "A control called '" + name + "' already exists.";
-                    FenravikMessageBoxes.ShowWarning(message);
+                    VectirMessageBoxes.ShowWarning(message);
                 }
             }
 
@@ -1195,7 +1195,7 @@ namespace RemoteDesigner
                     }
                     catch (Exception ex)
                     {
-                        FenravikMessageBoxes.ShowError("Error loading image - " + ex.Message);
+                        VectirMessageBoxes.ShowError("Error loading image - " + ex.Message);
                     }
                 }
 
@@ -1206,7 +1206,7 @@ namespace RemoteDesigner
             {
                 if (newImage.Width > 256 || newImage.Height > 256)
                 {
-                    FenravikMessageBoxes.ShowWarning("The maximum icon size is 256x256 pixels. Please resize or choose a smaller image.");
+                    VectirMessageBoxes.ShowWarning("The maximum icon size is 256x256 pixels. Please resize or choose a smaller image.");
                     return;
                 }
 
@@ -1259,7 +1259,7 @@ namespace RemoteDesigner
             MIDPFontWeight fontWeight = (MIDPFontWeight)(int)selectedDesignerControl.MIDPFontWeight.Value;
             MIDPFontStyle fontStyle = (MIDPFontStyle)(int)selectedDesignerControl.MIDPFontStyle.Value;
 
-            if ((fontWeight == MIDPFontWeight.Bold) && (fontStyle == MIDPFontStyle.Normal))
+            if ((fontWeight == MIDPFontWeight.Bold) && (fontStyle == MIDPFontStyle.Plain))
             {
                 fs = System.Drawing.FontStyle.Bold;
             }

@@ -10,14 +10,14 @@ using System.Windows.Controls;
 
 using WPF = System.Windows.Controls;
 
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 
 using RemoteDesigner.Controls;
 using RemoteDesigner.Controls.Layout;
 
 namespace RemoteDesigner
 {
-    public partial class HelpTextDialog : FenravikWindow
+    public partial class HelpTextDialog : VectirWindow
     {
         /// <summary>
         /// Builds the preview from a text-view model. The title and body are always font size 11,
@@ -39,11 +39,11 @@ namespace RemoteDesigner
 
             // The model stores colours as ARGB values, and LayoutOptions turns each one into a WPF
             // colour for a new brush.
-            this.borderDialog.BorderBrush = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mtvd.BorderColor.Value));
+            this.borderDialog.BorderBrush = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mtvd.BorderColor.Value));
             this.borderDialog.BorderThickness = new System.Windows.Thickness((int)mtvd.BorderWidth.Value);
-            this.txtBxDialogTitle.Text = mtvd.Title.Value;
-            this.txtBxDialogTitle.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mtvd.TitleBackgroundColor.Value));
-            this.txtBxDialogTitle.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mtvd.TitleTextColor.Value));
+            this.txtBxDialogTitle.Text = (string)mtvd.Title.Value;
+            this.txtBxDialogTitle.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mtvd.TitleBackgroundColor.Value));
+            this.txtBxDialogTitle.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mtvd.TitleTextColor.Value));
             this.txtBxDialogTitle.Width = dlgWidth;
             // Alignment codes 0, 1 and 2 map to left, centre and right. Any other value leaves the
             // default alignment.
@@ -82,9 +82,9 @@ namespace RemoteDesigner
                     this.txtBxDialogTitle.TextDecorations = System.Windows.TextDecorations.Underline;
                     break;
             }
-            this.txtBxDialogText.Text = mtvd.Text.Value;
-            this.txtBxDialogText.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mtvd.BackgroundColor.Value));
-            this.txtBxDialogText.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mtvd.TextColor.Value));
+            this.txtBxDialogText.Text = (string)mtvd.Text.Value;
+            this.txtBxDialogText.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mtvd.BackgroundColor.Value));
+            this.txtBxDialogText.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mtvd.TextColor.Value));
             this.txtBxDialogText.Width = dlgWidth;
             // Only the body box gets a fixed height. The title and close boxes take the height of
             // their wrapped text.
@@ -123,7 +123,7 @@ namespace RemoteDesigner
                     this.txtBxDialogText.TextDecorations = System.Windows.TextDecorations.Underline;
                     break;
             }
-            this.txtBxDialogClose.Text = mtvd.CloseDialogMessage.Value;
+            this.txtBxDialogClose.Text = (string)mtvd.CloseDialogMessage.Value;
             // The close line reuses the body's brush objects, so its colours always match the
             // body's.
             this.txtBxDialogClose.Background = this.txtBxDialogText.Background;
@@ -155,11 +155,11 @@ namespace RemoteDesigner
 
            if (mhd.Text.Value == null) mhd.Text.Value = "";
 
-           this.borderDialog.BorderBrush = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mhd.BorderColor.Value));
+           this.borderDialog.BorderBrush = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mhd.BorderColor.Value));
            this.borderDialog.BorderThickness = new System.Windows.Thickness((int)mhd.BorderWidth.Value);
-           this.txtBxDialogTitle.Text = mhd.Title.Value;
-           this.txtBxDialogTitle.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mhd.TitleBackgroundColor.Value));
-           this.txtBxDialogTitle.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mhd.TitleTextColor.Value));
+           this.txtBxDialogTitle.Text = (string)mhd.Title.Value;
+           this.txtBxDialogTitle.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mhd.TitleBackgroundColor.Value));
+           this.txtBxDialogTitle.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mhd.TitleTextColor.Value));
            this.txtBxDialogTitle.Width = dlgWidth;
            switch ((int)mhd.TitleTextAlignment.Value)
            {
@@ -203,9 +203,9 @@ namespace RemoteDesigner
                    this.txtBxDialogTitle.TextDecorations = System.Windows.TextDecorations.Underline;
                    break;
            }
-           this.txtBxDialogText.Text = mhd.Text.Value;
-           this.txtBxDialogText.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mhd.BackgroundColor.Value));
-           this.txtBxDialogText.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(mhd.TextColor.Value));
+           this.txtBxDialogText.Text = (string)mhd.Text.Value;
+           this.txtBxDialogText.Background = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mhd.BackgroundColor.Value));
+           this.txtBxDialogText.Foreground = new System.Windows.Media.SolidColorBrush(LayoutOptions.GetMediaColourFromARGB((long)mhd.TextColor.Value));
            this.txtBxDialogText.Width = dlgWidth;
            this.txtBxDialogText.Height = dlgHeight;
            switch ((int)mhd.TextAlignment.Value)
@@ -241,7 +241,7 @@ namespace RemoteDesigner
                    this.txtBxDialogText.TextDecorations = System.Windows.TextDecorations.Underline;
                    break;
            }
-           this.txtBxDialogClose.Text = mhd.CloseDialogMessage.Value;
+           this.txtBxDialogClose.Text = (string)mhd.CloseDialogMessage.Value;
            this.txtBxDialogClose.Background = this.txtBxDialogText.Background;
            this.txtBxDialogClose.Foreground = this.txtBxDialogText.Foreground;
            this.txtBxDialogClose.FontSize = 11;

@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Utility;
 
 namespace RemoteDesigner
 {

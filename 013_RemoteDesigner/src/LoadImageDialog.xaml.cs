@@ -11,15 +11,15 @@ using System.Windows.Controls;
 using System.Drawing;
 using System.IO;
 
-using Fenravik.ControlLib.Controls;
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Controls;
+using Vectir.ControlLib.Utility;
 
 using Image = System.Drawing.Image;
-using Graphics = Fenravik.ControlLib.Utility.Graphics;
+using Graphics = Vectir.ControlLib.Utility.Graphics;
 
 namespace RemoteDesigner
 {
-    public partial class LoadImageDialog : FenravikWindow
+    public partial class LoadImageDialog : VectirWindow
     {
         /// <summary>
         /// Full-size image. The preview shows only a thumbnail of it, and Export saves this one.
@@ -114,7 +114,7 @@ namespace RemoteDesigner
                     {
                         // On failure temp stays null, so the current image and the Apply state are
                         // left as they were. The folder is still remembered.
-                        FenravikMessageBoxes.ShowError("Error loading image - " + ex.Message);
+                        VectirMessageBoxes.ShowError("Error loading image - " + ex.Message);
                     }
                 }
 
@@ -160,7 +160,7 @@ namespace RemoteDesigner
              }
              catch (Exception ex)
              {
-                FenravikMessageBoxes.ShowError("Error saving image - " + ex.Message);
+                VectirMessageBoxes.ShowError("Error saving image - " + ex.Message);
              }
           }
        }

@@ -9,11 +9,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using RemoteDesigner.Controls;
 using RemoteDesigner.Controls.Layout;
-using FenravikInterface;
-using FenravikInterface.RemoteProfiles;
-using Fenravik.ControlLib.Controls;
-using Fenravik.ControlLib.Utility;
+using VectirInterface;
+using VectirInterface.RemoteProfiles;
+using Vectir.ControlLib.Controls;
+using Vectir.ControlLib.Utility;
 using RemoteDesigner.Menu;
+using MenuType = RemoteDesigner.Menu.MenuType;
 
 namespace RemoteDesigner
 {
@@ -347,7 +348,7 @@ namespace RemoteDesigner
                 {
                     if (editingDesign.MenuType == MenuType.Standard)
                     {
-                        if (FenravikMessageBoxes.ShowWarningOkCancel("The menu type has been changed to File Browser. "
+                        if (VectirMessageBoxes.ShowWarningOkCancel("The menu type has been changed to File Browser. "
                             + "Any existing menu items will be removed.") == MessageBoxResult.Cancel)
                         {
                             return;
@@ -358,7 +359,7 @@ namespace RemoteDesigner
 
             if (textBoxName.Text.Length == 0)
             {
-                FenravikMessageBoxes.ShowWarning("Please enter a menu name!");
+                VectirMessageBoxes.ShowWarning("Please enter a menu name!");
                 ok = false;
             }
             else
@@ -368,7 +369,7 @@ namespace RemoteDesigner
                 {
                     if (existingMenuName == editedMenuName)
                     {
-                        FenravikMessageBoxes.ShowWarning("A menu called '" + editedMenuName
+                        VectirMessageBoxes.ShowWarning("A menu called '" + editedMenuName
                             + "' already exists in the selected profile. Please enter a unique menu name.");
                         ok = false;
                     }
@@ -403,13 +404,13 @@ namespace RemoteDesigner
                     txtBoxSelectedItem.TextDecorations = null;
                     txtBoxSelectedItem.FontStyle = FontStyles.Italic;
                     break;
-                case MIDPFontStyle.Underline:
+                case MIDPFontStyle.Underlined:
                     txtBoxMenuItem.FontStyle = FontStyles.Normal;
                     txtBoxMenuItem.TextDecorations = TextDecorations.Underline;
                     txtBoxSelectedItem.FontStyle = FontStyles.Normal;
                     txtBoxSelectedItem.TextDecorations = TextDecorations.Underline;
                     break;
-                case MIDPFontStyle.ItalicUnderline:
+                case MIDPFontStyle.ItalicUnderlined:
                     txtBoxMenuItem.FontStyle = FontStyles.Italic;
                     txtBoxMenuItem.TextDecorations = TextDecorations.Underline;
                     txtBoxSelectedItem.FontStyle = FontStyles.Italic;
@@ -729,7 +730,7 @@ namespace RemoteDesigner
             bool isFileBrowserImage = (viewModel.FileBrowserMenuImages != null) && viewModel.FileBrowserMenuImages.Any(fmi => fmi.ID == menuImageToDelete.ID);
             if (isFileBrowserImage)
             {
-                if (FenravikMessageBoxes.ShowWarningOkCancel("A default file browser image will " +
+                if (VectirMessageBoxes.ShowWarningOkCancel("A default file browser image will " +
                     "be loaded for the image you are about to delete.") == MessageBoxResult.Cancel)
                 {
                     return;
@@ -830,7 +831,7 @@ namespace RemoteDesigner
             int newFontSize;
             if (!int.TryParse(txtBoxFontSize.Text, out newFontSize) || (newFontSize < 8) || (newFontSize > 128))
             {
-                FenravikMessageBoxes.ShowWarning("Font size must be between 8 and 128");
+                VectirMessageBoxes.ShowWarning("Font size must be between 8 and 128");
                 txtBoxFontSize.Text = lastFontSizePx.ToString();
                 return;
             }
@@ -888,7 +889,7 @@ namespace RemoteDesigner
                 return;
             }
 
-            if (FenravikMessageBoxes.ShowWarningOkCancel("This option will load default file browser "
+            if (VectirMessageBoxes.ShowWarningOkCancel("This option will load default file browser "
                             + "images for all file types") == MessageBoxResult.OK)
             {
                 LoadDefaultFileBrowserImages();

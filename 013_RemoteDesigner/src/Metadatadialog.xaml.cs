@@ -9,21 +9,21 @@ namespace RemoteDesigner
   using System;
   using System.Windows;
   using System.Windows.Controls;
-  using FenravikInterface;
-  using Fenravik.ControlLib.Controls;
+  using VectirInterface;
+  using Vectir.ControlLib.Controls;
   
   /// <summary>
   /// Interaction logic for MetaDataDialog.xaml
   /// </summary>
-  public partial class MetadataDialog : FenravikWindow
+  public partial class MetadataDialog : VectirWindow
   {
-    FenravikInterface.RemoteMetadata remotemetadata;
+    VectirInterface.RemoteMetadata remotemetadata;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="MetadataDialog"/> class.
     /// </summary>
     /// <param name="metadata">The metadata.</param>
-    public MetadataDialog(FenravikInterface.RemoteMetadata metadata)
+    public MetadataDialog(VectirInterface.RemoteMetadata metadata)
     {
       InitializeComponent();
       this.remotemetadata = metadata;
@@ -37,7 +37,7 @@ namespace RemoteDesigner
     /// <summary>
     /// Gets the remote metadata.
     /// </summary>
-    public FenravikInterface.RemoteMetadata GetRemoteMetadata()
+    public VectirInterface.RemoteMetadata GetRemoteMetadata()
     {
       return this.remotemetadata;
     }
@@ -52,7 +52,7 @@ namespace RemoteDesigner
       // An empty name stops Apply with a warning and leaves the dialog open.
       if (txtBoxName.Text.Length == 0)
       {
-        FenravikMessageBoxes.ShowWarning("Please enter a remote name");
+        VectirMessageBoxes.ShowWarning("Please enter a remote name");
         return;
       }
 
@@ -78,7 +78,7 @@ namespace RemoteDesigner
     {
       if (txtBoxVersion.Text.Length == 0)
       {
-        FenravikMessageBoxes.ShowWarning("Please enter a version number");
+        VectirMessageBoxes.ShowWarning("Please enter a version number");
         return false;
       }
       try
@@ -89,7 +89,7 @@ namespace RemoteDesigner
       }
       catch (Exception)
       {
-        FenravikMessageBoxes.ShowWarning("Please enter a valid version number (i.e. 1.0.2)");
+        VectirMessageBoxes.ShowWarning("Please enter a valid version number (i.e. 1.0.2)");
         return false;
       }
 

@@ -16,7 +16,7 @@ namespace RemoteDesigner
   using System.Windows.Controls;
   using System.Windows.Media;
   using System.Windows.Media.Imaging;
-  using Fenravik.ControlLib.Utility;
+  using Vectir.ControlLib.Utility;
   using RemoteDesigner.Controls;
 
 
@@ -303,7 +303,7 @@ namespace RemoteDesigner
       System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
       // Reads the PNG embedded in this assembly under that resource name; the name has to match
       // the resource's namespace-qualified path exactly.
-      System.Drawing.Image image = Fenravik.ControlLib.Utility.Graphics.GetImageFromAssembly(assembly, "RemoteDesigner.Controls.Images.remote-128.png");
+      System.Drawing.Image image = Vectir.ControlLib.Utility.Graphics.GetImageFromAssembly(assembly, "RemoteDesigner.Controls.Images.remote-128.png");
       return image;
     }
     #endregion Public Methods

@@ -4,19 +4,15 @@ namespace RemoteDesigner.Controls
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
-    using Fenravik.ControlLib.Controls;
+    using Vectir.ControlLib.Controls;
     using System.Windows.Controls;
     using System.Windows.Media;
     using System.Collections.ObjectModel;
     using System.Windows.Documents;
     using System.Windows.Input;
-    using Fenravik.ControlLib.Utility;
+    using Vectir.ControlLib.Utility;
     using RemoteDesigner.Controls.Layout;
-    using Fenravik.ControlLib.Mobile;
     using System.Windows.Controls.Primitives;
-    using Fenravik.ControlLib.Utility.Misc;
-    using Fenravik.ControlLib.Utility.Parsers;
-    using RemoteDesigner.Controls.Database;
 
     [Serializable]
     public class DesignSurface : MobileControl
@@ -385,7 +381,7 @@ namespace RemoteDesigner.Controls
                 DependencyObject obj = this.controlSurface.InputHitTest(p) as DependencyObject;
                 try
                 {
-                    this.selectedCanvas = Fenravik.ControlLib.Utility.UI.GetDependencyObjectFromVisualTree(obj, typeof(System.Windows.Controls.Canvas)) as System.Windows.Controls.Canvas;
+                    this.selectedCanvas = Vectir.ControlLib.Utility.UI.GetDependencyObjectFromVisualTree(obj, typeof(System.Windows.Controls.Canvas)) as System.Windows.Controls.Canvas;
 
                     bool isCanvasAndSurface = false;
 

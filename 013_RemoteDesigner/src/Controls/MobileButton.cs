@@ -8,9 +8,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using RemoteDesigner.Controls.Layout;
-using Fenravik.ControlLib.Controls;
-using Fenravik.ControlLib.Utility;
-using FenravikInterface.RemoteProfiles;
+using Vectir.ControlLib.Controls;
+using Vectir.ControlLib.Utility;
+using VectirInterface.RemoteProfiles;
 
 namespace RemoteDesigner.Controls
 {
@@ -466,17 +466,17 @@ namespace RemoteDesigner.Controls
             
             J2MEFontSize.Value = midpFontSize;
             
-            FenravikInterface.RemoteProfiles.MIDPFontSize fontSizeOption = (FenravikInterface.RemoteProfiles.MIDPFontSize)midpFontSize;
+            VectirInterface.RemoteProfiles.MIDPFontSize fontSizeOption = (VectirInterface.RemoteProfiles.MIDPFontSize)midpFontSize;
 
             switch (fontSizeOption)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.Small:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                     FontSize.Value = 14;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.Medium:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                     FontSize.Value = 16;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.Large:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                     FontSize.Value = 18;
                     break;
             }
@@ -764,17 +764,17 @@ namespace RemoteDesigner.Controls
             else if (MIDPFontSize != null)
             {
                 int midpFontSize = (int)MIDPFontSize.Value;
-                var fontSizeOption = (FenravikInterface.RemoteProfiles.MIDPFontSize)midpFontSize;
+                var fontSizeOption = (VectirInterface.RemoteProfiles.MIDPFontSize)midpFontSize;
 
                 switch (fontSizeOption)
                 {
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.Small:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                         buttonTextBlock.FontSize = 12.0;
                         break;
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.Medium:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                         buttonTextBlock.FontSize = 14.0;
                         break;
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.Large:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                         buttonTextBlock.FontSize = 16.0;
                         break;
                 }
@@ -784,23 +784,23 @@ namespace RemoteDesigner.Controls
 
             // set the font style
             int midpFontStyle = (int)MIDPFontStyle.Value;
-            var fontStyle = (FenravikInterface.RemoteProfiles.MIDPFontStyle)midpFontStyle;
+            var fontStyle = (VectirInterface.RemoteProfiles.MIDPFontStyle)midpFontStyle;
 
             switch (fontStyle)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontStyle.Normal:
+                case VectirInterface.RemoteProfiles.MIDPFontStyle.Plain:
                     buttonTextBlock.TextDecorations = null;
                     buttonTextBlock.FontStyle = System.Windows.FontStyles.Normal;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontStyle.Italic:
+                case VectirInterface.RemoteProfiles.MIDPFontStyle.Italic:
                     buttonTextBlock.TextDecorations = null;
                     buttonTextBlock.FontStyle = System.Windows.FontStyles.Italic;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontStyle.Bold:
+                case VectirInterface.RemoteProfiles.MIDPFontStyle.Underlined:
                     buttonTextBlock.FontStyle = System.Windows.FontStyles.Normal;
                     buttonTextBlock.TextDecorations = System.Windows.TextDecorations.Underline;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontStyle.BoldItalic:
+                case VectirInterface.RemoteProfiles.MIDPFontStyle.ItalicUnderlined:
                     buttonTextBlock.FontStyle = System.Windows.FontStyles.Italic;
                     buttonTextBlock.TextDecorations = System.Windows.TextDecorations.Underline;
                     break;
@@ -823,18 +823,18 @@ namespace RemoteDesigner.Controls
 
             // horizontal text alignment
             int horTextAlign = (int)HorizontalTextAlignment.Value;
-            var alignment = (FenravikInterface.RemoteProfiles.TextAlignment)horTextAlign;
+            var alignment = (VectirInterface.RemoteProfiles.TextAlignment)horTextAlign;
 
             switch (alignment)
             {
-                case FenravikInterface.RemoteProfiles.TextAlignment.Left:
+                case VectirInterface.RemoteProfiles.TextAlignment.Left:
                     buttonTextBlock.TextAlignment = System.Windows.TextAlignment.Left;
                     
                     break;
-                case FenravikInterface.RemoteProfiles.TextAlignment.Center:
+                case VectirInterface.RemoteProfiles.TextAlignment.Center:
                     buttonTextBlock.TextAlignment = System.Windows.TextAlignment.Center;
                     break;
-                case FenravikInterface.RemoteProfiles.TextAlignment.Right:
+                case VectirInterface.RemoteProfiles.TextAlignment.Right:
                     buttonTextBlock.TextAlignment = System.Windows.TextAlignment.Right;
                     break;
             }
@@ -1103,7 +1103,7 @@ namespace RemoteDesigner.Controls
 
             if (fontSize < 8 || fontSize > 256)
             {
-                FenravikMessageBoxes.ShowWarning("Font size must be between 8 and 256");
+                VectirMessageBoxes.ShowWarning("Font size must be between 8 and 256");
                 FontSize.Value = lastFontSize;
                 
                 return;
@@ -1127,14 +1127,14 @@ namespace RemoteDesigner.Controls
         private void OnMIDPFontWeightPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             int midpFontWeight = (int)MIDPFontWeight.Value;
-            var fontWeight = (FenravikInterface.RemoteProfiles.MIDPFontWeight)midpFontWeight;
+            var fontWeight = (VectirInterface.RemoteProfiles.MIDPFontWeight)midpFontWeight;
 
             switch (fontWeight)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontWeight.Regular:
+                case VectirInterface.RemoteProfiles.MIDPFontWeight.Normal:
                     buttonTextBlock.FontWeight = System.Windows.FontWeights.Regular;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontWeight.Bold:
+                case VectirInterface.RemoteProfiles.MIDPFontWeight.Bold:
                     buttonTextBlock.FontWeight = System.Windows.FontWeights.Bold;
                     break;
             }

@@ -11,7 +11,7 @@ using System.Media;
 using RemoteDesigner.Controls.Layout;
 using System.Reflection;
 using System.Threading;
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Utility;
 
 namespace RemoteDesigner.Controls
 {
@@ -351,6 +351,14 @@ namespace RemoteDesigner.Controls
             BackgroundImage.PropertyChanged += new PropertyChangedEventHandler(OnBackgroundImageChanged);
             BackgroundRepeat.PropertyChanged += new PropertyChangedEventHandler(OnBackgroundRepeatChanged);
             TransparentBackground.PropertyChanged += new PropertyChangedEventHandler(OnTransparentBackgroundPropertyChanged);
+        }
+
+        /// <summary>
+        /// Loads the existing properties without checking control names (the renderer's form).
+        /// </summary>
+        public void LoadExistingProperties(ObservableCollection<MobilePropertyDescriptor> controlProperties)
+        {
+            LoadExistingProperties(controlProperties, false);
         }
 
         /// <summary>

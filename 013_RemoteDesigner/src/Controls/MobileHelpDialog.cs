@@ -6,11 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using RemoteDesigner.Controls.Platform.Wpf;
-using RemoteDesigner.Controls.Catalog;
-using Fenravik.ControlLib.Catalog.Items;
 using System.Drawing;
-using RemoteDesigner.Controls.Platform;
 using System.ComponentModel;
 using RemoteDesigner.Controls.Layout;
 

@@ -7,12 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using RemoteDesigner.Controls.Platform.Wpf;
-using RemoteDesigner.Controls.Catalog;
-using Fenravik.ControlLib.Catalog.Items;
 using System.Drawing;
 using System.ComponentModel;
-using RemoteDesigner.Controls.Platform;
 using RemoteDesigner.Controls.Layout;
 using Image = System.Drawing.Image;
 
@@ -85,7 +81,7 @@ namespace RemoteDesigner.Controls
                     if (property.Value != null)
                     {
                         List<Image> images = property.Value as List<Image>;
-                        Images.Value = Fenravik.ControlLib.Utility.Graphics.DeepCopyImages(images);
+                        Images.Value = Vectir.ControlLib.Utility.Graphics.DeepCopyImages(images);
                     }
 
                     SetDefaultImage();
@@ -172,7 +168,7 @@ namespace RemoteDesigner.Controls
 
                 // Setup new image
                 System.Windows.Controls.Image newImage = new System.Windows.Controls.Image();
-                newImage.Source = Fenravik.ControlLib.Utility.Graphics.GetWPFImageSource(bitmap);
+                newImage.Source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(bitmap);
                 newImage.SnapsToDevicePixels = true;
 
                 // Save reference for culling

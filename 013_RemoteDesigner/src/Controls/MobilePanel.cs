@@ -3,12 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using RemoteDesigner.Controls.Platform.Wpf;
-using RemoteDesigner.Controls.Catalog;
-using Fenravik.ControlLib.Catalog.Items;
-using Fenravik.ControlLib.Runtime;
-using Fenravik.ControlLib.Utility;
-using RemoteDesigner.Controls.Platform;
+using Vectir.ControlLib.Utility;
 
 
 namespace RemoteDesigner.Controls

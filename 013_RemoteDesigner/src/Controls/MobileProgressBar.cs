@@ -7,13 +7,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using RemoteDesigner.Controls.Platform.Wpf;
-using RemoteDesigner.Controls.Catalog;
-using Fenravik.ControlLib.Catalog.Items;
 using System.Drawing;
 using System.ComponentModel;
 using RemoteDesigner.Controls.Layout;
-using RemoteDesigner.Controls.Platform;
 
 
 namespace RemoteDesigner.Controls
@@ -290,7 +286,7 @@ namespace RemoteDesigner.Controls
                 System.Drawing.Image newImage = ThumbImage.Value as System.Drawing.Image;
 
                 System.Windows.Controls.Image thumbImage = new System.Windows.Controls.Image();
-                thumbImage.Source = Fenravik.ControlLib.Utility.Graphics.GetWPFImageSource(newImage);
+                thumbImage.Source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(newImage);
                 thumbImage.SnapsToDevicePixels = true;
 
                 lastThumbImg = thumbImage;

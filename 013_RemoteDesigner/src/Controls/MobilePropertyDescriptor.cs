@@ -10,8 +10,8 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using Fenravik.ControlLib.Controls;
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Controls;
+using Vectir.ControlLib.Utility;
 
 using RemoteDesigner.Controls.Layout;
 
@@ -83,7 +83,7 @@ namespace RemoteDesigner.Controls
                     }
                     else
                     {
-                        FenravikMessageBoxes.ShowError("Remote designer error! Unknown property type! - " + obj.PropertyType.ToString());
+                        VectirMessageBoxes.ShowError("Remote designer error! Unknown property type! - " + obj.PropertyType.ToString());
                     }
                 }
             }
@@ -91,8 +91,8 @@ namespace RemoteDesigner.Controls
             {
                 // A failed cast lands here: the user sees the error and then the stack trace, the
                 // copy carries on, and Value stays null.
-                FenravikMessageBoxes.ShowError("Remote designer error! - " + ex.Message + "\r\n" + obj.Name + " - " + valueString);
-                FenravikMessageBoxes.ShowError("Stack trace - " + ex.StackTrace);
+                VectirMessageBoxes.ShowError("Remote designer error! - " + ex.Message + "\r\n" + obj.Name + " - " + valueString);
+                VectirMessageBoxes.ShowError("Stack trace - " + ex.StackTrace);
             }
 
             itemsSource = obj.ItemsSource;

@@ -4,7 +4,7 @@ using System.Xml.Schema;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 using RemoteDesigner.Controls.Layout;
 using System.Windows.Controls;
 
@@ -223,15 +223,15 @@ namespace RemoteDesigner.Controls
         {
             int formValue = (int)midpPropertyDescriptor.Value;
             J2MEFontSize.Value = formValue;
-            switch ((FenravikInterface.RemoteProfiles.MIDPFontSize)formValue)
+            switch ((VectirInterface.RemoteProfiles.MIDPFontSize)formValue)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.SMALL:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                     FontSize.Value = 16;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.MEDIUM:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                     FontSize.Value = 20;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.LARGE:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                     FontSize.Value = 24;
                     break;
             }
@@ -424,7 +424,7 @@ namespace RemoteDesigner.Controls
 
             if (editControlValue < 8 || editControlValue > 256)
             {
-                FenravikMessageBoxes.ShowWarning("Font size must be between 8 and 256");
+                VectirMessageBoxes.ShowWarning("Font size must be between 8 and 256");
                 FontSize.Value = lastFontSize;
                 return;
             }
@@ -447,12 +447,12 @@ namespace RemoteDesigner.Controls
         {
             int comboBoxValue = (int)MIDPFontWeight.Value;
 
-            switch ((FenravikInterface.RemoteProfiles.MIDPFontWeight)comboBoxValue)
+            switch ((VectirInterface.RemoteProfiles.MIDPFontWeight)comboBoxValue)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontWeight.PLAIN:
+                case VectirInterface.RemoteProfiles.MIDPFontWeight.Normal:
                     textBlock.FontWeight = FontWeights.Regular;
                     break;
-                case FenravikInterface.RemoteProfiles.MIDPFontWeight.BOLD:
+                case VectirInterface.RemoteProfiles.MIDPFontWeight.Bold:
                     textBlock.FontWeight = FontWeights.Bold;
                     break;
             }
@@ -462,13 +462,13 @@ namespace RemoteDesigner.Controls
         {
             int comboBoxValue = (int)TextBoxWrapping.Value;
 
-            switch ((FenravikInterface.RemoteProfiles.TextBoxWrapping)comboBoxValue)
+            switch ((VectirInterface.RemoteProfiles.TextBoxWrapping)comboBoxValue)
             {
-                case FenravikInterface.RemoteProfiles.TextBoxWrapping.NONE:
-                case FenravikInterface.RemoteProfiles.TextBoxWrapping.SCROLL:
+                case VectirInterface.RemoteProfiles.TextBoxWrapping.NoWrap:
+                case VectirInterface.RemoteProfiles.TextBoxWrapping.AutoScroll:
                     textBlock.TextWrapping = System.Windows.TextWrapping.NoWrap;
                     break;
-                case FenravikInterface.RemoteProfiles.TextBoxWrapping.WRAP:
+                case VectirInterface.RemoteProfiles.TextBoxWrapping.Wrap:
                     textBlock.TextWrapping = System.Windows.TextWrapping.Wrap;
                     break;
             }
@@ -484,15 +484,15 @@ namespace RemoteDesigner.Controls
         {
             int comboBoxValue = (int)TextAlignment.Value;
 
-            switch ((FenravikInterface.RemoteProfiles.TextAlignment)comboBoxValue)
+            switch ((VectirInterface.RemoteProfiles.TextAlignment)comboBoxValue)
             {
-                case FenravikInterface.RemoteProfiles.TextAlignment.LEFT:
+                case VectirInterface.RemoteProfiles.TextAlignment.Left:
                     textBlock.TextAlignment = System.Windows.TextAlignment.Left;
                     break;
-                case FenravikInterface.RemoteProfiles.TextAlignment.CENTER:
+                case VectirInterface.RemoteProfiles.TextAlignment.Center:
                     textBlock.TextAlignment = System.Windows.TextAlignment.Center;
                     break;
-                case FenravikInterface.RemoteProfiles.TextAlignment.RIGHT:
+                case VectirInterface.RemoteProfiles.TextAlignment.Right:
                     textBlock.TextAlignment = System.Windows.TextAlignment.Right;
                     break;
             }
@@ -508,15 +508,15 @@ namespace RemoteDesigner.Controls
             else if (MIDPFontSize != null)
             {
                 int comboBoxValue = (int)MIDPFontSize.Value;
-                switch ((FenravikInterface.RemoteProfiles.MIDPFontSize)comboBoxValue)
+                switch ((VectirInterface.RemoteProfiles.MIDPFontSize)comboBoxValue)
                 {
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.SMALL:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                         textBlock.FontSize = 14;
                         break;
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.MEDIUM:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                         textBlock.FontSize = 16;
                         break;
-                    case FenravikInterface.RemoteProfiles.MIDPFontSize.LARGE:
+                    case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                         textBlock.FontSize = 18;
                         break;
                 }
@@ -524,21 +524,21 @@ namespace RemoteDesigner.Controls
 
              int styleValue = (int)MIDPFontStyle.Value;
 
-             switch ((FenravikInterface.RemoteProfiles.MIDPFontStyle)styleValue)
+             switch ((VectirInterface.RemoteProfiles.MIDPFontStyle)styleValue)
              {
-                 case FenravikInterface.RemoteProfiles.MIDPFontStyle.PLAIN:
+                 case VectirInterface.RemoteProfiles.MIDPFontStyle.Plain:
                      textBlock.TextDecorations = null;
                      textBlock.FontStyle = FontStyles.Normal;
                      break;
-                 case FenravikInterface.RemoteProfiles.MIDPFontStyle.ITALIC:
+                 case VectirInterface.RemoteProfiles.MIDPFontStyle.Italic:
                      textBlock.TextDecorations = null;
                      textBlock.FontStyle = FontStyles.Italic;
                      break;
-                 case FenravikInterface.RemoteProfiles.MIDPFontStyle.UNDERLINED:
+                 case VectirInterface.RemoteProfiles.MIDPFontStyle.Underlined:
                      textBlock.FontStyle = FontStyles.Normal;
                      textBlock.TextDecorations = TextDecorations.Underline;
                      break;
-                 case FenravikInterface.RemoteProfiles.MIDPFontStyle.UNDERLINED_ITALIC:
+                 case VectirInterface.RemoteProfiles.MIDPFontStyle.ItalicUnderlined:
                      textBlock.FontStyle = FontStyles.Italic;
                      textBlock.TextDecorations = TextDecorations.Underline;
                      break;

@@ -4,7 +4,7 @@ using System.Xml.Schema;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 using RemoteDesigner.Controls.Layout;
 
 namespace RemoteDesigner.Controls

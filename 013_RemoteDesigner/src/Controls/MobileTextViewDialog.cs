@@ -13,11 +13,11 @@ using System;
 using System.Windows;
 using System.Collections.ObjectModel;
 
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 
 using RemoteDesigner.Controls.Layout;
 
-using FenravikInterface.RemoteProfiles;
+using VectirInterface.RemoteProfiles;
 
 
 namespace RemoteDesigner.Controls
@@ -345,7 +345,7 @@ namespace RemoteDesigner.Controls
            int fontSize = (int)FontSizePixels.Value;
            if(fontSize < 8 || fontSize > 256)
            {
-                FenravikMessageBoxes.ShowWarning("Font size must be between 8 and 256");
+                VectirMessageBoxes.ShowWarning("Font size must be between 8 and 256");
                 FontSizePixels.Value = lastFontSize;
                 return;
            }
@@ -363,7 +363,7 @@ namespace RemoteDesigner.Controls
             int fontSize = (int)TitleFontSizePixels.Value;
             if (fontSize < 8 || fontSize > 256)
             {
-                FenravikMessageBoxes.ShowWarning("Font size must be between 8 and 256");
+                VectirMessageBoxes.ShowWarning("Font size must be between 8 and 256");
                 TitleFontSizePixels.Value = lastTitleFontSize;
                 return;
             }
@@ -493,22 +493,22 @@ namespace RemoteDesigner.Controls
             int val = (int)midpPropertyDescriptor.Value;
             J2METitleFontSize.Value = val;
 
-            FenravikInterface.RemoteProfiles.MIDPFontSize midpFont = (FenravikInterface.RemoteProfiles.MIDPFontSize)val;
+            VectirInterface.RemoteProfiles.MIDPFontSize midpFont = (VectirInterface.RemoteProfiles.MIDPFontSize)val;
             switch (midpFont)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.LargeFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                 {
                     // All three mapped sizes lie inside 8 to 256, so the range handler accepts
                     // them and records them as lastTitleFontSize.
                     TitleFontSizePixels.Value = 16;
                     break;
                 }
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.MediumFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                 {
                     TitleFontSizePixels.Value = 20;
                     break;
                 }
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.SmallFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                 {
                     TitleFontSizePixels.Value = 24;
                     break;
@@ -526,20 +526,20 @@ namespace RemoteDesigner.Controls
             int val = (int)midpPropertyDescriptor.Value;
             J2MEFontSize.Value = val;
 
-            FenravikInterface.RemoteProfiles.MIDPFontSize midpFont = (FenravikInterface.RemoteProfiles.MIDPFontSize)val;
+            VectirInterface.RemoteProfiles.MIDPFontSize midpFont = (VectirInterface.RemoteProfiles.MIDPFontSize)val;
             switch (midpFont)
             {
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.LargeFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Large:
                     {
                         FontSizePixels.Value = 16;
                         break;
                     }
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.MediumFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Medium:
                     {
                         FontSizePixels.Value = 20;
                         break;
                     }
-                case FenravikInterface.RemoteProfiles.MIDPFontSize.SmallFont:
+                case VectirInterface.RemoteProfiles.MIDPFontSize.Small:
                     {
                         FontSizePixels.Value = 24;
                         break;

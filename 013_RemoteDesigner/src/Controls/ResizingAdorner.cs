@@ -15,7 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
 
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Utility;
 
 namespace RemoteDesigner.Controls
 {

@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
-using Fenravik.ControlLib.Utility;
+using Vectir.ControlLib.Utility;
 
 namespace RemoteDesigner.Controls
 {
@@ -96,7 +96,7 @@ namespace RemoteDesigner.Controls
             // one's disposal affect the other.
             if (obj.IconImage != null)
             {
-                this.IconImage = Fenravik.ControlLib.Utility.Graphics.DeepCopyImage(obj.IconImage);
+                this.IconImage = Vectir.ControlLib.Utility.Graphics.DeepCopyImage(obj.IconImage);
             }
 
             // The GUID is kept, so the clone has the same ControlGUID as its source; the render

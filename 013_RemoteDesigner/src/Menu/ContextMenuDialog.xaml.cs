@@ -28,15 +28,15 @@ namespace RemoteDesigner.Menu
                     radioBtnAllFilesAndFolders.IsChecked = true;
                     break;
 
-                case VectirInterface.ContextMenuFileTypes.OnlyForFolders:
+                case VectirInterface.ContextMenuFileTypes.Folders:
                     radioBtnFolders.IsChecked = true;
                     break;
 
-				case VectirInterface.ContextMenuFileTypes.OnlyForCustomFileTypes:
+				case VectirInterface.ContextMenuFileTypes.Custom:
                     radioBtnCustomFiles.IsChecked = true;
                     break;
 
-                case VectirInterface.ContextMenuFileTypes.OnlyForMediaFiles:
+                case VectirInterface.ContextMenuFileTypes.MediaFiles:
                     radioBtnMediaFiles.IsChecked = true;
                     break;           
             }
@@ -72,21 +72,21 @@ namespace RemoteDesigner.Menu
 
             else if (radioBtnFolders.IsChecked == true)
             {
-                this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.OnlyForFolders;
+                this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.Folders;
             }
 
             else if (radioBtnMediaFiles.IsChecked == true)
             {
-                this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.OnlyForMediaFiles;
+                this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.MediaFiles;
             }
 
             else if (radioBtnCustomFiles.IsChecked == true)
             {
-				this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.OnlyForCustomFileTypes;
+				this.ContextMenuDesign.ContextMenuFileTypes = VectirInterface.ContextMenuFileTypes.Custom;
             }
 
             bool valid = true;
-			if (this.ContextMenuDesign.ContextMenuFileTypes == VectirInterface.ContextMenuFileTypes.OnlyForCustomFileTypes)
+			if (this.ContextMenuDesign.ContextMenuFileTypes == VectirInterface.ContextMenuFileTypes.Custom)
             {
                 string tp = textBoxCustomTypes.Text.Trim();
 

@@ -11,9 +11,9 @@ namespace RemoteDesigner.Menu
   using System;
   using System.Collections.Generic;
   using System.Linq;
-  using FenravikInterface;
-  using FenravikInterface.RemoteProfiles;
-  using Fenravik.ControlLib.Utility;
+  using VectirInterface;
+  using VectirInterface.RemoteProfiles;
+  using Vectir.ControlLib.Utility;
   using System.Xml.Serialization;
 
   /// <summary>

@@ -6,7 +6,7 @@ namespace RemoteDesigner.Menu
 {
   using System;
   using System.Drawing;
-  using Fenravik.ControlLib.Utility;
+  using Vectir.ControlLib.Utility;
 
   /// <summary>
   /// A class to define the images in a RemoteProfile Menu.
@@ -31,7 +31,7 @@ namespace RemoteDesigner.Menu
       this.Description = obj.Description;
       // The bitmap goes through DeepCopyImage rather than having obj.Image assigned directly, and
       // the result is cast back to System.Drawing.Image.
-      this.Image = (Image)Fenravik.ControlLib.Utility.Graphics.DeepCopyImage(obj.Image);
+      this.Image = (Image)Vectir.ControlLib.Utility.Graphics.DeepCopyImage(obj.Image);
     }
 
     /// <summary>

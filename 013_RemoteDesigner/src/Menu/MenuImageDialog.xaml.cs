@@ -13,15 +13,15 @@ namespace RemoteDesigner.Menu
   using System.Windows.Controls;
   using System.IO;
   using System.Drawing;
-  using Fenravik.ControlLib.Utility;
+  using Vectir.ControlLib.Utility;
   using System.Windows.Forms;
-  using Fenravik.ControlLib.Controls;
+  using Vectir.ControlLib.Controls;
   using Image = System.Drawing.Image;
 
   /// <summary>
   /// Interaction logic for MenuImageDialog.xaml
   /// </summary>
-  public partial class MenuImageDialog : FenravikWindow
+  public partial class MenuImageDialog : VectirWindow
   {
     /// <summary>
     /// Full-size image behind the thumbnail preview; it is null until an image is loaded or passed
@@ -59,7 +59,7 @@ namespace RemoteDesigner.Menu
       {
         // The preview is set from the full image here and then replaced by a thumbnail when
         // LoadedImage is assigned on the next line.
-        this.imagePreview.Source = Fenravik.ControlLib.Utility.Graphics.GetWPFImageSource(menuImage.Image);
+        this.imagePreview.Source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(menuImage.Image);
         this.LoadedImage = menuImage.Image;
       }
       // Setting Text above raises TextChanged, whose handler enables Apply, so this disable has to
@@ -131,8 +131,8 @@ namespace RemoteDesigner.Menu
         // Each assignment rebuilds the preview from a 64 by 64 thumbnail, while the full-size
         // image stays in the field for the caller.
         this.loadedImage = value;
-        Image thumbNail = Fenravik.ControlLib.Utility.Graphics.GetThumbnail(this.loadedImage, 64, 64);
-        this.imagePreview.Source = Fenravik.ControlLib.Utility.Graphics.GetWPFImageSource(thumbNail);
+        Image thumbNail = Vectir.ControlLib.Utility.Graphics.GetThumbnail(this.loadedImage, 64, 64);
+        this.imagePreview.Source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(thumbNail);
       }
     }
 
@@ -171,7 +171,7 @@ namespace RemoteDesigner.Menu
             memoryStream.Dispose();
             imageStream.Dispose();
           }
-          catch (Exception ex) { FenravikMessageBoxes.ShowError("Error loading image - " + ex.Message); }
+          catch (Exception ex) { VectirMessageBoxes.ShowError("Error loading image - " + ex.Message); }
         }
 
         // Updated after any accepted choice, even when decoding failed and no image was produced.

@@ -10,13 +10,13 @@ namespace RemoteDesigner.Menu
   using System.Collections.Generic;
   using System.Windows;
   using System.Windows.Controls;
-  using Fenravik.ControlLib.Utility;
-  using Fenravik.ControlLib.Controls;
+  using Vectir.ControlLib.Utility;
+  using Vectir.ControlLib.Controls;
 
   /// <summary>
   /// Interaction logic for SelectMenuImageDialog.xaml
   /// </summary>
-  public partial class SelectMenuImageDialog : FenravikWindow
+  public partial class SelectMenuImageDialog : VectirWindow
   {
     /// <summary>
     /// Created with the window and set as DataContext so that the XAML's MenuImages binding
@@ -77,7 +77,7 @@ namespace RemoteDesigner.Menu
       Grid parentGrid = btnSelect.Parent as Grid;
 
       this.SelectedMenuImage = parentGrid.DataContext as MenuImage;
-      this.imagePreview.Source = Fenravik.ControlLib.Utility.Graphics.GetWPFImageSource(this.SelectedMenuImage.Image);
+      this.imagePreview.Source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(this.SelectedMenuImage.Image);
     }
 
     /// <summary>

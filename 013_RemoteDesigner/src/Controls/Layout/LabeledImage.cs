@@ -1,6 +1,6 @@
 namespace RemoteDesigner.Controls.Layout
 {
-    using Fenravik.ControlLib.Controls;
+    using Vectir.ControlLib.Controls;
     using System;
     using System.Windows.Controls;
     using System.Windows.Input;

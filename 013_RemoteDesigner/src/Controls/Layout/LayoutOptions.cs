@@ -5,10 +5,8 @@ namespace RemoteDesigner.Controls.Layout
     using System.Windows.Media;
     using System.Reflection;
 
-    using Fenravik.ControlLib.Utility.Misc;
     using System.Drawing;
-    using Fenravik.ControlLib.Utility.Parsers;
-    using Fenravik.ControlLib.Controls;
+    using Vectir.ControlLib.Controls;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;

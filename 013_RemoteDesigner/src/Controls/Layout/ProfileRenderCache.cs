@@ -2,7 +2,7 @@ namespace RemoteDesigner.Controls.Layout
 {
     using System.Collections.Generic;
     using System.Windows;
-    using Fenravik.ControlLib.Controls;
+    using Vectir.ControlLib.Controls;
 
     public class ProfileRenderCache
     {
