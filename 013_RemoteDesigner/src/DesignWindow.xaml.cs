@@ -560,15 +560,15 @@ namespace RemoteDesigner
             LabeledImage li = null;
             if (mc.ControlType == typeof(MobileHelpDialog))
             {
-                li = new LabeledImage("Controls/Images/HelpIcon16x16.png", mc.Name);
+                li = new LabeledImage("/RemoteDesigner;component/Controls/Images/HelpIcon16x16.png", mc.Name);
             }
             else if (mc.ControlType == typeof(MobileTextEntryDialog))
             {
-                li = new LabeledImage("Controls/Images/TextDialog.png", mc.Name);
+                li = new LabeledImage("/RemoteDesigner;component/Controls/Images/TextDialog.png", mc.Name);
             }
             else if (mc.ControlType == typeof(MobileTextViewDialog))
             {
-                li = new LabeledImage("Controls/Images/TextViewDialog.png", mc.Name);
+                li = new LabeledImage("/RemoteDesigner;component/Controls/Images/TextViewDialog.png", mc.Name);
             }
 
             if (li != null)
