@@ -172,8 +172,10 @@ namespace Vectir.ControlLib.Utility
             // An unknown resource name makes GetManifestResourceStream return null, and the bitmap
             // constructor then fails.
             using (var stream = assembly.GetManifestResourceStream(resourcePath))
+            using (var bitmap = new System.Drawing.Bitmap(stream))
             {
-                return new System.Drawing.Bitmap(stream);
+                // a copy, since a bitmap reads from its stream for as long as it lives
+                return new System.Drawing.Bitmap(bitmap);
             }
         }
 
