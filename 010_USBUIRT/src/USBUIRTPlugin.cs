@@ -182,14 +182,14 @@ namespace USBUIRT
             // Not currently used
         }  // end function DisablePlugin
 
-        // Returns PluginType.InputPlugin since we want to recieve and transmit IR codes
+        // Returns PluginType.Hardware since we want to recieve and transmit IR codes
         public PluginType TypeOfPlugin
         {
 
             get
             {
                 // Our plugin is an input plugin (RS-232 Control, IR Capture etc)
-                return PluginType.InputPlugin;
+                return PluginType.Hardware;
             }
         }  // End property TypeOfPlugin
 
@@ -523,7 +523,7 @@ namespace USBUIRT
                 {
                     // This path is taken when there is no controller or no payload; nothing is
                     // sent.
-                    LogMessage("Failed to send command. The USB-UIRT may not be plugged in.", PluginLogCategory.Info);
+                    LogMessage("Failed to send command. The USB-UIRT may not be plugged in.", PluginLogCategory.General);
                 }
 
             }  // end if TRANSMIT_CMND
@@ -664,6 +664,24 @@ namespace USBUIRT
         {
             // nothing to do in this case
         }
+
+        public void BindGetProfileDetailsDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDetailsDelegate dlgt)
+        {
+            // nothing to do in this case
+        }
+
+        public void BindGetProfileDelegateL(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegateL dlgt)
+        {
+            // nothing to do in this case
+        }
+
+        public void OnRemoteDeviceEvent(RemoteDeviceEventArgs eventArgs)
+        {
+            // nothing to do in this case
+        }
+
+        // USBUIRT reports no remote device events
+        public event PluginRemoteDeviceEventHandler PluginRemoteDeviceEvent;
 
         // end IVectir interface implementation -----------------------------------------------------------------------
  
@@ -1103,15 +1121,14 @@ namespace USBUIRT
             if (e.Error != null)
             {
 
-                // Transmit errors go to the host log at Info level, and success goes at Debug
-                // level.
+                // Transmit errors and success both go to the host log at General level.
                 UpdateDialogStatus("Error sending IR code - " + e.Error.Message);
-                LogMessage("Error sending IR code - " + e.Error.Message, PluginLogCategory.Info);
+                LogMessage("Error sending IR code - " + e.Error.Message, PluginLogCategory.General);
             }
             else
             {
                 UpdateDialogStatus("IR code sent ok");
-                LogMessage("IR code sent ok", PluginLogCategory.Debug);
+                LogMessage("IR code sent ok", PluginLogCategory.General);
             }
 
             // The controller may have been removed by unplugging before the send completed, hence
@@ -1128,7 +1145,7 @@ namespace USBUIRT
         /// This function is useful or debugging purposes only
         /// It allows us to log messages of our choice directly to the Vectir debug window
         /// Use category of PluginLogCategory.Error to report exceptions or unusual events
-        /// Use PluginLogCategory.Info to report important info like user settings
+        /// Use PluginLogCategory.General to report important info like user settings
         /// </summary>
         /// <param name="mssg">Text string to be printed to Vectir's debug log window</param>
         /// <param name="category">Use Error & Info categories to recieve developer notification of important information</param>

@@ -21,7 +21,7 @@ namespace USBUIRT.Commands
                     ID = 0,
                     Name = "Send IR",
                     Description = "Sends an IR code that is recorded when the command is setup.",
-                    Type = CommandType.Command,
+                    Type = CommandType.Extended,
                     EnableDelay = DefaultEnableDelay
                 }
             };
