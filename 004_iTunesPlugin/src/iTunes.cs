@@ -25,6 +25,7 @@ namespace iTunesPlugin
         private PluginEventHandler pluginEventHandler;
         private DataSourceEventHandler dataEventHandler;
         private PluginLogEventHandler pluginLogEventHandler;
+        private PluginRemoteDeviceEventHandler pluginRemoteDeviceEventHandler;
 
         private GetSettingDelegate getSettingDelegate;
         private SaveSettingDelegate saveSettingDelegate;
@@ -83,7 +84,7 @@ namespace iTunesPlugin
         {
             get
             {
-                return PluginType.Available;
+                return PluginType.Application;
             }
         }
 
@@ -129,6 +130,10 @@ namespace iTunesPlugin
                 s.Dispose();
                 return icon;
             }
+        }
+
+        public void OnRemoteDeviceEvent(RemoteDeviceEventArgs eventArgs)
+        {
         }
 
         public void ShowPluginDialog()
@@ -288,6 +293,24 @@ namespace iTunesPlugin
                 lock (this)
                 {
                     pluginLogEventHandler -= value;
+                }
+            }
+        }
+
+        public event PluginRemoteDeviceEventHandler PluginRemoteDeviceEvent
+        {
+            add
+            {
+                lock (this)
+                {
+                    pluginRemoteDeviceEventHandler += value;
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    pluginRemoteDeviceEventHandler -= value;
                 }
             }
         }
@@ -470,7 +493,13 @@ namespace iTunesPlugin
         public void BindGetProfileNamesDelegate(RemoteProfile.GetProfileNamesDelegate dlgt)
         {
         }
+        public void BindGetProfileDetailsDelegate(RemoteProfile.GetProfileDetailsDelegate dlgt)
+        {
+        }
         public void BindGetProfileDelegate(RemoteProfile.GetProfileDelegate dlgt)
+        {
+        }
+        public void BindGetProfileDelegateL(RemoteProfile.GetProfileDelegateL dlgt)
         {
         }
         #endregion Remote Profiles

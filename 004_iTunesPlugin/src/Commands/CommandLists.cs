@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using VectirInterface;
-using VectirInterface.Controlling;
 
 namespace iTunesPlugin.Commands
 {

@@ -46,5 +46,18 @@ namespace iTunesPlugin.DataSinkSource
         public const int PREVIEW_ARTISTS_SINK = 110;
         public const int PREVIEW_GENRES_SINK = 111;
         public const int PREVIEW_COMPOSERS_SINK = 112;
+
+        // The sinks under the names that iTunes.cs uses
+        public const int SELECT_PLAYLIST = PLAYLIST_SINK;
+        public const int SELECT_PLAYLIST_ITEM = PLAYLIST_ITEMS_SINK;
+        public const int VOLUME_LEVEL = VOLUME_SINK;
+        public const int SELECT_ALBUM = ALBUM_SINK;
+        public const int SELECT_ARTIST = ARTIST_SINK;
+        public const int PREVIEW_PLAYLIST_ITEM = PLAYLIST_AND_ITEM_SINK;
+        public const int PREVIEW_PLAYLIST = PREVIEW_PLAYLIST_SINK;
+        public const int PREVIEW_ALBUM = PREVIEW_ALBUMS_SINK;
+        public const int PREVIEW_ARTIST = PREVIEW_ARTISTS_SINK;
+        public const int PREVIEW_GENRE = PREVIEW_GENRES_SINK;
+        public const int PREVIEW_COMPOSER = PREVIEW_COMPOSERS_SINK;
     }
 }
