@@ -878,6 +878,11 @@ namespace Vectir.Plugins
                     {
                         types = pluginAssembly.GetTypes();
                     }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        // a plugin's types that can't load here (its WPF windows under Mono) are left out, the others are kept
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
                     catch (Exception)
                     {
                         logEventArgs = new PluginManagerLogEventArgs("Exception getting types for " + pluginAssembly.FullName, PluginLogCategory.Error, false);
