@@ -28,9 +28,6 @@ namespace PowerPointPlugin
         // Control
         private PowerPointController ppController = null;
 
-        // Dialog
-        PPDialog ppDialog = null;
-
         private bool ppAvailable;
 
         #region IVectirPlugin
@@ -127,7 +124,7 @@ namespace PowerPointPlugin
 
         public void ShowPluginDialog()
         {
-            ppDialog = new PPDialog(getSettingDelegate, saveSettingDelegate, ppAvailable);
+            PPDialog ppDialog = new PPDialog(getSettingDelegate, saveSettingDelegate, ppAvailable);
             ppDialog.ShowDialog();
         }
 
@@ -445,6 +442,20 @@ namespace PowerPointPlugin
         public void BindGetProfileDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate dlgt)
         {
         }
+
+        public void BindGetProfileDetailsDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDetailsDelegate dlgt)
+        {
+        }
+
+        public void BindGetProfileDelegateL(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegateL dlgt)
+        {
+        }
+
+        public void OnRemoteDeviceEvent(RemoteDeviceEventArgs eventArgs)
+        {
+        }
+
+        public event VectirInterface.PluginRemoteDeviceEventHandler PluginRemoteDeviceEvent;
         #endregion IVectirPlugin Methods
 
         #region PowerPoint Comms

@@ -239,12 +239,12 @@ namespace PowerPointPlugin.Control
 
     private void GetSlideImage(Slide slide)
     {
-      string tempDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Vectir\Temp";
+      string tempDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Vectir", "Temp");
 
       if (Directory.Exists(tempDir) == false)
         Directory.CreateDirectory(tempDir);
 
-      string filename = tempDir + @"\ppImage.png";
+      string filename = Path.Combine(tempDir, "ppImage.png");
 
       bool success = true;
       try
@@ -540,7 +540,7 @@ namespace PowerPointPlugin.Control
     {
       try
       {
-        ppLogDelegate("Loading presentation - " + fileName, PluginLogCategory.Message);
+        ppLogDelegate("Loading presentation - " + fileName, PluginLogCategory.General);
         string path = getSettingDelegate("PresentationPath");
         if (path != null)
         {
@@ -568,7 +568,7 @@ namespace PowerPointPlugin.Control
                   }
                   catch (Exception ex)
                   {
-                    System.Windows.MessageBox.Show("PowerPoint Exception 2 - " + ex.Message);
+                    ShowMessage("PowerPoint Exception 2 - " + ex.Message);
                   }
                   try
                   {
@@ -581,7 +581,7 @@ namespace PowerPointPlugin.Control
                   }
                   catch (Exception ex)
                   {
-                    System.Windows.MessageBox.Show("PowerPoint Exception 3 - " + ex.Message);
+                    ShowMessage("PowerPoint Exception 3 - " + ex.Message);
                   }
                 }
 
@@ -596,7 +596,7 @@ namespace PowerPointPlugin.Control
       }
       catch(Exception ex)
       {
-        System.Windows.MessageBox.Show("PowerPoint Exception 1 - " + ex.Message);
+        ShowMessage("PowerPoint Exception 1 - " + ex.Message);
       }
     }
 
