@@ -50,6 +50,64 @@ namespace WMPPlugin
             return objpt;
         }
 
+        // Under Mono AxHost hosts no ActiveX control: its CreateHandle throws NotSupportedException
+        // and its GetOcx stays null. There the player is WMPLib's own object, attached the same way.
+        private object hostedOcx;
+
+        public new object GetOcx()
+        {
+            return hostedOcx ?? base.GetOcx();
+        }
+
+        protected override void CreateHandle()
+        {
+            try
+            {
+                base.CreateHandle();
+            }
+            catch (NotSupportedException)
+            {
+                if (hostedOcx == null)
+                {
+                    hostedOcx = new HostedPlayer();
+                    AttachInterfaces();
+                }
+            }
+        }
+
+        /// <summary>
+        /// WMPLib's player as the OLE object of this host: it keeps its client site, and the
+        /// other OLE calls are not implemented.
+        /// </summary>
+        private class HostedPlayer : WindowsMediaPlayerClass, IOleObject
+        {
+            private IOleClientSite clientSite;
+
+            void IOleObject.SetClientSite(IOleClientSite pClientSite) { clientSite = pClientSite; }
+            IOleClientSite IOleObject.GetClientSite() { return clientSite; }
+            void IOleObject.SetHostNames(string szContainerApp, string szContainerObj) { throw NotImplemented(); }
+            void IOleObject.Close(uint dwSaveOption) { throw NotImplemented(); }
+            void IOleObject.SetMoniker(uint dwWhichMoniker, object pmk) { throw NotImplemented(); }
+            object IOleObject.GetMoniker(uint dwAssign, uint dwWhichMoniker) { throw NotImplemented(); }
+            void IOleObject.InitFromData(object pDataObject, bool fCreation, uint dwReserved) { throw NotImplemented(); }
+            object IOleObject.GetClipboardData(uint dwReserved) { throw NotImplemented(); }
+            void IOleObject.DoVerb(uint iVerb, uint lpmsg, object pActiveSite, uint lindex, uint hwndParent, uint lprcPosRect) { throw NotImplemented(); }
+            object IOleObject.EnumVerbs() { throw NotImplemented(); }
+            void IOleObject.Update() { throw NotImplemented(); }
+            HResults IOleObject.IsUpToDate() { return HResults.E_NOTIMPL; }
+            Guid IOleObject.GetUserClassID() { throw NotImplemented(); }
+            string IOleObject.GetUserType(uint dwFormOfType) { throw NotImplemented(); }
+            void IOleObject.SetExtent(uint dwDrawAspect, object psizel) { throw NotImplemented(); }
+            object IOleObject.GetExtent(uint dwDrawAspect) { throw NotImplemented(); }
+            uint IOleObject.Advise(object pAdvSink) { throw NotImplemented(); }
+            void IOleObject.Unadvise(uint dwConnection) { throw NotImplemented(); }
+            object IOleObject.EnumAdvise() { throw NotImplemented(); }
+            uint IOleObject.GetMiscStatus(DVASPECT dwAspect) { throw NotImplemented(); }
+            void IOleObject.SetColorScheme(object pLogpal) { throw NotImplemented(); }
+
+            private static COMException NotImplemented() { return new COMException("Not Implemented", unchecked((int)0x80004001)); }
+        }
+
         // IOleServiceProvider methods
         IntPtr IOleServiceProvider.QueryService(ref Guid guidService, ref Guid riid)
         {

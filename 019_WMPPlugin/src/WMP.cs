@@ -14,7 +14,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Controls;
 using WMPPlugin.Events;
-using WMP;
 
 namespace WMPPlugin
 {
@@ -135,6 +134,21 @@ namespace WMPPlugin
         IntPtr QueryInterface([In] ref System.Guid guidService, [In] ref System.Guid riid);
     }
 
+    [ComImport]
+    [Guid("cbb92747-741f-44fe-ab5b-f1a48f3b2a59")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IWMPRemoteMediaServices
+    {
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetServiceType();
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetApplicationName();
+        [PreserveSig]
+        HResults GetScriptableObject([MarshalAs(UnmanagedType.BStr)] out string name, [MarshalAs(UnmanagedType.IDispatch)] out object dispatch);
+        [PreserveSig]
+        HResults GetCustomUIMode([MarshalAs(UnmanagedType.BStr)] out string file);
+    }
+
     public delegate void AttachInterfacesDelegate();
 
     [ComVisible(true)]
@@ -217,7 +231,7 @@ namespace WMPPlugin
 
         public PluginType TypeOfPlugin
         {
-            get { return PluginType.Device; }
+            get { return PluginType.Application; }
         }
 
         public string PluginName
@@ -376,6 +390,12 @@ namespace WMPPlugin
         public event PluginEventHandler PluginEvent;
         public event DataSourceEventHandler DataSourceEvent;
         public event PluginLogEventHandler PluginLogEvent;
+        public event PluginRemoteDeviceEventHandler PluginRemoteDeviceEvent;
+
+        public void OnRemoteDeviceEvent(RemoteDeviceEventArgs eventArgs)
+        {
+            // Not used in this plugin.
+        }
 
         public List<DataGroup> DataSourceGroups
         {
@@ -476,15 +496,19 @@ namespace WMPPlugin
             return true;
         }
 
-        public void BindGetProfileNamesDelegate(RemoteProfiles.RemoteProfile.GetProfileNamesDelegate dlgt)
+        public void BindGetProfileNamesDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate dlgt)
         {
         }
 
-        public void BindGetProfileDelegate(RemoteProfiles.RemoteProfile.GetProfileDelegate dlgt)
+        public void BindGetProfileDetailsDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDetailsDelegate dlgt)
         {
         }
 
-        public void BindGetProfileDelegateL(RemoteProfiles.RemoteProfile.GetProfileDelegateL dlgt)
+        public void BindGetProfileDelegate(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate dlgt)
+        {
+        }
+
+        public void BindGetProfileDelegateL(VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegateL dlgt)
         {
         }
 

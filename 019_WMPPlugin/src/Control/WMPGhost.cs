@@ -17,7 +17,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using FenravikInterface;
+using VectirInterface;
 using WMPLib;
 using System.Linq;
 using System.Diagnostics;
@@ -253,7 +253,7 @@ namespace WMPPlugin.Control
                 {
                     // Failures are logged as Information rather than Error and go no further, so
                     // no exception escapes the pool thread from here.
-                    wmpLogDelegate(@"MediaItemChanged exception - " + ex.Message, PluginLogCategory.Information);
+                    wmpLogDelegate(@"MediaItemChanged exception - " + ex.Message, PluginLogCategory.General);
                 }
 
                 // Reached both after a successful pass and after a logged failure, which is what
@@ -2048,7 +2048,7 @@ namespace WMPPlugin.Control
         /// Gets the maximum number of playlist items to list, from the settings.
         /// </summary>
         /// <returns></returns>
-        private int GetMaxPlaylistItems()
+        internal int GetMaxPlaylistItems()
         {
             // Returns 99999 unless LimitMenuItems is exactly "true", case-sensitive. In that case
             // MaxPlaylistItems is parsed, and if parsing fails TryParse leaves 0, so the listing

@@ -1,4 +1,4 @@
-using FenravikInterface;
+using VectirInterface;
 using System.Collections.Generic;
 
 namespace WMPPlugin.Events {
