@@ -251,7 +251,7 @@ namespace WMPPlugin.Control
                 }
                 catch (Exception ex)
                 {
-                    // Failures are logged as Information rather than Error and go no further, so
+                    // Failures are logged as General rather than Error and go no further, so
                     // no exception escapes the pool thread from here.
                     wmpLogDelegate(@"MediaItemChanged exception - " + ex.Message, PluginLogCategory.General);
                 }
