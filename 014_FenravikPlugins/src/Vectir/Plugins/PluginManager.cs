@@ -747,7 +747,7 @@ namespace Vectir.Plugins
         private List<PluginWrapper> FindPlugins(PluginType pluginType)
         {
             //start with our root directory for plugins
-            string pluginsPath = AppDomain.CurrentDomain.BaseDirectory;
+            string pluginsPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "\\";
             List<string> dllFiles = new List<string>();
             List<PluginWrapper> wrappers = new List<PluginWrapper>();
             string[] neverAssemblies = { "IVectir.dll", "msvcr90.dll", "msvcm90.dll", "msvcp90.dll",
@@ -877,6 +877,11 @@ namespace Vectir.Plugins
                     try
                     {
                         types = pluginAssembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        //types whose base can't load here (WPF windows under Mono) are left out, the plugin class still loads
+                        types = e.Types.Where(t => t != null).ToArray();
                     }
                     catch (Exception)
                     {
