@@ -37,8 +37,9 @@ namespace VolumeControl
             this.BuildDate                  = File.GetLastWriteTime(Assembly.GetExecutingAssembly().Location);
             this.DeveloperName              = "Example Software";
             this.PluginImage                = VolumeControlImg();
-            this.Link                       = new Hyperlink(new Run("www.plugin-vendor.example"));
-            this.Link.NavigateUri           = new Uri("http://www.plugin-vendor.example");
+            Hyperlink link                  = new Hyperlink(new Run("www.plugin-vendor.example"));
+            link.NavigateUri                = new Uri("http://www.plugin-vendor.example");
+            this.Link                       = link;
             this.ResizeMode                 = System.Windows.ResizeMode.NoResize;
 
             BuildUserInterface();
