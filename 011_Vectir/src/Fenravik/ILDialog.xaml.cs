@@ -5,14 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Diagnostics;
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 
-namespace Fenravik
+namespace Vectir
 {
     /// <summary>
     /// Interaction logic for ILDialog.xaml
     /// </summary>
-    public partial class ILDialog : FenravikWindow
+    public partial class ILDialog : VectirWindow
     {
         public ILDialog(String message, Boolean closeBtnVisible, Boolean trialBtnVisible)
         {
@@ -65,7 +65,7 @@ namespace Fenravik
             catch (Exception)
             {
                 string errorMessage = Localization.EmbeddedBlockVerifier.GetString(2668);
-                FenravikMessageBoxes.ShowError(errorMessage);
+                VectirMessageBoxes.ShowError(errorMessage);
             }
             this.Close();
         }
@@ -82,7 +82,7 @@ namespace Fenravik
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            FenravikMessageBoxes.WarningBeep();
+            VectirMessageBoxes.WarningBeep();
         }
 
         private void btnBuyNow_Click_1(object sender, RoutedEventArgs e)
@@ -94,7 +94,7 @@ namespace Fenravik
             catch (Exception)
             {
                 string errorMessage = Localization.EmbeddedBlockVerifier.GetString(2676);
-                FenravikMessageBoxes.ShowError(errorMessage);
+                VectirMessageBoxes.ShowError(errorMessage);
             }
         }
 

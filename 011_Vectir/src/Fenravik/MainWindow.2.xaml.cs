@@ -10,11 +10,11 @@ using System.Xml;
 
 using Drawing = System.Drawing;
 
-using Fenravik.Settings;
+using Vectir.Settings;
 
-namespace Fenravik
+namespace Vectir
 {
-    public partial class MainWindow : Fenravik.ControlLib.Controls.FenravikWindow
+    public partial class MainWindow : Vectir.ControlLib.Controls.VectirWindow
     {
         #region Methods
         /// <summary>
@@ -87,7 +87,7 @@ namespace Fenravik
             expanderLogs.Height = 170;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowLogsKey, "1");
+                FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowLogsKey, "1");
                 textBoxLog.Text = logStr;
                 scrollviewLog.ScrollToEnd();
             }
@@ -98,7 +98,7 @@ namespace Fenravik
             expanderLogs.Height = 25;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowLogsKey, "0");
+                FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowLogsKey, "0");
             }
         }
 
@@ -107,14 +107,14 @@ namespace Fenravik
             expanderSetupOptions.Height = 170;
             if (this.IsActive)
             {
-                SettingsManager.SaveApplicationSetting(Fenravik.Domain.AppRegistry.ShowSetupOptsKey, "1");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "1");
             }
         }
 
         private void expanderSetupOptions_Collapsed(object sender, RoutedEventArgs e)
         {
             expanderSetupOptions.Height = 25;
-            FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowSetupOptsKey, "0");
+            FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "0");
         }
         #endregion Expander events
         #region Properties
@@ -229,7 +229,7 @@ namespace Fenravik
             }
             if (!dropEvent)
             {
-                Fenravik.ControlLib.Controls.FenravikMessageBoxes.ShowWarning("Cannot send commands to an event.");
+                Vectir.ControlLib.Controls.VectirMessageBoxes.ShowWarning("Cannot send commands to an event.");
                 return;
             }
             if (configTree.SelectedItem == null)
@@ -262,8 +262,8 @@ namespace Fenravik
         /// </summary>
         private void OnConfigDrop(object sender, System.Windows.DragEventArgs e)
         {
-            Fenravik.ConfigTreeView.Config.ConfigNode dst = null;
-            Fenravik.ConfigTreeView.Config.ConfigNode src = null;
+            Vectir.ConfigTreeView.Config.ConfigNode dst = null;
+            Vectir.ConfigTreeView.Config.ConfigNode src = null;
 
             if (configTree.TryFindNode(e.GetPosition(configTree)) == null)
             {
@@ -272,7 +272,7 @@ namespace Fenravik
                     ConfigTreeView.Config.ConfigNode cfgNode = null;
                     try
                     {
-                        cfgNode = (Fenravik.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                        cfgNode = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
                     }
                     catch(Exception)
                     {
@@ -288,10 +288,10 @@ namespace Fenravik
 
             src = configTree.SelectedItem;
 
-            Fenravik.SetupTreeView.Setup.SetupNode setupNode= null;
+            Vectir.SetupTreeView.Setup.SetupNode setupNode= null;
             try
             {
-                setupNode = (Fenravik.SetupTreeView.Setup.SetupNode)e.Data.GetData(typeof(SetupTreeView.Setup.SetupNode));
+                setupNode = (Vectir.SetupTreeView.Setup.SetupNode)e.Data.GetData(typeof(SetupTreeView.Setup.SetupNode));
             }
             catch(Exception)
             {
@@ -308,7 +308,7 @@ namespace Fenravik
 
             try
             {
-                dst = (Fenravik.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                dst = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
             }
             catch (Exception)
             {

@@ -2,46 +2,38 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Threading;
-using System.Management;
 using Microsoft.Win32;
 using System.Windows.Threading;
-using Fenravik.Core.Xml;
-using Fenravik.EventViewer;
-using Fenravik.ControlLib.Controls;
-using Fenravik.SetupTreeView;
-using Fenravik.ConfigTreeView;
-using Fenravik.Settings;
-using Fenravik.Logs;
-using Fenravik.Controls;
-using Fenravik.Helpers;
-using Fenravik.Dialogs;
-using Fenravik.Events;
-using Fenravik.Plugins;
-using Fenravik.Core.LicenseSuite;
+using Vectir.ControlLib.Controls;
+using Vectir.SetupTreeView;
+using Vectir.ConfigTreeView;
+using Vectir.Settings;
+using Vectir.Logs;
+using Vectir.Events;
+using Vectir.Plugins;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenravikInterface;
-using Fenravik.Core;
+using VectirInterface;
 using CommandBindings;
 
-namespace Fenravik
+namespace Vectir
 {
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : FenravikWindow
+    public partial class MainWindow : VectirWindow
     {
         private MainCommandBinder cmndHandler;
         private SetupManager setupMngr;
         private ConfigManager cfgMngr;
         private PluginManager pluginMngr;
-        private Fenravik.Events.EventManager eventManager;
+        private Vectir.Events.EventManager eventManager;
 
         private static bool setupTreeSelected = false;
         private static bool configTreeSelected = false;
         private bool winLaunch = false;
         private bool fileMenuClose = false;
-        private FenravikSplash.SplashScreen splash;
+        private VectirSplash.SplashScreen splash;
         private bool closing = false;
         private static bool dbError = false;
 
@@ -76,11 +68,11 @@ namespace Fenravik
             dtLastUpdateCheck = new DateTime(2000, 1, 1);
 
             this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
-            this.MouseLeave += new MouseEventHandler(FenravikWindow_MouseLeave);
-            this.GotFocus += new RoutedEventHandler(FenravikWindow_GotFocus);
-            this.LostFocus += new RoutedEventHandler(FenravikWindow_LostFocus);
-            this.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_GotKeyboardFocus);
-            this.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_LostKeyboardFocus);
+            this.MouseLeave += new MouseEventHandler(VectirWindow_MouseLeave);
+            this.GotFocus += new RoutedEventHandler(VectirWindow_GotFocus);
+            this.LostFocus += new RoutedEventHandler(VectirWindow_LostFocus);
+            this.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(VectirWindow_GotKeyboardFocus);
+            this.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(VectirWindow_LostKeyboardFocus);
 
             this.Cursor = Cursors.Wait;
 
@@ -89,7 +81,7 @@ namespace Fenravik
             // load settings
             SettingsManager.LoadSettings();
 
-            eventManager = new Fenravik.Events.EventManager();
+            eventManager = new Vectir.Events.EventManager();
 
             if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
             {
@@ -224,9 +216,9 @@ namespace Fenravik
 
             pluginMngr.newEventDelegate = new NewEventDelegate(eventManager.OnNewEvent);
             pluginMngr.dataWrapperDelegate = new DataSourceDataWrapperDelegate(eventManager.OnNewDataSourceEvent);
-            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Fenravik.Logs.Logger.OnPluginLogEvent);
-            pluginMngr.BindGetProfileNamesDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
-            pluginMngr.BindGetProfileDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
+            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Vectir.Logs.Logger.OnPluginLogEvent);
+            pluginMngr.BindGetProfileNamesDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
+            pluginMngr.BindGetProfileDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
 
             eventManager.AddEventOkDelegate(new EventOkDelegate(cfgMngr.NewEvent));
 

@@ -8,6 +8,7 @@ namespace FormatThresholds
     public static int SecondsLimit;
     public static int MinutesLimit;
     public static int HoursLimit;
+    public static int MaxStandardNameLength;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     static ThresholdValues()
@@ -16,6 +17,7 @@ namespace FormatThresholds
       SecondsLimit = 6;
       MinutesLimit = 100;
       HoursLimit = 100;
+      MaxStandardNameLength = 64;
     }
   }
 }

@@ -13,7 +13,7 @@ namespace Licensing
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static string ComputeHashStringA(bool e, bool ap, bool aq, bool ar, bool @as, bool at)
 		{
-			lock (eElCEJX2Y6)
+			lock (LockObject)
 			{
 				string text = "";
 				MD5 md = new MD5CryptoServiceProvider();
@@ -99,7 +99,7 @@ namespace Licensing
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static string ComputeHashStringB(bool e, bool ap, bool aq, bool ar, bool @as, bool at)
 		{
-			object obj = eElCEJX2Y6;
+			object obj = LockObject;
 			string result;
 			lock (obj)
 			{

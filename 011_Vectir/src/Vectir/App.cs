@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Diagnostics;
 using System.Collections.Generic;
-using System.Management;
 using System.Runtime.InteropServices;
 using System.Text;
 using Microsoft.Win32;

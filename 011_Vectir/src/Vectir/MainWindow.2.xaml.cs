@@ -20,14 +20,9 @@ using Vectir.ControlLib.Controls;
 using Vectir.ConfigTreeView;
 using Vectir.Core;
 using Vectir.Events;
-using Vectir.Filesystem;
 using Vectir.Logs;
-using Vectir.Platform;
 using Vectir.Plugins;
-using Vectir.ProcessTracker;
 using Vectir.Settings;
-using Vectir.SystemCheck;
-using Vectir.Utils;
 
 using MessageBox = System.Windows.MessageBox;
 

@@ -1,4 +1,4 @@
-namespace Fenravik.ConfigTreeView
+namespace Vectir.ConfigTreeView
 {
 	using RemoteDesigner;
 	using RemoteDesigner.Controls;
@@ -8,17 +8,17 @@ namespace Fenravik.ConfigTreeView
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Threading;
-	using Fenravik.ConfigTreeView.Config;
-	using Fenravik.Logs;
-	using Fenravik.Plugins;
-	using FenravikInterface;
-	using FenravikInterface.RemoteProfiles;
+	using Vectir.ConfigTreeView.Config;
+	using Vectir.Logs;
+	using Vectir.Plugins;
+	using VectirInterface;
+	using VectirInterface.RemoteProfiles;
 	
 	public partial class ConfigManager : System.ComponentModel.INotifyPropertyChanged
 	{
 		
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private RemoteProfile GetRemoteProfileInternal(Fenravik.ConfigTreeView.Config.ConfigNode profileNode, System.Windows.Size screenSize)
+		private RemoteProfile GetRemoteProfileInternal(Vectir.ConfigTreeView.Config.ConfigNode profileNode, System.Windows.Size screenSize)
 		{
 			RemoteProfile result = null;
 			try
@@ -132,7 +132,7 @@ namespace Fenravik.ConfigTreeView
 						{
 							this.getRemoteProfileDebug = "Image was null, clearing profile";
 							result = null;
-							Fenravik.Logs.LoggingProxy.WriteLine(((("Remote Designer unable to render profile: " + ConfigUtility.GetProfileName(profileNode)) + " for size: ") + screenSize.ToString()), Fenravik.Logs.LogCategory.Error);
+							Vectir.Logs.LoggingProxy.WriteLine(((("Remote Designer unable to render profile: " + ConfigUtility.GetProfileName(profileNode)) + " for size: ") + screenSize.ToString()), Vectir.Logs.LogCategory.Error);
 						}
 					}
 					else
@@ -188,7 +188,7 @@ namespace Fenravik.ConfigTreeView
 			}
 			catch (System.Exception ex)
 			{
-				Fenravik.Logs.LoggingProxy.WriteLine(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug), Fenravik.Logs.LogCategory.Error);
+				Vectir.Logs.LoggingProxy.WriteLine(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug), Vectir.Logs.LogCategory.Error);
 				System.Diagnostics.Trace.TraceError(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug + " Exception msg: " + ex.Message));
 			}
 			return result;
@@ -201,7 +201,7 @@ namespace Fenravik.ConfigTreeView
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void LoadControlDescriptorsOnUIThread(RemoteProfile profile, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> standardControls, Fenravik.ConfigTreeView.Config.ConfigNode profileNode)
+		private void LoadControlDescriptorsOnUIThread(RemoteProfile profile, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> standardControls, Vectir.ConfigTreeView.Config.ConfigNode profileNode)
 		{
 			ConfigUtility.LoadControlDescriptors(profile, standardControls, profileNode);
 		}
@@ -225,7 +225,7 @@ namespace Fenravik.ConfigTreeView
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void BindNavigationCommands(Fenravik.ConfigTreeView.Config.ConfigNode commandGroupNode, RemoteProfile profile, bool rotated)
+		private void BindNavigationCommands(Vectir.ConfigTreeView.Config.ConfigNode commandGroupNode, RemoteProfile profile, bool rotated)
 		{
 			foreach (ConfigNode navNode in commandGroupNode.SubNodes)
 			{
@@ -237,10 +237,10 @@ namespace Fenravik.ConfigTreeView
 					{
 						if ((navNode.SubNodes[0].NodeType == ConfigNodeType.Event))
 						{
-							if ((((Fenravik.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString != null))
+							if ((((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString != null))
 							{
 								keyBound = true;
-								int keyCode = int.Parse(((Fenravik.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString);
+								int keyCode = int.Parse(((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString);
 								this.BindNavigationKey(navNode, profile, keyCode, rotated);
 							}
 						}
@@ -254,7 +254,7 @@ namespace Fenravik.ConfigTreeView
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void BindNavigationKey(Fenravik.ConfigTreeView.Config.ConfigNode navNode, RemoteProfile profile, int keyCode, bool rotated)
+		private void BindNavigationKey(Vectir.ConfigTreeView.Config.ConfigNode navNode, RemoteProfile profile, int keyCode, bool rotated)
 		{
 			DesktopCommandType commandType;
 			if ((profile.DesktopProfileSettings == null))

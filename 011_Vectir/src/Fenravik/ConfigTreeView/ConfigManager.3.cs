@@ -3,18 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using FenravikInterface;
-using Fenravik.ConfigTreeView.Config;
-using System.Timers;
+using VectirInterface;
+using Vectir.ConfigTreeView.Config;
 using System.Windows;
 using System.Windows.Controls;
-using Fenravik.Logs;
-using Fenravik.Devices;
-using Fenravik.Plugins;
-using Fenravik.Plugins.PluginEvents;
+using Vectir.Logs;
+using Vectir.Plugins;
 using Localization;
 
-namespace Fenravik.ConfigTreeView
+namespace Vectir.ConfigTreeView
 {
     public partial class ConfigManager : INotifyPropertyChanged
     {
@@ -23,12 +20,12 @@ namespace Fenravik.ConfigTreeView
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NewEvent(PluginEvent e)
         {
-            if (e.EventType != FenravikInterface.PluginEventType.FindAndExecuteAction)
+            if (e.EventType != VectirInterface.PluginEventType.FindAndExecuteAction)
             {
                 if (eventSearchDelegate == null)
                     eventSearchDelegate = new ConfigSearch.SearchCompleteDelegate(OnEventSearchComplete);
 
-                FindEventNodes2(configSearch, e.EventString, e.PluginID, FenravikInterface.RemoteProfileEventType.NoProfile, eventSearchDelegate);
+                FindEventNodes2(configSearch, e.EventString, e.PluginID, VectirInterface.RemoteProfileEventType.NoProfile, eventSearchDelegate);
                 return;
             }
 
@@ -40,13 +37,13 @@ namespace Fenravik.ConfigTreeView
                 return;
             }
 
-            if (e.ProfileEventType == FenravikInterface.RemoteProfileEventType.NoProfile || e.ProfileEventType == FenravikInterface.RemoteProfileEventType.Desktop)
+            if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.NoProfile || e.ProfileEventType == VectirInterface.RemoteProfileEventType.Desktop)
             {
                 bool found = false;
 
-                if (GetRemoteProfileType(profileNode) == FenravikInterface.RemoteProfileType.Custom)
+                if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Custom)
                 {
-                    ConfigNode customFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, FenravikInterface.RemoteProfileType.Custom);
+                    ConfigNode customFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, VectirInterface.RemoteProfileType.Custom);
 
                     if (customFolder != null)
                     {
@@ -55,9 +52,9 @@ namespace Fenravik.ConfigTreeView
                         OnEventSearchComplete(nodes, e.ProfileEventType);
                     }
                 }
-                else if (GetRemoteProfileType(profileNode) == FenravikInterface.RemoteProfileType.Desktop)
+                else if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Desktop)
                 {
-                    ConfigNode desktopFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, FenravikInterface.RemoteProfileType.Desktop);
+                    ConfigNode desktopFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, VectirInterface.RemoteProfileType.Desktop);
 
                     if (desktopFolder != null)
                     {
@@ -74,12 +71,12 @@ namespace Fenravik.ConfigTreeView
                 string infoText = EmbeddedBlockVerifier.GetString(3308);
                 infoText += EmbeddedBlockVerifier.GetString(3312);
 
-                if (GetRemoteProfileType(profileNode) == FenravikInterface.RemoteProfileType.Custom)
+                if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Custom)
                 {
                     errorText += EmbeddedBlockVerifier.GetString(3316);
                     infoText += EmbeddedBlockVerifier.GetString(3320);
                 }
-                else if (GetRemoteProfileType(profileNode) == FenravikInterface.RemoteProfileType.Desktop)
+                else if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Desktop)
                 {
                     errorText += EmbeddedBlockVerifier.GetString(3324);
                     infoText += EmbeddedBlockVerifier.GetString(3328);
@@ -137,7 +134,7 @@ namespace Fenravik.ConfigTreeView
                 ShowMessageOnUIThread(infoText);
                 ReportErrorMessage(errorText);
             }
-            else if (e.ProfileEventType == FenravikInterface.RemoteProfileEventType.Command)
+            else if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.Command)
             {
                 if (e.MenuName == null)
                     return;

@@ -10,13 +10,13 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using Fenravik.ConfigTreeView.Config;
-using Fenravik.Logs;
-using Fenravik.Plugins;
-using FenravikInterface;
-using FenravikInterface.RemoteProfiles;
+using Vectir.ConfigTreeView.Config;
+using Vectir.Logs;
+using Vectir.Plugins;
+using VectirInterface;
+using VectirInterface.RemoteProfiles;
 
-namespace Fenravik.ConfigTreeView {
+namespace Vectir.ConfigTreeView {
     /**
 	 * @brief	Manager, handles config updates from interested sources.
 	 *

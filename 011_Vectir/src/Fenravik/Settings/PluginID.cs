@@ -1,4 +1,4 @@
-namespace Fenravik.Settings
+namespace Vectir.Settings
 {
     public static class PluginID
     {

@@ -2,9 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics;
-using Fenravik.ControlLib.Controls;
+using Vectir.ControlLib.Controls;
 
-namespace Fenravik.Wizard
+namespace Vectir.Wizard
 {
     /// <summary>
     /// Interaction logic for PageSelectMobilePhone.xaml
@@ -216,7 +216,7 @@ namespace Fenravik.Wizard
             }
             catch (Exception)
             {
-                FenravikMessageBoxes.ShowWarning("Unable to open location.");
+                VectirMessageBoxes.ShowWarning("Unable to open location.");
             }
         }
 

@@ -1,13 +1,11 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Vectir.Core;
-using Vectir.Core.AppVersion;
 using Vectir.ConfigTreeView.Config;
 using Vectir.ControlLib;
 using Vectir.Plugins;
 using Vectir.SetupTreeView;
 using Vectir.SetupTreeView.Setup;
-using IVectir;
 
 namespace Vectir.ConfigTreeView
 {

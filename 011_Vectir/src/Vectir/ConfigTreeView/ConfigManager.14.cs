@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using System.Windows;
-using Vectir.ControlLib.Logic;
 using System.Windows.Threading;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -16,7 +15,6 @@ using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using Vectir.ControlLib.Controls;
 using RemoteDesigner.Controls;
-using IVectir;
 using Vectir.Wizard;
 #endregion
 namespace Vectir.ConfigTreeView

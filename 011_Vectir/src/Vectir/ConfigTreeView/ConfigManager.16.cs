@@ -13,7 +13,6 @@ using System.Drawing;
 using System.Windows.Controls;
 using RemoteDesigner.Controls;
 using VectirInterface;
-using Vectir.Controls;
 using Vectir.Plugins;
 using Vectir.Settings;
 using Vectir.Core;

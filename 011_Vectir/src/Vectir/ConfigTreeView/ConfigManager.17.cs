@@ -16,7 +16,6 @@ using Vectir.Plugins;
 using Vectir.SetupTreeView;
 using Vectir.SetupTreeView.Setup;
 using RemoteDesigner.Controls;
-using RemoteDesigner.Database;
 using VectirInterface;
 using VectirInterface.RemoteProfiles;
 using Binary = System.Runtime.Serialization.Formatters.Binary;

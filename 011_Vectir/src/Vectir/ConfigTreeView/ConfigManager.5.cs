@@ -4,11 +4,7 @@ using System.Windows;
 using System.Windows.Documents;
 using RemoteDesigner;
 using RemoteDesigner.Menu;
-using Vectir.ConfigTreeView.Rule;
-using Vectir.Core.Config;
-using Vectir.MacroEvents;
 using Vectir.Macros;
-using Vectir.RemoteMenus;
 using Vectir.ConfigTreeView.Config;
 using Vectir.Settings;
 using TabItem = System.Windows.Controls.TabItem;
@@ -297,7 +293,7 @@ namespace Vectir.ConfigTreeView
                 {
                     if (ConfigSearch.ContainsRepeat(e))
                     {
-                        Dialogs.MessageDialog("Only one repeat item permitted per macro.");
+                        ShowWarningMessage("Only one repeat item permitted per macro.");
                         return;
                     }
 

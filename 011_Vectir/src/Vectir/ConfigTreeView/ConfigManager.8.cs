@@ -8,14 +8,9 @@ namespace Vectir.ConfigTreeView
     using Config;
     using Events;
     using Vectir.Plugins;
-    using MainWindow.Serializable.UserForms;
     using Vectir.ControlLib.Controls;
-    using Vectir.UserForms;
     using VectirInterface;
     using VectirInterface.RemoteProfiles;
-    using MainWindow.Serializable.Interface;
-    using Vectir.Core2.Utilities;
-    using Vectir.DataControls.UserForms;
     using System.Windows.Controls;
     using Vectir.MessageText;
     using Localization;

@@ -1,4 +1,3 @@
-using Avigilon.ClientCore;
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -18,7 +17,7 @@ namespace Vectir.ConfigTreeView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DatabaseAssemblyInfo()
         {
-            Assembly assembly = typeof(Avigilon.ClientCore.AvigilonCore).Assembly;
+            Assembly assembly = typeof(VectirInterface.IVectir).Assembly;
             if (assembly != null)
             {
                 iVectirAsVersion = assembly.GetName().Version;
@@ -33,7 +32,7 @@ namespace Vectir.ConfigTreeView
             {
                 rDesAsVersion = assembly.GetName().Version;
             }
-            assembly = typeof(Vectir.Core3.BasicDevice).Assembly;
+            assembly = typeof(Vectir.Plugins.PluginManager).Assembly;
             if (assembly != null)
             {
                 core3AsVersion = assembly.GetName().Version;

@@ -8,10 +8,6 @@ namespace Vectir.Settings {
     using System.Windows.Forms;
     using Vectir.ControlLib.Controls;
     using Vectir.Core;
-    using Vectir.Core.Loggers.ORMLib;
-    using Vectir.Languages;
-    using Vectir.RemoteSupport;
-    using Vectir.Settings.Settings;
 
     #endregion
 

@@ -26,6 +26,16 @@ namespace Vectir.Settings
             userErrorWarned = false;
         }
 
+        public const string SETTING_START_ON_WINDOWS = "__StartOnWindows__";
+        public const string SETTING_MINIMISE_ON_WINDOWS_START = "__StartMinimized__";
+        public const string SETTING_MINIMISE_TO_SYS_TRAY = "__HideTaskbar__";
+        public const string SETTING_MINIMISE_TO_SYS_TRAY_ON_CLOSE = "__MinimiseToTrayOnClose__";
+        public const string SETTING_SHOW_SPLASH = "__ShowSplash__";
+        public const string SETTING_AUTO_UPDATE = "__CheckUpdates__";
+        public const string SETTING_EVENT_LOGGING = "__EventLogging__";
+        public const string VALUE_YES = "YES";
+        public const string VALUE_NO = "NO";
+
         private static VectirSettings settings;
         private static bool userErrorWarned;
         private static bool settingLoadError;

@@ -11,7 +11,6 @@ using System.ComponentModel;
 using VectirInterface;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using Vectir.Banzai;
 
 namespace Vectir.SetupTreeView
 {

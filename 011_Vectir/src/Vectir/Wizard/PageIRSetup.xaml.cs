@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Vectir.ControlLib.IRDevice;
-using Vectir.Core3.Device.Bluetooth;
-using Vectir.Core4.Device;
 using Vectir.Resources;
 
 namespace Vectir.Wizard

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using System.Collections.ObjectModel;
 using Vectir.ControlLib.Controls;
-using Vectir.Core3.Models;
 
 namespace Vectir.Wizard
 {

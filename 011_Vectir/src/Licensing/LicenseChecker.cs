@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.IO.IsolatedStorage;
+using Hosting;
+using Licensing;
+
+namespace Vectir
+{
+    /// <summary>
+    /// The program's licence and trial state. A new installation runs in a trial of
+    /// TRIAL_PERIOD_DAYS days from its first start; it is licensed only while the licence
+    /// component holds a licence in force. The machine code is the licence provider's hash of
+    /// this machine's values, chosen by the six flags.
+    /// </summary>
+    public static class LicenseChecker
+    {
+        public const int TRIAL_PERIOD_DAYS = 30;
+        private const string TRIAL_FILE = "trial.dat";
+        private static bool[] machineCodeFlags = { true, true, false, true, true, false };
+
+        public static bool IsLicensed
+        {
+            get { return LicenseStorage.LicenseInForce != null; }
+        }
+
+        public static string LicensedUser
+        {
+            get { return ActivationLicenseProvider.LicensedUser; }
+        }
+
+        public static string LicensedCompany
+        {
+            get { return ActivationLicenseProvider.LicensedCompany; }
+        }
+
+        /// <summary>
+        /// The days of the trial left; below 0 once the trial is over.
+        /// </summary>
+        public static int TrialDaysLeft
+        {
+            get
+            {
+                DateTime start = DateTime.Today;
+                using (IsolatedStorageFile store = GetStore())
+                {
+                    if (store.FileExists(TRIAL_FILE))
+                    {
+                        using (StreamReader reader = new StreamReader(new IsolatedStorageFileStream(TRIAL_FILE, FileMode.Open, FileAccess.Read, store)))
+                        {
+                            start = new DateTime(long.Parse(reader.ReadLine()));
+                        }
+                    }
+                }
+                return TRIAL_PERIOD_DAYS - (DateTime.Today - start).Days;
+            }
+        }
+
+        /// <summary>
+        /// Records the first start of a new installation, the start of its trial.
+        /// </summary>
+        public static void BeginTrial()
+        {
+            using (IsolatedStorageFile store = GetStore())
+            {
+                if (!store.FileExists(TRIAL_FILE))
+                {
+                    using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream(TRIAL_FILE, FileMode.CreateNew, FileAccess.Write, store)))
+                    {
+                        writer.WriteLine(DateTime.Today.Ticks);
+                    }
+                }
+            }
+        }
+
+        public static string GetMachineCode(bool e, bool ap, bool aq, bool ar, bool @as, bool at)
+        {
+            return ActivationLicenseProvider.ComputeHashStringA(e, ap, aq, ar, @as, at);
+        }
+
+        /// <summary>
+        /// Chooses the machine values that the machine code sent with a licence key is made of.
+        /// </summary>
+        public static void ApplyFlags(bool e, bool ap, bool aq, bool ar, bool @as, bool at)
+        {
+            machineCodeFlags = new bool[] { e, ap, aq, ar, @as, at };
+        }
+
+        public static string MachineCode
+        {
+            get
+            {
+                bool[] f = machineCodeFlags;
+                return GetMachineCode(f[0], f[1], f[2], f[3], f[4], f[5]);
+            }
+        }
+
+        private static IsolatedStorageFile GetStore()
+        {
+            return IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+        }
+    }
+}
