@@ -31,7 +31,7 @@ namespace Vectir
                 reader.XmlResolver = null;
                 if (reader != null)
                 {
-                    FenravikHelpFileCreator.CheckCreateFile(reader);
+                    reader.MoveToContent();
                 }
             }
             catch(Exception)
@@ -60,7 +60,7 @@ namespace Vectir
             {
                 trialMessageDisplayed = true;
                 string str = "";
-                string growl = FenravikAppRegistryClass.EnterRegistrationKeyButtonText;
+                string growl = Vectir.Domain.AppRegistry.EnterRegistrationKeyButtonText;
                 if (daysLeft > 1)
                 {
                     str = "You have " + daysLeft + " days left in your Fenravik trial period." + growl;
@@ -87,7 +87,7 @@ namespace Vectir
             expanderLogs.Height = 170;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowLogsKey, "1");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey, "1");
                 textBoxLog.Text = logStr;
                 scrollviewLog.ScrollToEnd();
             }
@@ -98,7 +98,7 @@ namespace Vectir
             expanderLogs.Height = 25;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowLogsKey, "0");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey, "0");
             }
         }
 
@@ -114,7 +114,7 @@ namespace Vectir
         private void expanderSetupOptions_Collapsed(object sender, RoutedEventArgs e)
         {
             expanderSetupOptions.Height = 25;
-            FenravikAppRegistryClass.UpdateRegBinaryValue(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "0");
+            SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "0");
         }
         #endregion Expander events
         #region Properties
@@ -198,14 +198,14 @@ namespace Vectir
             {
                 go = false;
             }
-            else if (setupMngr.SelectedNode.NodeType == SetupTreeView.SetupNodeType.Folder)
+            else if (setupMngr.SelectedNode.NodeType != SetupTreeView.SetupNodeType.SetupOption)
             {
                 go = false;
             }
 
             if (go)
             {
-                setupMngr.ShowPluginOptions(setupMngr.SelectedNode);
+                setupMngr.ShowPluginDialog(setupMngr.SelectedNode);
             }
             else
             {
@@ -237,12 +237,12 @@ namespace Vectir
                 MessageBox.Show("Please select an item in the configuration tree.");
                 return;
             }
-            if (!cfgMngr.SetupIndex(setupTree.SelectedItem, configTree.SelectedItem))
+            if (!cfgMngr.IsDropSetupNodeOk(setupTree.SelectedItem, configTree.SelectedItem))
             {
                 MessageBox.Show("This type of configination setup index is not supported.");
                 return;
             }
-            cfgMngr.AddConfigNode(setupTree.SelectedItem, configTree.SelectedItem, false);
+            cfgMngr.DropSetupNode(setupTree.SelectedItem, configTree.SelectedItem, false);
         }
         #endregion
         #region TreeManagement
@@ -253,7 +253,7 @@ namespace Vectir
         {
             if (e.ButtonState == MouseButtonState.Pressed)
             {
-                setupMngr.RefreshSetupNode();
+                setupMngr.SetupNodeDoubleClicked();
             }
         }
 
@@ -272,14 +272,14 @@ namespace Vectir
                     ConfigTreeView.Config.ConfigNode cfgNode = null;
                     try
                     {
-                        cfgNode = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                        cfgNode = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigNode));
                     }
                     catch(Exception)
                     {
                     }
-                    if (cfgNode != null && cfgMngr.DropEvent(cfgNode))
+                    if (cfgNode != null && cfgMngr.DropConfigNode(cfgNode))
                     {
-                        cfgMngr.RefrestItemTree(cfgNode);
+                        configTree.Refresh();
                     }
                 }
                 e.Handled = true;
@@ -298,9 +298,9 @@ namespace Vectir
             }
             if (setupNode != null)
             {
-                if (cfgMngr.SetupIndex(setupNode, src))
+                if (cfgMngr.IsDropSetupNodeOk(setupNode, src))
                 {
-                    cfgMngr.AddConfigNode(setupNode, src, true);
+                    cfgMngr.DropSetupNode(setupNode, src, true);
                 }
                 e.Handled = true;
                 return;
@@ -308,15 +308,15 @@ namespace Vectir
 
             try
             {
-                dst = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                dst = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigNode));
             }
             catch (Exception)
             {
             }
 
-            if (dst != null && !object.ReferenceEquals(dst, src) && cfgMngr.CanDropConfigInfo(dst, src))
+            if (dst != null && !object.ReferenceEquals(dst, src) && cfgMngr.IsDropConfigNodeOk(dst, src))
             {
-                cfgMngr.DropConfigInfo(dst, src);
+                cfgMngr.DropConfigNode(dst, src);
             }
 
             e.Handled = true;
@@ -359,9 +359,9 @@ namespace Vectir
                 node.NodeType == ConfigNodeType.Command ||
                 node.NodeType == ConfigNodeType.DataSource)
             {
-                if (node.ParentConfigNode != null)
+                if (node.ParentNode != null)
                 {
-                    configTree.TryFindNode(node.ParentConfigNode).Expanded = true;
+                    configTree.TryFindNode(node.ParentNode).IsExpanded = true;
                 }
             }
 

@@ -68,11 +68,6 @@ namespace Vectir
             dtLastUpdateCheck = new DateTime(2000, 1, 1);
 
             this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
-            this.MouseLeave += new MouseEventHandler(VectirWindow_MouseLeave);
-            this.GotFocus += new RoutedEventHandler(VectirWindow_GotFocus);
-            this.LostFocus += new RoutedEventHandler(VectirWindow_LostFocus);
-            this.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(VectirWindow_GotKeyboardFocus);
-            this.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(VectirWindow_LostKeyboardFocus);
 
             this.Cursor = Cursors.Wait;
 
@@ -137,7 +132,7 @@ namespace Vectir
 
             startupProgress = 4;
 
-            if (CheckDatabase() == false)
+            if (ConfigManager.CheckVectirDatabase() == false)
             {
                 startupProgress = 5;
                 dbError = true;
@@ -174,7 +169,7 @@ namespace Vectir
 
             startupProgress = 8;
 
-            cfgMngr.Initialize();
+            cfgMngr.LoadVectirConfig();
 
             startupProgress = 9;
 
@@ -201,14 +196,13 @@ namespace Vectir
             startupProgress = 12;
 
             setupMngr = (SetupManager)this.FindName("setupManager");
-            setupMngr.SetSetupTree(setupTree);
+            setupMngr.SetupTreeView = setupTree;
 
             startupProgress = 13;
 
             cmndHandler = new MainCommandBinder(cfgMngr, configTree, eventManager, setupMngr, setupTree);
-            cmndHandler.SetVersion(System.Reflection.Assembly.GetEntryAssembly().GetName().Version);
 
-            cfgMngr.AddConfigNodeAdded(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
+            cfgMngr.BindConfigNodeAddedDelegate(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
 
             startupProgress = 14;
 

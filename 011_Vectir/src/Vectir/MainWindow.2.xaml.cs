@@ -83,7 +83,7 @@ namespace Vectir
       [MethodImpl( MethodImplOptions.NoInlining )]
       private void OnEventSetupMethod( PluginEvent e )
       {
-         cfgMngr.AddEventRespNode( e, e.PluginName + EmbeddedBlockVerifier.GetString( 2060 ) );
+         cfgMngr.OnEventSetup( e, e.PluginName + EmbeddedBlockVerifier.GetString( 2060 ) );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -178,7 +178,7 @@ namespace Vectir
       {
          eventManager.EventMode = EventMode.Allow;
          ControlAdapter.SetImageSource( eventModeImage, GetToolbarImage( EmbeddedBlockVerifier.GetString( 2072 ) ) );
-         Log.Print( EmbeddedBlockVerifier.GetString( 2076 ), LogCategory.General );
+         Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2076 ), LogCategory.General );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -186,7 +186,7 @@ namespace Vectir
       {
          eventManager.EventMode = EventMode.Disallow;
          ControlAdapter.SetImageSource( eventModeImage, GetToolbarImage( EmbeddedBlockVerifier.GetString( 2080 ) ) );
-         Log.Print( EmbeddedBlockVerifier.GetString( 2084 ), LogCategory.General );
+         Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2084 ), LogCategory.General );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -285,7 +285,7 @@ namespace Vectir
       {
          if( IsShutdownBlocked() )
          {
-            Log.Print( EmbeddedBlockVerifier.GetString( 2128 ) );
+            Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2128 ), LogCategory.General );
             return;
          }
 
@@ -296,15 +296,15 @@ namespace Vectir
       [MethodImpl( MethodImplOptions.NoInlining )]
       private void ShutdownThread()
       {
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2132 ) );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2136 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2132 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2136 ) );
          cfgMngr.Close();
          WriteRegAppState( 0 );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2140 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2140 ) );
 
          PluginCloseLogDelegate closeLog = new PluginCloseLogDelegate( OnPluginCloseMessage );
          pluginMngr.ClosePlugins( closeLog );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2144 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2144 ) );
 
          Closing -= new CancelEventHandler( MainWindow_Closing );
          ShutdownRequestHandler shutdownRequest = new ShutdownRequestHandler( ShutdownRequest );

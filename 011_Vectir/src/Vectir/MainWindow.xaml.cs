@@ -30,7 +30,7 @@ namespace Vectir
             }
             else
             {
-                SettingsManager.SetPluginSetting(profileId, key, pwd);
+                SettingsManager.SavePluginSetting(profileId, key, pwd);
             }
             return true;
         }
@@ -104,7 +104,7 @@ namespace Vectir
 
         private void ImportProfilesOnUIThreadMethod(string fileName, string profileName)
         {
-            cfgMngr.ImportProfiles(fileName, profileName, false);
+            cfgMngr.ImportFile(fileName, profileName, false);
         }
 
         private void MainWindow_Activated(object sender, EventArgs e)
@@ -126,7 +126,7 @@ namespace Vectir
                 if ((DateTime.Now - this.dtLastUpdateCheck).TotalHours > 12)
                 {
                     this.dtLastUpdateCheck = DateTime.Now;
-                    cmndHandler.CheckForUpdates(true);
+                    cmndHandler.CheckVersions(true);
                 }
             }
             
@@ -221,6 +221,8 @@ namespace Vectir
 
         private void setupWindow_Closed(object sender, EventArgs e)
         {
+            setupMngr.EndBlockingMode();
+
             ///HACK.. on some PC's it is not bring back to the forefront
             this.Topmost = true;
             this.Focus();
@@ -231,37 +233,36 @@ namespace Vectir
 
         private void OnSetupWizardFinished(WizardResults results)
         {
-            if (results.StartedFromMenu == true)
+            bool phoneSelected = results.BluetoothEnabled || results.WiFiEnabled;
+
+            if (IsFirstInstall() == false)
             {
-                if ((results.CopyFile == true) || (results.RestoreFile == true))
+                if (phoneSelected)
                 {
-                    cfgMngr.ImportProfiles(results.FilePath, false);
+                    cfgMngr.ImportDefaultProfiles(results.SelectedPhone, false);
                 }
 
-                if (results.SetupWiFi == true)
+                if (results.AutoSetupWiFi == true)
                 {
                     pluginMngr.AutoSetupWiFi();
                 }
                 return;
             }
 
-            if (results.Finished == false)
+            if (results.WizardComplete == false)
                 return;
 
             string restartStr = "";
 
-            if (results.CopyFile == true)
+            if (phoneSelected)
                 restartStr = "Installation Complete.";
 
-            if (results.RestoreFile == true)
-                restartStr += "\n\nThe application will now re-start.";
-
-            if (results.ConnectPhone == true)
+            if (results.BluetoothEnabled == true)
                 restartStr += "\nYour phone is registered for mobile automation.";
 
-            if ((results.CopyFile == true) || (results.RestoreFile == true))
+            if (phoneSelected)
             {
-                cfgMngr.ImportProfiles(results.FilePath, true);
+                cfgMngr.ImportDefaultProfiles(results.SelectedPhone, true);
                 restartStr = restartStr + "\nYour " + ((int)results.SelectedPhone).ToString();
             }
 

@@ -14,7 +14,7 @@ namespace Vectir
 	{
 		public TrialRemainingDialog(string messageText)
 		{
-			InitializeDialog(this);
+			PrepareDialog(this);
 			this.InitializeComponent();
 			this.txtBlockMessage.Text = messageText;
 		}

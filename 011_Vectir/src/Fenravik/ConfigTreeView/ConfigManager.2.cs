@@ -18,29 +18,28 @@ namespace Vectir.ConfigTreeView
 	{
 		
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private RemoteProfile GetRemoteProfileInternal(Vectir.ConfigTreeView.Config.ConfigNode profileNode, System.Windows.Size screenSize)
+		private RemoteProfile GetRemoteProfileInternal(Vectir.ConfigTreeView.Config.ConfigNode profileNode, System.Windows.Size screenSize, Version clientVersion)
 		{
 			RemoteProfile result = null;
 			try
 			{
 				this.getRemoteProfileDebug = "Getting profile control";
-				if (((profileNode.Control == null) == false))
+				if (((profileNode.RmteProfile == null) == false))
 				{
 					this.getRemoteProfileDebug = "Profile not null";
-					result = ((RemoteProfile)(profileNode.Control));
-					result.Name = ConfigUtility.GetProfileName(profileNode);
-					result.FromFenravikPhone = false;
-					ConfigNode closeNode = ((ConfigNode)(this.configSearch.GetCloseProfileNode(profileNode)));
+					result = ((RemoteProfile)(profileNode.RmteProfile));
+					result.ProfileName = profileNode.ItemName;
+					ConfigNode closeNode = ((ConfigNode)(this.configSearch.GetCloseProfileCommand(profileNode)));
 					if ((closeNode != null))
 					{
-						result.CloseCommand = this.configSearch.GetCommandTypeFromNode(closeNode);
+						result.CloseProfileKey = this.configSearch.GetCloseProfileKeyCommand(closeNode);
 					}
 					else
 					{
-						result.CloseCommand = RemoteProfile.NoCloseCommand;
+						result.CloseProfileKey = RemoteProfile.NoCloseCommand;
 					}
 					this.getRemoteProfileDebug = "Querying profile type";
-					if ((result.ProfileType == RemoteProfileType.FenravikPhone))
+					if ((result.ProfileType == RemoteProfileType.Custom))
 					{
 						this.getRemoteProfileDebug = "VecMobile profile type";
 						List<MobileControl> standardControls = new List<MobileControl>();
@@ -51,12 +50,12 @@ namespace Vectir.ConfigTreeView
 						{
 							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), new System.Windows.Forms.MethodInvoker(delegate
 							{
-								imgObj = this.GetProfileImageOnUIThread(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.Control)), screenSize, standardControls, dialogControls);
+								imgObj = this.GetProfileImageOnUIThread(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)), screenSize, standardControls, dialogControls, clientVersion);
 							}));
 						}
 						else
 						{
-							imgObj = RemoteDesigner.Renderer.GetProfileImage(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.Control)), screenSize, standardControls, dialogControls);
+							imgObj = RemoteDesigner.Renderer.GetProfileImage(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)), screenSize, standardControls, dialogControls, clientVersion);
 						}
 						if ((imgObj != null))
 						{
@@ -132,12 +131,12 @@ namespace Vectir.ConfigTreeView
 						{
 							this.getRemoteProfileDebug = "Image was null, clearing profile";
 							result = null;
-							Vectir.Logs.LoggingProxy.WriteLine(((("Remote Designer unable to render profile: " + ConfigUtility.GetProfileName(profileNode)) + " for size: ") + screenSize.ToString()), Vectir.Logs.LogCategory.Error);
+							Vectir.Logs.Logger.WriteEntry(((("Remote Designer unable to render profile: " + profileNode.ItemName) + " for size: ") + screenSize.ToString()), Vectir.Logs.LogCategory.Error);
 						}
 					}
 					else
 					{
-						if ((result.ProfileType == RemoteProfileType.FenravikDesktop))
+						if ((result.ProfileType == RemoteProfileType.Desktop))
 						{
 							this.getRemoteProfileDebug = "VecDesktop";
 							if ((profileNode.SubNodes.Count >= 2))
@@ -160,7 +159,7 @@ namespace Vectir.ConfigTreeView
 							this.getRemoteProfileDebug = "Getting the dialog controls";
 							List<MobileControl> dialogControls = new List<MobileControl>();
 							DialogControlsCallback dialogControlsCallback = new DialogControlsCallback(this.GetDialogControlsOnUIThread);
-							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), dialogControlsCallback, ((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.Control)).ProfileDialogs, new object[] { dialogControls });
+							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), dialogControlsCallback, ((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)).ProfileDialogs, new object[] { dialogControls });
 							this.getRemoteProfileDebug = "Creating the profile dialog list";
 							if ((result.Dialogs == null))
 							{
@@ -183,21 +182,21 @@ namespace Vectir.ConfigTreeView
 				}
 				else
 				{
-					this.getRemoteProfileDebug = (this.getRemoteProfileDebug + "Profile is not null. " + result.Name + ". Control Descriptors: null shows not null");
+					this.getRemoteProfileDebug = (this.getRemoteProfileDebug + "Profile is not null. " + result.ProfileName + ". Control Descriptors: null shows not null");
 				}
 			}
 			catch (System.Exception ex)
 			{
-				Vectir.Logs.LoggingProxy.WriteLine(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug), Vectir.Logs.LogCategory.Error);
+				Vectir.Logs.Logger.WriteEntry(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug), Vectir.Logs.LogCategory.Error);
 				System.Diagnostics.Trace.TraceError(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug + " Exception msg: " + ex.Message));
 			}
 			return result;
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private System.Windows.Controls.Image GetProfileImageOnUIThread(RemoteDesigner.Controls.SerializableMobileControl profileControl, System.Windows.Size screenSize, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> standardControls, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> dialogControls)
+		private System.Windows.Controls.Image GetProfileImageOnUIThread(RemoteDesigner.Controls.SerializableMobileControl profileControl, System.Windows.Size screenSize, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> standardControls, System.Collections.Generic.List<RemoteDesigner.Controls.MobileControl> dialogControls, Version clientVersion)
 		{
-			return RemoteDesigner.Renderer.GetProfileImage(profileControl, screenSize, standardControls, dialogControls);
+			return RemoteDesigner.Renderer.GetProfileImage(profileControl, screenSize, standardControls, dialogControls, clientVersion);
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -233,14 +232,14 @@ namespace Vectir.ConfigTreeView
 				if (((navNode.SubNodes != null) 
 							&& (navNode.SubNodes.Count == 1)))
 				{
-					if (((navNode.SubNodes[0].Control == null) == false))
+					if (((navNode.SubNodes[0].Event == null) == false))
 					{
 						if ((navNode.SubNodes[0].NodeType == ConfigNodeType.Event))
 						{
-							if ((((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString != null))
+							if ((((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Event)).EventString != null))
 							{
 								keyBound = true;
-								int keyCode = int.Parse(((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Control)).EventString);
+								int keyCode = int.Parse(((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Event)).EventString);
 								this.BindNavigationKey(navNode, profile, keyCode, rotated);
 							}
 						}
@@ -262,7 +261,7 @@ namespace Vectir.ConfigTreeView
 				global::System.Windows.MessageBox.Show("Desktop profile settings are missing.");
 				return;
 			}
-			commandType = this.configSearch.GetCommandTypeFromNode(navNode);
+			commandType = navNode.DesktopCommand;
 			switch (commandType)
 			{
 				case DesktopCommandType.MoveRight:

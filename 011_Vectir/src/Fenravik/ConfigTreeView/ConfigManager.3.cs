@@ -20,12 +20,12 @@ namespace Vectir.ConfigTreeView
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NewEvent(PluginEvent e)
         {
-            if (e.EventType != VectirInterface.PluginEventType.FindAndExecuteAction)
+            if (e.EventType != VectirInterface.PluginEventType.RemoteProfile)
             {
                 if (eventSearchDelegate == null)
                     eventSearchDelegate = new ConfigSearch.SearchCompleteDelegate(OnEventSearchComplete);
 
-                FindEventNodes2(configSearch, e.EventString, e.PluginID, VectirInterface.RemoteProfileEventType.NoProfile, eventSearchDelegate);
+                FindEventNodes2(configSearch, e.EventString, e.PluginID, default(VectirInterface.RemoteProfileEventType), eventSearchDelegate);
                 return;
             }
 
@@ -37,13 +37,13 @@ namespace Vectir.ConfigTreeView
                 return;
             }
 
-            if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.NoProfile || e.ProfileEventType == VectirInterface.RemoteProfileEventType.Desktop)
+            if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.Key || e.ProfileEventType == VectirInterface.RemoteProfileEventType.KeyReleased)
             {
                 bool found = false;
 
-                if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Custom)
+                if (GetRemoteProfileType(profileNode) == RemoteProfileType.Custom)
                 {
-                    ConfigNode customFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, VectirInterface.RemoteProfileType.Custom);
+                    ConfigNode customFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, RemoteProfileType.Custom);
 
                     if (customFolder != null)
                     {
@@ -52,9 +52,9 @@ namespace Vectir.ConfigTreeView
                         OnEventSearchComplete(nodes, e.ProfileEventType);
                     }
                 }
-                else if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Desktop)
+                else if (GetRemoteProfileType(profileNode) == RemoteProfileType.Desktop)
                 {
-                    ConfigNode desktopFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, VectirInterface.RemoteProfileType.Desktop);
+                    ConfigNode desktopFolder = (ConfigNode)GetProfileKeyCommandsFolder2(configSearch, profileNode, RemoteProfileType.Desktop);
 
                     if (desktopFolder != null)
                     {
@@ -71,12 +71,12 @@ namespace Vectir.ConfigTreeView
                 string infoText = EmbeddedBlockVerifier.GetString(3308);
                 infoText += EmbeddedBlockVerifier.GetString(3312);
 
-                if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Custom)
+                if (GetRemoteProfileType(profileNode) == RemoteProfileType.Custom)
                 {
                     errorText += EmbeddedBlockVerifier.GetString(3316);
                     infoText += EmbeddedBlockVerifier.GetString(3320);
                 }
-                else if (GetRemoteProfileType(profileNode) == VectirInterface.RemoteProfileType.Desktop)
+                else if (GetRemoteProfileType(profileNode) == RemoteProfileType.Desktop)
                 {
                     errorText += EmbeddedBlockVerifier.GetString(3324);
                     infoText += EmbeddedBlockVerifier.GetString(3328);
@@ -134,7 +134,7 @@ namespace Vectir.ConfigTreeView
                 ShowMessageOnUIThread(infoText);
                 ReportErrorMessage(errorText);
             }
-            else if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.Command)
+            else if (e.ProfileEventType == VectirInterface.RemoteProfileEventType.Menu)
             {
                 if (e.MenuName == null)
                     return;
@@ -207,11 +207,11 @@ namespace Vectir.ConfigTreeView
             {
                 foreach (ConfigNode subNode in configNode.SubNodes)
                 {
-                    if (subNode.Type == ConfigNodeType.DataSink)
+                    if (subNode.NodeType == ConfigNodeType.DataSink)
                     {
                         currentDataSinkNode = subNode;
                     }
-                    else if (subNode.Type == ConfigNodeType.DataSource)
+                    else if (subNode.NodeType == ConfigNodeType.DataSource)
                     {
                         sourceDataSinkNode = subNode;
                     }
@@ -221,14 +221,14 @@ namespace Vectir.ConfigTreeView
             if (currentDataSinkNode == null || sourceDataSinkNode == null)
                 return;
 
-            if (currentDataSinkNode.Descriptor == null)
+            if (currentDataSinkNode.DataDescriptor == null)
                 return;
 
             if (IsNodeEnabled(currentDataSinkNode) == false)
                 return;
 
-            DataSourceDataWrapper dataSourceDataWrapper = new DataSourceDataWrapper(((DataSinkSourceDescriptor)sourceDataSinkNode.Descriptor).DataID, itemValue);
-            iPluginManager.SetData(dataSourceDataWrapper, ((DataSinkSourceDescriptor)currentDataSinkNode.Descriptor).PluginID, ((DataSinkSourceDescriptor)currentDataSinkNode.Descriptor).DataID, ((DataSinkSourceDescriptor)currentDataSinkNode.Descriptor).TypeOfPlugin);
+            DataSourceDataWrapper dataSourceDataWrapper = new DataSourceDataWrapper(((DataSinkSourceDescriptor)sourceDataSinkNode.DataDescriptor).DataID, itemValue);
+            iPluginManager.SetData(dataSourceDataWrapper, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).PluginID, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).DataID, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).TypeOfPlugin);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -241,7 +241,7 @@ namespace Vectir.ConfigTreeView
                 canEnable = true;
             }
 
-            if (configNode.Type == ConfigNodeType.Event && configNode.ParentNode.Type == ConfigNodeType.Command && IsMacroParent(configNode))
+            if (configNode.NodeType == ConfigNodeType.Event && configNode.ParentNode.NodeType == ConfigNodeType.Command && IsMacroParent(configNode))
             {
                 canEnable = false;
             }

@@ -255,7 +255,7 @@ namespace Vectir.ConfigTreeView {
 
         // Gets a remoteprofile from a backing config node
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RemoteProfile GetRemoteProfile(string name, Size size) {
+        public RemoteProfile GetRemoteProfile(string name, Size size, Version clientVersion) {
             RemoteProfile rp = null;
             ConfigNode configNode = null;
             string errorDetails = null;
@@ -278,7 +278,7 @@ namespace Vectir.ConfigTreeView {
 
             // We lock this code path, so we dont get multiple requests overwiting the connections.
             if (Monitor.TryEnter(getRemoteProfileLock)) {
-                rp = GetRemoteProfileInternal(configNode, size);
+                rp = GetRemoteProfileInternal(configNode, size, clientVersion);
                 Monitor.Exit(getRemoteProfileLock);
             } else {
                 getRemoteProfileDebug = EmbeddedBlockVerifier.GetString(2704);

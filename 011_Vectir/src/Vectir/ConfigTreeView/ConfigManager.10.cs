@@ -33,7 +33,7 @@ namespace Vectir.ConfigTreeView
 
                 if(flag && node != null)
                 {
-                    if(!IsDataCompatible(GetDataSinkType(node), ((DataSinkSourceDescriptor)setupNode.NodeDescriptor).DataType))
+                    if(!IsDataCompatible(GetDataSinkType(node), ((DataSinkSourceDescriptor)setupNode.DataDescriptor).DataType))
                     {
                         flag = false;
                         ShowWarningMessage(string.Empty);
@@ -196,7 +196,7 @@ namespace Vectir.ConfigTreeView
             switch(targ.NodeType)
             {
                 case ConfigNodeType.Group:
-                    if(targ.GroupType == ConfigGroupType.DesktopMacroCommands || targ.GroupType == ConfigGroupType.MacroCommands)
+                    if(targ.GroupType == ConfigGroupType.DesktopStandardCommands || targ.GroupType == ConfigGroupType.MacroCommands)
                     {
                         node = targ;
                     }
@@ -232,7 +232,7 @@ namespace Vectir.ConfigTreeView
         {
             ConfigNode node = null;
 
-            if (targ.NodeType == ConfigNodeType.Group && targ.GroupType == ConfigGroupType.DesktopMacroCommands)
+            if (targ.NodeType == ConfigNodeType.Group && targ.GroupType == ConfigGroupType.DesktopStandardCommands)
             {
                 node = targ;
             }
@@ -253,7 +253,7 @@ namespace Vectir.ConfigTreeView
             {
                 if (targ.GroupType == ConfigGroupType.MacroCommands)
                 {
-                    var macroItem = (ConfigMacroItem)con;
+                    var macroItem = (ConfigNode)con;
                     if (macroItem.MacroItemType == ConfigMacroItemType.Delay)
                     {
                         node = targ;
@@ -266,7 +266,7 @@ namespace Vectir.ConfigTreeView
             }
             else if ((targ.NodeType == ConfigNodeType.Command || targ.NodeType == ConfigNodeType.MacroItem) && targ.ParentNode.GroupType == ConfigGroupType.MacroCommands)
             {
-                var macroItem = (ConfigMacroItem)con;
+                var macroItem = (ConfigNode)con;
                 if (macroItem.MacroItemType == ConfigMacroItemType.Delay)
                 {
                     node = (ConfigNode)targ.ParentNode;
@@ -290,14 +290,14 @@ namespace Vectir.ConfigTreeView
         {
             ConfigNode node = null;
 
-            if (targ.GroupType == ConfigGroupType.DesktopMacroCommands && targ.NodeType == ConfigNodeType.Group)
+            if (targ.GroupType == ConfigGroupType.DesktopStandardCommands && targ.NodeType == ConfigNodeType.Group)
             {
                 node = targ;
             }
             else if (targ.NodeType == ConfigNodeType.Command)
             {
                 var targP = (ConfigNode)targ.ParentNode;
-                if (targP != null && targP.NodeType == ConfigNodeType.Group && targP.GroupType == ConfigGroupType.DesktopMacroCommands)
+                if (targP != null && targP.NodeType == ConfigNodeType.Group && targP.GroupType == ConfigGroupType.DesktopStandardCommands)
                 {
                     node = targP;
                 }

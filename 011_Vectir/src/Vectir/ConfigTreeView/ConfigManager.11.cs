@@ -43,7 +43,7 @@ namespace Vectir.ConfigTreeView
         public bool IsParentGroupDropOk(Config.ConfigNode currentNode)
         {
             bool ret = false;
-            if (currentNode.NodeType == ConfigNodeType.Group && currentNode.GroupType == ConfigGroupType.Group)
+            if (currentNode.NodeType == ConfigNodeType.Group && currentNode.GroupType == ConfigGroupType.Standard)
             {
                 ret = true;
             }
@@ -65,8 +65,8 @@ namespace Vectir.ConfigTreeView
             switch (dropTargetNode.NodeType)
             {
                 case ConfigNodeType.Group:
-                    if (currentNode.GroupType == ConfigGroupType.Group
-                        && dropTargetNode.GroupType == ConfigGroupType.Group
+                    if (currentNode.GroupType == ConfigGroupType.Standard
+                        && dropTargetNode.GroupType == ConfigGroupType.Standard
                         && !IsNodeChildOfParent(currentNode, dropTargetNode))
                     {
                         droptarget = dropTargetNode;
@@ -79,7 +79,7 @@ namespace Vectir.ConfigTreeView
                     if (parentNode == null)
                         break;
 
-                    if (parentNode.NodeType != ConfigNodeType.Group || parentNode.GroupType != ConfigGroupType.Group)
+                    if (parentNode.NodeType != ConfigNodeType.Group || parentNode.GroupType != ConfigGroupType.Standard)
                         break;
 
                     if (dropTargetNode.ParentNode == currentNode)
@@ -112,7 +112,7 @@ namespace Vectir.ConfigTreeView
             {
                 case SetupNodeType.Event:
                     configNode = new Config.ConfigNode(node.ItemName, ConfigNodeType.Event, targetNode);
-                    configNode.Event = new Vectir.Plugins.PluginEvent(GetSetupPluginId(node), GetSetupItemId(node).ToString(), node.ItemName, VectirInterface.PluginEventType.Incoming);
+                    configNode.Event = new Vectir.Plugins.PluginEvent(GetSetupPluginId(node), GetSetupItemId(node).ToString(), node.ItemName, VectirInterface.PluginEventType.Standard);
                     break;
                 case SetupNodeType.DataSink:
                     configNode = new Config.ConfigNode(node.ItemName, ConfigNodeType.DataSink, targetNode);
@@ -127,10 +127,10 @@ namespace Vectir.ConfigTreeView
                     break;
                 case SetupNodeType.Command:
                     configNode = new Config.ConfigNode(profileName + node.ItemName, ConfigNodeType.Command, targetNode);
-                    SetNodeCommand(configNode, new Vectir.Plugins.PluginCommand(GetSetupPluginId(node), GetSetupItemId(node), GetSetupPluginType(node), GetSetupCommandType(node)));
+                    SetNodeCommand(configNode, new Vectir.Plugins.PluginCommand(GetSetupPluginId(node), GetSetupItemId(node), GetSetupPluginType(node), GetSetupCommandType(node), default(VectirInterface.ContextMenuCommandType)));
                     SetCommandEnableDelay(configNode, GetSetupEnableDelay(node));
 
-                    if (GetSetupCommandType(node) == VectirInterface.CommandType.DataExchangeCommand)
+                    if (GetSetupCommandType(node) == VectirInterface.CommandType.Extended)
                     {
                         var extCommand = iPluginManager.GetExtendedCommand(GetSetupPluginType(node), GetSetupPluginId(node), GetSetupItemId(node));
 

@@ -26,7 +26,7 @@ namespace Vectir.ConfigTreeView
                 {                  
                     return false;
                 }
-                if (SelectedCfgNode.NodeType == ConfigNodeType.ProfileGroup && SelectedCfgNode.GroupType != 0)
+                if (SelectedCfgNode.NodeType == ConfigNodeType.Group && SelectedCfgNode.GroupType != 0)
                     return false;
             
                 return true;
@@ -43,7 +43,7 @@ namespace Vectir.ConfigTreeView
             {
                 c = (ConfigNode)e;
                 c = new ConfigNode(c, SelectedCfgNode);
-                if (c.NodeType == ConfigNodeType.ProfileGroup)
+                if (c.NodeType == ConfigNodeType.Group)
                     CheckProfileNamesInGroup(c, true);
                 if (c.NodeType != ConfigNodeType.Event)
                 {
@@ -130,7 +130,7 @@ namespace Vectir.ConfigTreeView
             stemp = null;
             stemp1 = null;
             nodelst = configSearch.GetAllRemoteProfileNodes();
-            if (profileType == RemoteProfileType.RDP)
+            if (profileType == RemoteProfileType.Desktop)
                 stemp = "RDP";
             else if (profileType == RemoteProfileType.Desktop)
                 stemp = "Desktop";
@@ -217,7 +217,7 @@ namespace Vectir.ConfigTreeView
                 subCNode = subCNode_2;
                 if (subCNode.NodeType != ConfigNodeType.RemoteProfile)
                 { 
-                    if (subCNode.NodeType == ConfigNodeType.ProfileGroup)
+                    if (subCNode.NodeType == ConfigNodeType.Group)
                         CheckProfileNamesInGroup(subCNode, retainSourceName);
                     continue;
                 }

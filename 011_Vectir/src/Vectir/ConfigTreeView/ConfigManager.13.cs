@@ -36,7 +36,7 @@ namespace Vectir.ConfigTreeView
                 uniqueName = true;
                 foreach (ConfigNode node in allRemoteNodes)
                 {
-                    if (node.TreeItemName == newName)
+                    if (node.ItemName == newName)
                     {
                         if (retryCount == 1)
                             newName = String.Format("{0} - copy", destinNodeName);
@@ -66,7 +66,7 @@ namespace Vectir.ConfigTreeView
                 uniqueName = true;
                 foreach (ConfigNode node in allRemoteNodes)
                 {
-                    if (node.TreeItemName == newName)
+                    if (node.ItemName == newName)
                     {
                         newName = String.Format("{0}.{1}", destinNodeName, retryCount.ToString());
                         uniqueName = false;
@@ -82,7 +82,7 @@ namespace Vectir.ConfigTreeView
         private int GenerateMenuCmndID(ConfigNode menuNode)
         {
             int cmndID = 0;
-            ConfigNode parentNode = configSearch.FindParentMenuNode(menuNode);
+            ConfigNode parentNode = FindParentMenuNode(configSearch, menuNode);
             List<ConfigNode> menuItemNodes = new List<ConfigNode>();
             Random rng;
             bool uniqueName = false;
@@ -100,7 +100,7 @@ namespace Vectir.ConfigTreeView
                         uniqueName = true;
                         foreach (ConfigNode node in menuItemNodes)
                         {
-                            if (node.TreeItemID == cmndID)
+                            if (node.MenuCommandID == cmndID)
                             {
                                 uniqueName = false;
                                 cmndID = rng.Next(65535);
@@ -243,7 +243,7 @@ namespace Vectir.ConfigTreeView
                 }
                 catch (Exception exc)
                 {
-                    Common.TheLog.WriteLine("Exception saving to Disk : " + exc.Message, LogCategory.Error);
+                    Logger.WriteEntry("Exception saving to Disk : " + exc.Message, LogCategory.Error);
                 }
 
                 if (saved)

@@ -187,13 +187,13 @@ namespace Vectir.ConfigTreeView
                             remoteProfiles = configSearch.GetRemoteProfilesInGroup(profile);
                             foreach (Config.ConfigNode remoteProfile in remoteProfiles)
                             {
-                                remoteProfile.RefreshDataSources += OnRefreshDataSources;
+                                remoteProfile.BindRefreshDataSrcDelegate(OnRefreshDataSources);
                             }
                         }
                     }
                     else if (nodeType == ConfigNodeType.RemoteProfile)
                     {
-                        profile.RefreshDataSources += OnRefreshDataSources;
+                        profile.BindRefreshDataSrcDelegate(OnRefreshDataSources);
                         remoteProfiles.Add(profile);
                     }
                 }
@@ -212,7 +212,7 @@ namespace Vectir.ConfigTreeView
                     //paste to last selected group
                     if (SelectedCfgNode != null)
                     {
-                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigNodeType.Group)
+                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigGroupType.Standard)
                         {
                             SetNodeParent(profile, SelectedCfgNode);
                             SelectedCfgNode.SubNodes.Add(profile);
@@ -238,7 +238,7 @@ namespace Vectir.ConfigTreeView
                             RenameRemoteProfile(profile, newName);
                         }
 
-                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigNodeType.Group)
+                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigGroupType.Standard)
                         {
                             SetNodeParent(profile, SelectedCfgNode);
                             SelectedCfgNode.SubNodes.Add(profile);
@@ -306,7 +306,7 @@ namespace Vectir.ConfigTreeView
             Config.ConfigNode noParent = null;
             Config.ConfigNode exportNode = new Config.ConfigNode(node, noParent);
 
-            if (nodeType == ConfigNodeType.Group && GetGroupType(node) == ConfigNodeType.Group)
+            if (nodeType == ConfigNodeType.Group && GetGroupType(node) == ConfigGroupType.Standard)
             {
                 saveDlg.Filter = ("Config Files (*.vectirconfig)|*.vectirconfig" +
                     "|All Files (*.*)|*.*");

@@ -169,7 +169,7 @@ namespace Vectir.ConfigTreeView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckConfigVersion(DatabaseAssemblyInfo dbAssInfo, List<ConfigNode> importedProfileNodes = null)
         {
-            if (dbAssInfo.ReleaseType == VersionCheck.ReleaseType.Beta || dbAssInfo.ReleaseType == VersionCheck.ReleaseType.X64bit)
+            if (dbAssInfo.ReleaseType == VersionCheck.ReleaseType.Beta || dbAssInfo.ReleaseType == VersionCheck.ReleaseType.GA)
             {
                 Version v2 = new Version("2.2.6");
                 if (dbAssInfo.VectirAsVersion <= v2)
@@ -200,7 +200,7 @@ namespace Vectir.ConfigTreeView
                     }
                     if (bAdd)
                     {
-                        if (remoteProfile.RmteProfileType == RemoteProfileType.Mobile || remoteProfile.RmteProfileType == RemoteProfileType.Desktop)
+                        if (remoteProfile.RmteProfileType == RemoteProfileType.Custom || remoteProfile.RmteProfileType == RemoteProfileType.Desktop)
                         {
                             if (remoteProfile.RemoteDesign != null)
                             {
@@ -209,7 +209,7 @@ namespace Vectir.ConfigTreeView
                                     UpdateProfileForColourDlg(remoteProfile.RemoteDesign.ProfileDialogs);
                                 }
 
-                                if (remoteProfile.RmteProfileType == RemoteProfileType.Mobile)
+                                if (remoteProfile.RmteProfileType == RemoteProfileType.Custom)
                                 {
                                     List<SerializableMobileControl> mobleCtrlDummy = new List<SerializableMobileControl>();
                                     mobleCtrlDummy.Add(remoteProfile.RemoteDesign);
@@ -243,7 +243,7 @@ namespace Vectir.ConfigTreeView
 
                     if (bAdd)
                     {
-                        if (remoteProfile.RmteProfileType == RemoteProfileType.Mobile)
+                        if (remoteProfile.RmteProfileType == RemoteProfileType.Custom)
                         {
                             ConfigNode fixMenusfolder = configSearch.GetProfileMenusfolder(remoteProfile);
                             foreach (ConfigNode menu in fixMenusfolder.SubNodes)
@@ -285,7 +285,7 @@ namespace Vectir.ConfigTreeView
                 List<ConfigNode> remoteProfileNodes = configSearch.GetAllRemoteProfileNodes();
                 foreach (ConfigNode remoteProfile in remoteProfileNodes)
                 {
-                    if (remoteProfile.RmteProfileType == RemoteProfileType.Mobile)
+                    if (remoteProfile.RmteProfileType == RemoteProfileType.Custom)
                     {
                         bool needsToBInserted = false;
                         ConfigNode fixDatabindingsFolder = configSearch.GetDataBindingsFolder(remoteProfile);
@@ -361,7 +361,7 @@ namespace Vectir.ConfigTreeView
                 List<ConfigNode> allRemoteProfiles = configSearch.GetAllRemoteProfileNodes();
                 foreach (ConfigNode remoteProfile in allRemoteProfiles)
                 {
-                    if (remoteProfile.RmteProfileType == RemoteProfileType.Mobile)
+                    if (remoteProfile.RmteProfileType == RemoteProfileType.Custom)
                     {
                         if (remoteProfile.SubNodes.Count == 4)
                         {

@@ -22,7 +22,7 @@ namespace Vectir.ConfigTreeView
                 case ConfigNodeType.Group:
                     // allow export of remote profile folders
 
-                    if (e.GroupType == ConfigGroupType.RemoteProfiles)
+                    if (e.GroupType == ConfigGroupType.Standard)
                         return true;
 
                     // don't allow export of other folders
@@ -54,7 +54,7 @@ namespace Vectir.ConfigTreeView
 			            maximized = true;
 
 			        // show a new design window for this profile
-			        DesignWindow designWindow = new DesignWindow(windowSize, maximized);
+			        DesignWindow designWindow = new DesignWindow(new VectirInterface.RemoteMetadata(), windowSize, maximized, MessageProvider.GetMessage, null, new Size(320, 480), 100);
 			        bool? designResult = designWindow.ShowDialog();
 
 			        // if user has clicked ok, add the new profile
@@ -63,7 +63,7 @@ namespace Vectir.ConfigTreeView
 			            // create new profile node
 			            node = new ConfigNode(GenerateRmtProfileName(RemoteProfileType.Custom), ConfigNodeType.RemoteProfile, e);
 			            node.RemoteDesign = designWindow.RemoteDesign;
-			            node.RemoteProfile = new RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Custom);
+			            node.RmteProfile = new RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Custom);
 			            BindRefreshDataSources(node, new ConfigNode.RefreshDataSourcesDelegate(OnRefreshDataSources));
 
 			            e.SubNodes.Add(node);
@@ -131,12 +131,12 @@ namespace Vectir.ConfigTreeView
 			            SetRemoteProfileType(node, RemoteProfileType.Desktop);
 
 			            // create standard desktop profile details
-			            node.RemoteProfile = new RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Desktop);
-			            node.RemoteProfile.DesktopProfileSettings = new DesktopSettings();
-			            SetImageQuality(node.RemoteProfile.DesktopProfileSettings, desktopDialog.ImageQuality);
-			            SetInitialZoom(node.RemoteProfile.DesktopProfileSettings, GetDialogZoom(desktopDialog));
-			            SetGrayscale(node.RemoteProfile.DesktopProfileSettings, GetDialogGrayScale(desktopDialog));
-			            SetMaxImageSize(node.RemoteProfile.DesktopProfileSettings, GetDialogMaxImageSize(desktopDialog));
+			            node.RmteProfile = new RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Desktop);
+			            node.RmteProfile.DesktopProfileSettings = new DesktopSettings();
+			            SetImageQuality(node.RmteProfile.DesktopProfileSettings, desktopDialog.ImageQuality);
+			            SetInitialZoom(node.RmteProfile.DesktopProfileSettings, GetDialogZoom(desktopDialog));
+			            SetGrayscale(node.RmteProfile.DesktopProfileSettings, GetDialogGrayScale(desktopDialog));
+			            SetMaxImageSize(node.RmteProfile.DesktopProfileSettings, GetDialogMaxImageSize(desktopDialog));
 
 			            e.SubNodes.Add(node);
 
@@ -187,15 +187,15 @@ namespace Vectir.ConfigTreeView
 
             helpDialog.ControlName.Value = "HelpDialog";
             helpDialog.TitleFontWeight.Value = 1;
-            helpDialog.TextAlignment.Value = (int)TextAlignment.Right;
+            helpDialog.TextAlignment.Value = (int)VectirInterface.RemoteProfiles.TextAlignment.Right;
 
             // add dialog to profile
             profileNode.RemoteDesign.ProfileDialogs.Add(DesignWindow.BuildSerializableDesign(helpDialog));
 
             // add dialog node
             ConfigNode helpDialogNode = new ConfigNode("HelpDialog", ConfigNodeType.ProfileDialog, dialogsNode);
-            helpDialogNode.DialogType = ProfileDialogType.Help;
-            helpDialogNode.ControlGUID = helpDialog.ControlGUID;
+            helpDialogNode.ProfileDialogType = ProfileDialogType.Help;
+            helpDialogNode.ProfileControlGUID = helpDialog.ControlGUID;
 
             // add launch dialog command
             ConfigNode helpDialogLaunchCommandNode = new ConfigNode("Launch", ConfigNodeType.LaunchMenuCommand, helpDialogNode);
@@ -220,8 +220,8 @@ namespace Vectir.ConfigTreeView
 
             // add dialog node
             ConfigNode textEntryDialogNode = new ConfigNode("NewItem", ConfigNodeType.ProfileDialog, dialogsNode);
-            textEntryDialogNode.DialogType = ProfileDialogType.TextEntry;
-            textEntryDialogNode.ControlGUID = genericTextEntryDialog.ControlGUID;
+            textEntryDialogNode.ProfileDialogType = ProfileDialogType.TextEntry;
+            textEntryDialogNode.ProfileControlGUID = genericTextEntryDialog.ControlGUID;
 
             ConfigNode textEntryDialogLaunchCommandNode = new ConfigNode("Launch", ConfigNodeType.LaunchMenuCommand, textEntryDialogNode);
             textEntryDialogNode.SubNodes.Add(textEntryDialogLaunchCommandNode);

@@ -29,7 +29,7 @@ namespace Vectir.ConfigTreeView
     private ConfigNode SetNavCommandsFolder(string strLabel, ConfigNode theRemoteProfileNode, bool bRotated)
     {
       ConfigNode lastInputFolder = new ConfigNode(strLabel, ConfigNodeType.Group, theRemoteProfileNode);
-      lastInputFolder.ConfigGroupType = ConfigGroupType.DesktopNavCommands;
+      lastInputFolder.GroupType = ConfigGroupType.DesktopNavCommands;
 
       if (bRotated && theRemoteProfileNode.SubNodes.Count == 3)
         theRemoteProfileNode.SubNodes.Insert(1, lastInputFolder);
@@ -40,7 +40,7 @@ namespace Vectir.ConfigTreeView
         (VectirInterface.RemoteProfiles.DesktopSettings)theRemoteProfileNode.RmteProfile.DesktopProfileSettings;
 
 
-      ConfigNode sendLeftKey = new ConfigNode(Strings.Section3020, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode sendLeftKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3020), ConfigNodeType.DesktopCommand, lastInputFolder);
       sendLeftKey.DesktopCommand = DesktopCommandType.MoveLeft;
       lastInputFolder.SubNodes.Add(sendLeftKey);
 
@@ -50,7 +50,7 @@ namespace Vectir.ConfigTreeView
         settings.LeftNavKey = 65535;
 
 
-      ConfigNode sendRightKey = new ConfigNode(Strings.Section3024, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode sendRightKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3024), ConfigNodeType.DesktopCommand, lastInputFolder);
       sendRightKey.DesktopCommand = DesktopCommandType.MoveRight;
       lastInputFolder.SubNodes.Add(sendRightKey);
 
@@ -60,7 +60,7 @@ namespace Vectir.ConfigTreeView
         settings.RightNavKey = 65535;
 
 
-      ConfigNode sendUpKey = new ConfigNode(Strings.Section3028, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode sendUpKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3028), ConfigNodeType.DesktopCommand, lastInputFolder);
       sendUpKey.DesktopCommand = DesktopCommandType.MoveUp;
       lastInputFolder.SubNodes.Add(sendUpKey);
 
@@ -70,7 +70,7 @@ namespace Vectir.ConfigTreeView
         settings.UpNavKey = 65535;
 
 
-      ConfigNode sendDownKey = new ConfigNode(Strings.Section3032, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode sendDownKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3032), ConfigNodeType.DesktopCommand, lastInputFolder);
       sendDownKey.DesktopCommand = DesktopCommandType.MoveDown;
       lastInputFolder.SubNodes.Add(sendDownKey);
 
@@ -80,7 +80,7 @@ namespace Vectir.ConfigTreeView
         settings.DownNavKey = 65535;
 
 
-      ConfigNode ZoomInCommand = new ConfigNode(Strings.Section3036, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode ZoomInCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3036), ConfigNodeType.DesktopCommand, lastInputFolder);
       ZoomInCommand.DesktopCommand = DesktopCommandType.ZoomIn;
       lastInputFolder.SubNodes.Add(ZoomInCommand);
 
@@ -90,7 +90,7 @@ namespace Vectir.ConfigTreeView
         settings.ZoomInKey = 65535;
 
 
-      ConfigNode ZoomOutCommand = new ConfigNode(Strings.Section3040, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode ZoomOutCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3040), ConfigNodeType.DesktopCommand, lastInputFolder);
       ZoomOutCommand.DesktopCommand = DesktopCommandType.ZoomOut;
       lastInputFolder.SubNodes.Add(ZoomOutCommand);
 
@@ -100,7 +100,7 @@ namespace Vectir.ConfigTreeView
         settings.ZoomOutKey = 65535;
 
 
-      ConfigNode Zoom100PrimaryCommand = new ConfigNode(Strings.Section3044, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode Zoom100PrimaryCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3044), ConfigNodeType.DesktopCommand, lastInputFolder);
       Zoom100PrimaryCommand.DesktopCommand = DesktopCommandType.Zoom100Primary;
       lastInputFolder.SubNodes.Add(Zoom100PrimaryCommand);
 
@@ -110,7 +110,7 @@ namespace Vectir.ConfigTreeView
         settings.Zoom100PcntPrimaryKey = 65535;
 
 
-      ConfigNode Zoom100SecondaryCommand = new ConfigNode(Strings.Section3048, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode Zoom100SecondaryCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3048), ConfigNodeType.DesktopCommand, lastInputFolder);
       Zoom100SecondaryCommand.DesktopCommand = DesktopCommandType.Zoom100Secondary;
       lastInputFolder.SubNodes.Add(Zoom100SecondaryCommand);
 
@@ -120,7 +120,7 @@ namespace Vectir.ConfigTreeView
         settings.Zoom100PcntSecondaryKey = 65535;
 
 
-      ConfigNode RotateCommand = new ConfigNode(Strings.Section3052, ConfigNodeType.DesktopCommand, lastInputFolder);
+      ConfigNode RotateCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3052), ConfigNodeType.DesktopCommand, lastInputFolder);
       RotateCommand.DesktopCommand = DesktopCommandType.Rotate;
       lastInputFolder.SubNodes.Add(RotateCommand);
 
@@ -140,13 +140,13 @@ namespace Vectir.ConfigTreeView
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     void EditRemoteProfile(ConfigNode cn)
     {
-      if (cn.RmteProfile.IsActive)
+      if (cn.RmteProfile.ProfileActive)
       {
-        VectirMessageBoxes.ShowWarning(Strings.Section3056);
+        VectirMessageBoxes.ShowWarning(Localization.EmbeddedBlockVerifier.GetString(3056));
         return;
       }
 
-      if (cn.RmteProfile.RemoteProfileType == VectirInterface.RemoteProfiles.RemoteProfileType.Standard)
+      if (cn.RmteProfile.ProfileType == VectirInterface.RemoteProfiles.RemoteProfileType.Custom)
       {
         if (cn.RemoteDesign == null)
           return;
@@ -154,25 +154,25 @@ namespace Vectir.ConfigTreeView
         try
         {
 
-          Size theSize = new Size(GetIntegerApplicationSetting(Strings.Section3060), GetIntegerApplicationSetting(Strings.Section3064));
+          Size theSize = new Size(GetIntegerApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3060)), GetIntegerApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3064)));
           bool useCenter = false;
-          if ((string)GetApplicationSetting(Strings.Section3068) == Strings.Section3072)
+          if ((string)GetApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3068)) == Localization.EmbeddedBlockVerifier.GetString(3072))
             useCenter = true;
 
-          DesignWindow design = new DesignWindow((RemoteDesigner.Controls.SerializableMobileControl) cn.RemoteDesign, theSize, useCenter);
+          DesignWindow design = new DesignWindow((RemoteDesigner.Controls.SerializableMobileControl) cn.RemoteDesign, cn.RmteProfile.RemoteMetadata, theSize, useCenter, MessageProvider.GetMessage, null);
             bool? dr3 = design.ShowDialog();
 
           if (dr3.HasValue && dr3.Value)
           {
             cn.RemoteDesign = new RemoteDesigner.Controls.SerializableMobileControl(design.RemoteDesign);
-            cn.RmteProfile = new VectirInterface.RemoteProfiles.RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Standard);
+            cn.RmteProfile = new VectirInterface.RemoteProfiles.RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Custom);
 
             foreach (ConfigNode cnTemp in cn.SubNodes)
             {
-              if (cnTemp.ConfigGroupType == ConfigGroupType.ProfileDataBindings)
+              if (cnTemp.GroupType == ConfigGroupType.ProfileDataBindings)
                 AddDataBindingsFromDesign(cn, cnTemp);
 
-              if (cnTemp.ConfigGroupType == ConfigGroupType.ProfileDialogs)
+              if (cnTemp.GroupType == ConfigGroupType.ProfileDialogs)
                 AddDialogsFromDesign((RemoteDesigner.Controls.SerializableMobileControl)cn.RemoteDesign, cnTemp);
             }
 
@@ -180,32 +180,32 @@ namespace Vectir.ConfigTreeView
           }
 
 
-          SaveIntegerApplicationSetting(Strings.Section3076, (int)design.ActualWidth);
-          SaveIntegerApplicationSetting(Strings.Section3080, (int)design.ActualHeight);
+          SaveIntegerApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3076), (int)design.ActualWidth);
+          SaveIntegerApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3080), (int)design.ActualHeight);
 
             if (design.WindowState == System.Windows.WindowState.Maximized)
             {
-                SaveStringApplicationSetting(Strings.Section3084, Strings.Section3088);
+                SaveStringApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3084), Localization.EmbeddedBlockVerifier.GetString(3088));
             }
             else
             {
-                SaveStringApplicationSetting(Strings.Section3092, Strings.Section3096);
+                SaveStringApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3092), Localization.EmbeddedBlockVerifier.GetString(3096));
             }
 
         }
         catch (Exception e)
         {
-          string msg = Strings.Section3100 + e.Message;
+          string msg = Localization.EmbeddedBlockVerifier.GetString(3100) + e.Message;
 
           if ( e.StackTrace != null )
-            msg += Strings.Section3104 + e.StackTrace;
+            msg += Localization.EmbeddedBlockVerifier.GetString(3104) + e.StackTrace;
 
-          VectirMessageBoxes.ShowError(Strings.Section3108 + msg);
+          VectirMessageBoxes.ShowError(Localization.EmbeddedBlockVerifier.GetString(3108) + msg);
         }
         return;
       }
 
-      if (cn.RmteProfile.RemoteProfileType != VectirInterface.RemoteProfiles.RemoteProfileType.Desktop)
+      if (cn.RmteProfile.ProfileType != VectirInterface.RemoteProfiles.RemoteProfileType.Desktop)
         return;
 
       DesktopProfileDialog dialog = new DesktopProfileDialog(cn,
@@ -220,7 +220,7 @@ namespace Vectir.ConfigTreeView
 
       if ((dr2.HasValue) && (dr2.Value))
       {
-        cn.Name = dialog.ProfileName;
+        cn.ItemName = dialog.ProfileName;
 
         VectirInterface.RemoteProfiles.DesktopSettings settings =
           (VectirInterface.RemoteProfiles.DesktopSettings)cn.RmteProfile.DesktopProfileSettings;
@@ -247,7 +247,7 @@ namespace Vectir.ConfigTreeView
 
       foreach (ConfigNode dataSource in dataSources)
       {
-        if (dataSource.DataSourceLocation != DataSourceLocation.Local)
+        if (dataSource.DataSourceLocation != DataSourceLocation.Plugin)
           continue;
 
         DataSinkSourceDescriptor descriptor = (DataSinkSourceDescriptor)dataSource.DataDescriptor;

@@ -19,11 +19,11 @@ namespace Vectir.ConfigTreeView
             List<SerializableMobileControl> ar;
             List<ConfigNode> @as;
 
-            aq = (SerializableMobileControl)e.ControlDescriptor;
+            aq = (SerializableMobileControl)e.RemoteDesign;
 
             if (aq.Children != null)
             {
-                ar = SerializableMobileControl.GetDataSinkControls(aq.Children);
+                ar = SerializableMobileControl.GetDataSinkControls(aq);
                 @as = configSearch.GetDataSinksFromBindingsFolder(ap);
 
                 foreach (ConfigNode at in @as)
@@ -60,7 +60,7 @@ namespace Vectir.ConfigTreeView
                             {
                                 if (bb.ID == Resources.ResourceElements.DataSink)
                                 {
-                                    ba.DataSinkControlValue = bb.Value.ToString();
+                                    ba.DataSinkControlName = bb.Value.ToString();
                                     ba.ItemName = bb.Value.ToString();
                                     ((ConfigNode)ba.ParentNode).ItemName = bb.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
                                 }
@@ -86,8 +86,8 @@ namespace Vectir.ConfigTreeView
 
                         ConfigNode bg = new ConfigNode(bd, ConfigNodeType.DataSink, bc);
                         bg.DataSinkLocation = DataSinkLocation.RemoteProfile;
-                        bg.DataSinkDataType = ay.DataSinkDataType;
-                        bg.DataSinkControlValue = be;
+                        bg.DataSinkType = ay.DataSinkDataType;
+                        bg.DataSinkControlName = be;
                         bg.DataSinkControlGUID = ay.ControlGUID;
                         bc.SubNodes.Add(bg);
                     }
@@ -162,10 +162,10 @@ namespace Vectir.ConfigTreeView
                         }
                         ConfigNode bw = new ConfigNode(bt, ConfigNodeType.DataSource, bs);
                         bw.DataSourceLocation = DataSourceLocation.RemoteProfile;
-                        bw.DataSourceDataType = bo.DataSourceDataType;
+                        bw.DataSourceType = bo.DataSourceDataType;
                         int bx = ConfigUtility.GenerateDataSourceDataID(bi);
-                        bw.DataSourceDescriptor = new Plugins.DataSinkSourceDescriptor(bx, bo.DataSourceDataType, e.ItemName);
-                        bw.DataSourceControlValue = bu;
+                        bw.DataDescriptor = new Plugins.DataSinkSourceDescriptor(bx, bo.DataSourceDataType, e.ItemName, e.RmteProfile.ID);
+                        bw.DataSourceControlName = bu;
                         bw.DataSourceControlGUID = bo.ControlGUID;
                         bs.SubNodes.Add(bw);
                     }
@@ -176,9 +176,9 @@ namespace Vectir.ConfigTreeView
         public bool CanAddProfileMenu(ConfigNode e)
         {
             bool ap = false;
-            if (e.Enabled && e.NodeType == ConfigNodeType.ProfileMenuFolder)
+            if (e.Enabled && e.NodeType == ConfigNodeType.Group)
             {
-                if (e.FolderGroupType == ConfigGroupType.ProfileMenus)
+                if (e.GroupType == ConfigGroupType.ProfileMenus)
                 {
                     ap = true;
                 }
@@ -190,9 +190,9 @@ namespace Vectir.ConfigTreeView
         public bool CanAddRemoteProfile(ConfigNode e)
         {
             bool ap = false;
-            if (e.Enabled && e.NodeType == ConfigNodeType.ProfileMenuFolder)
+            if (e.Enabled && e.NodeType == ConfigNodeType.Group)
             {
-                if (e.FolderGroupType == ConfigGroupType.RemoteProfiles)
+                if (e.GroupType == ConfigGroupType.Standard)
                 {
                     ap = true;
                 }
@@ -205,7 +205,7 @@ namespace Vectir.ConfigTreeView
                 string ap = GenerateNodeName(e, ConfigNodeType.ProfileMenu);
                 List<string> aq = configSearch.GetMenuNamesFromProfile((ConfigNode)e.ParentNode);
                 MenuConfigDialog ar;
-                ar = new MenuConfigDialog(ap, aq);
+                ar = new MenuConfigDialog(ap, aq, null, null);
                 ConfigNode @as = null;
 
                 bool? at = ar.ShowDialog();
@@ -214,20 +214,20 @@ namespace Vectir.ConfigTreeView
                     ap = ar.MenuName;
                     @as = new ConfigNode(ap, ConfigNodeType.ProfileMenu, e);
 
-                    @as.MenuDesign = ar.GetMenuDesign();
+                    @as.RemoteMenuDesign = ar.GetMenuDesign();
 
-                    if (@as.MenuDesign.BackMessage == null)
+                    if (@as.RemoteMenuDesign.BackMessage == null)
                     {
-                        @as.MenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
+                        @as.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
                     }
-                    else if (@as.MenuDesign.BackMessage.Length == 0)
+                    else if (@as.RemoteMenuDesign.BackMessage.Length == 0)
                     {
-                        @as.MenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
+                        @as.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
                     }
 
-                    if (@as.MenuDesign.SearchMessage == null)
+                    if (@as.RemoteMenuDesign.SearchMessage == null)
                     {
-                        @as.MenuDesign.SearchMessage = "";
+                        @as.RemoteMenuDesign.SearchMessage = "";
                     }
 
                     e.SubNodes.Add(@as);

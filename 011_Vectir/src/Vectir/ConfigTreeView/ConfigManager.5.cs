@@ -16,21 +16,21 @@ namespace Vectir.ConfigTreeView
         public void EditProfileMenu(ConfigNode e)
         {
             MenuConfigDialog menuConfigDialog = null;
-            List<string> menuNames = configSearch.GetMenuNamesFromProfile(e.Parent.Parent);
+            List<string> menuNames = configSearch.GetMenuNamesFromProfile(e.ParentNode.ParentNode);
 
             if (e.RemoteMenuDesign != null)
             {
-                menuConfigDialog = new MenuConfigDialog(e.Name, menuNames, e.RemoteMenuDesign);
+                menuConfigDialog = new MenuConfigDialog(e.ItemName, menuNames, e.RemoteMenuDesign, null, null);
             }
             else
             {
-                menuConfigDialog = new MenuConfigDialog(e.Name, menuNames);
+                menuConfigDialog = new MenuConfigDialog(e.ItemName, menuNames, null, null);
             }
 
             if (menuConfigDialog.ShowDialog() == true)
             {
                 e.RemoteMenuDesign = menuConfigDialog.GetMenuDesign();
-                e.Name = menuConfigDialog.MenuName;
+                e.ItemName = menuConfigDialog.MenuName;
 
                 if (e.RemoteMenuDesign.MenuType == MenuType.FileBrowser)
                 {
@@ -147,7 +147,7 @@ namespace Vectir.ConfigTreeView
             {
                 if (e.NodeType == ConfigNodeType.Group)
                 {
-                    if (e.GroupType == ConfigGroupType.Macros || e.GroupType == ConfigGroupType.ProfileKeyCommands)
+                    if (e.GroupType == ConfigGroupType.Standard || e.GroupType == ConfigGroupType.ProfileKeyCommands)
                     {
                         canAdd = true;
                     }
@@ -225,11 +225,11 @@ namespace Vectir.ConfigTreeView
 
                     if (psd.ShowDialog() == true)
                     {
-                        string repeatActionName = psd.Delay + " ms.";
+                        string repeatActionName = psd.DelayTime.TotalMilliseconds + " ms.";
 
                         ConfigNode actionGrpNode = new ConfigNode(repeatActionName, ConfigNodeType.MacroItem, e);
                         actionGrpNode.MacroItemType = ConfigMacroItemType.Delay;
-                        actionGrpNode.Delay = psd.Delay;
+                        actionGrpNode.Delay = psd.DelayTime;
 
                         AddToMacroCommandsGroup(e, actionGrpNode);
 

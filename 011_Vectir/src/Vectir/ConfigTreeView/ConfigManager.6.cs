@@ -16,7 +16,7 @@ namespace Vectir.ConfigTreeView
         {
             if (e.NodeType == ConfigNodeType.Group && IsNodeEnabled(e))
             {
-                return e.GroupType == ConfigGroupType.DataBindings;
+                return e.GroupType == ConfigGroupType.ProfileDataBindings;
             }
 
             if (e.NodeType == ConfigNodeType.ProfileMenu)
@@ -146,7 +146,7 @@ namespace Vectir.ConfigTreeView
                         }
                     }
 
-                    var eventArgs = new PluginEvent(0, description, EmbeddedBlockVerifier.GetString(3284), PluginEventType.RunCommand);
+                    var eventArgs = new PluginEvent(0, description, EmbeddedBlockVerifier.GetString(3284), PluginEventType.RemoteProfile);
 
                     OnEventSetup(eventArgs, (string)GetSelectedButton(dialog));
                 }
@@ -188,7 +188,7 @@ namespace Vectir.ConfigTreeView
                     if (flag || flag2)
                     {
                         var flag4 = false;
-                        if (e == RemoteProfileEventType.ProcessSwitch)
+                        if (e == RemoteProfileEventType.Profile)
                         {
                             flag4 = true;
                         }
@@ -196,7 +196,7 @@ namespace Vectir.ConfigTreeView
                         {
                             flag4 = CheckCommand(configNode2);
                         }
-                        else if (e != RemoteProfileEventType.ProcessSwitch)
+                        else if (e != RemoteProfileEventType.Profile)
                         {
                             macroMngr.RefreshMacro(configNode2);
                         }
@@ -206,7 +206,7 @@ namespace Vectir.ConfigTreeView
                             {
                                 RunCommand(configNode2, e);
                             }
-                            else if (flag2 && e != RemoteProfileEventType.ProcessSwitch)
+                            else if (flag2 && e != RemoteProfileEventType.Profile)
                             {
                                 macroMngr.StartMacro(configNode2);
                             }
@@ -241,7 +241,7 @@ namespace Vectir.ConfigTreeView
 
         private void RunCommand(ConfigNode e, RemoteProfileEventType ap)
         {
-            if (ap != RemoteProfileEventType.ProcessSwitch)
+            if (ap != RemoteProfileEventType.Profile)
             {
                 WriteLogEntry(EmbeddedBlockVerifier.GetString(3288) + GetNodeItemName(e) + EmbeddedBlockVerifier.GetString(3292), LogCategory.Command);
             }

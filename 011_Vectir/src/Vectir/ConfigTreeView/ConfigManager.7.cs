@@ -37,13 +37,13 @@ namespace Vectir.ConfigTreeView
       if (!this.IsNodeEnabled(e))
         return false;
       if (e.NodeType == ConfigNodeType.Command && this.GetCommand(e) != null)
-        return ((PluginCommand) this.GetCommand(e)).TypeOfCommand == VectirInterface.CommandType.PluginCustom;
+        return ((PluginCommand) this.GetCommand(e)).TypeOfCommand == VectirInterface.CommandType.Extended;
       if (e.NodeType == ConfigNodeType.MacroItem)
         return e.MacroItemType == ConfigMacroItemType.Delay || e.MacroItemType == ConfigMacroItemType.Repeat;
       if (e.NodeType == ConfigNodeType.RemoteProfile || e.NodeType == ConfigNodeType.ProfileMenu || e.NodeType == ConfigNodeType.Event)
         return true;
       if (e.NodeType == ConfigNodeType.ProfileDialog)
-        return this.GetProfileDialogType(e) == ProfileDialogType.HelpDialog && e.ParentNode.GroupType == ConfigGroupType.DesktopDialogs;
+        return this.GetProfileDialogType(e) == ProfileDialogType.Help && e.ParentNode.GroupType == ConfigGroupType.DesktopDialogs;
       return false;
     }
 
@@ -80,7 +80,7 @@ namespace Vectir.ConfigTreeView
         this.EditEvent(e);
         return;
       }
-      if (e.NodeType == ConfigNodeType.ProfileDialog && this.GetProfileDialogType(e) == ProfileDialogType.HelpDialog && e.ParentNode.GroupType == ConfigGroupType.DesktopDialogs)
+      if (e.NodeType == ConfigNodeType.ProfileDialog && this.GetProfileDialogType(e) == ProfileDialogType.Help && e.ParentNode.GroupType == ConfigGroupType.DesktopDialogs)
         this.EditDesktopHelpDialog(e);
     }
 
@@ -91,10 +91,10 @@ namespace Vectir.ConfigTreeView
       List<MobileControl> mobileControlList = new List<MobileControl>();
       Renderer.LoadDialogControls(parentNode.RemoteDesign.ProfileDialogs, mobileControlList);
       RemoteDesigner.Controls.MobileHelpDialog dialog = (RemoteDesigner.Controls.MobileHelpDialog) null;
-      foreach (RemoteDesigner.Controls.MobileControl mobileControl in mobileControlList)
+      foreach (RemoteDesigner.Controls.MobileControl listedControl in mobileControlList)
       {
-        if (mobileControl.ControlName.Value.ToString() == (string) this.GetNodeItemName(e))
-          dialog = mobileControl as RemoteDesigner.Controls.MobileHelpDialog;
+        if (listedControl.ControlName.Value.ToString() == (string) this.GetNodeItemName(e))
+          dialog = listedControl as RemoteDesigner.Controls.MobileHelpDialog;
       }
       if (dialog == null)
         return;
@@ -149,7 +149,7 @@ namespace Vectir.ConfigTreeView
     public void EditExtendedCommand(Config.ConfigNode e)
     {
       PluginCommand pluginCommand = (PluginCommand) this.GetCommand(e);
-      if (pluginCommand.TypeOfCommand != VectirInterface.CommandType.PluginCustom)
+      if (pluginCommand.TypeOfCommand != VectirInterface.CommandType.Extended)
         return;
       VectirInterface.ExtendedCommand parameters = new VectirInterface.ExtendedCommand();
       parameters.Payload = pluginCommand.Payload;

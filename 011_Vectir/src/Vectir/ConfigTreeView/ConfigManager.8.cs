@@ -36,7 +36,7 @@ namespace Vectir.ConfigTreeView
             if (result == true)
             {
                 SetItemName(node, GetEventName(dlg));
-                node.Event.EventString = dlg.EventControl.EventString;
+                node.Event.EventString = dlg.EventCode;
 
                 configChanged = true;
                 if (configNodeAddedDelegate != null)
@@ -241,7 +241,7 @@ namespace Vectir.ConfigTreeView
 
             if (selectedNode.NodeType == ConfigNodeType.DesktopCommand)
             {
-                if (selectedNode.ParentNode.ItemConfigType == ConfigGroupType.DesktopNavCommands)
+                if (selectedNode.ParentNode.GroupType == ConfigGroupType.DesktopNavCommands)
                 {
                     ConfigNode groupNode = selectedNode.ParentNode;
                     RemoteProfile profile = groupNode.ParentNode.RmteProfile;

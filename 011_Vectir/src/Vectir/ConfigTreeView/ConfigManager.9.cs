@@ -45,7 +45,7 @@ namespace Vectir.ConfigTreeView
                 {
                     isOK = false;
                 }
-                else if (e.NodeType == ConfigNodeType.Group && e.GroupType != ConfigGroupType.Commands)
+                else if (e.NodeType == ConfigNodeType.Group && e.GroupType != ConfigGroupType.Standard)
                 {
                     isOK = false;
                 }
@@ -146,7 +146,7 @@ namespace Vectir.ConfigTreeView
                 {
                     isOK = false;
                 }
-                else if (e.NodeType == ConfigNodeType.Group && e.GroupType != ConfigGroupType.Commands)
+                else if (e.NodeType == ConfigNodeType.Group && e.GroupType != ConfigGroupType.Standard)
                 {
                     isOK = false;
                 }
@@ -216,7 +216,7 @@ namespace Vectir.ConfigTreeView
                                 isOK = true;
                             }
                             break;
-                        case ConfigGroupType.Commands:
+                        case ConfigGroupType.Standard:
                         case ConfigGroupType.ProfileKeyCommands:
                         case ConfigGroupType.DesktopStandardCommands:
                             if (e.NodeType == SetupNodeType.Command)

@@ -164,13 +164,13 @@ namespace Vectir.ConfigTreeView
 
         public void EditEnableDelay(Config.ConfigNode e)
         {
-            EnableDelayDialog macroDurationDlg = new EnableDelayDialog(e.EnableDelay);
+            EnableDelayDialog macroDurationDlg = new EnableDelayDialog(e.CommandEnableDelay);
             MainWindow.SetOwnerDebug = 1;
             Nullable<bool> dlgResult = macroDurationDlg.ShowDialog();
 
             if(dlgResult.HasValue && dlgResult.Value == true)
             {
-                e.EnableDelay = macroDurationDlg.EnableDelay;                                                  
+                e.CommandEnableDelay = macroDurationDlg.EnableDelay;                                                  
 
                 configChanged = true;
 
@@ -197,20 +197,20 @@ namespace Vectir.ConfigTreeView
             if (dlgResult.HasValue && dlgResult.Value == true)
             {
                 if (e.NodeType != ConfigNodeType.RemoteProfile ||
-                    GetRemoteProfileType(e) != RemoteProfileType.Standard)
+                    GetRemoteProfileType(e) != RemoteProfileType.Custom)
                 {
-                    e.Name = (string)renameDialog.CurrentEditText;
+                    e.ItemName = (string)renameDialog.ItemName;
                 }
                 else
                 {
-                    RenameRemoteProfile(e, (string)renameDialog.CurrentEditText);
+                    RenameRemoteProfile(e, (string)renameDialog.ItemName);
                 }
             }
         }
 
         private void RenameRemoteProfile(Config.ConfigNode e, string s)
         {
-            e.Name = s;
+            e.ItemName = s;
 
             //Update the name in the DataSinkSource
             foreach (Config.ConfigNode node in e.SubNodes)
@@ -225,7 +225,7 @@ namespace Vectir.ConfigTreeView
                         {
                             if (GetDataSourceLocation(dssdTor) == DataSourceLocation.RemoteProfile)
                             {
-                                ((Plugins.DataSinkSourceDescriptor)GetDataDescriptorOfNode(dssdTor)).RemoteProfileName = e.Name;
+                                ((Plugins.DataSinkSourceDescriptor)GetDataDescriptorOfNode(dssdTor)).RemoteProfileName = e.ItemName;
                             }
                         }
                     }
@@ -322,7 +322,7 @@ namespace Vectir.ConfigTreeView
             if (e == null)
             {
                 //top level configuration
-                newGroup = new Config.ConfigNode(newGroupName, ConfigNodeType.Group);
+                newGroup = new Config.ConfigNode(newGroupName, ConfigNodeType.Group, null);
             }
             else
             {
@@ -380,7 +380,7 @@ namespace Vectir.ConfigTreeView
         {
             if (CanStartMacro(e))
             {
-                MatchesNodeFilter(macroMngr, e);
+                macroMngr.StartMacro(e);
             }
         }
         #endregion

@@ -36,7 +36,7 @@ namespace Vectir.ConfigTreeView
 					{
 						foreach (var child in binding.SubNodes)
 						{
-							if (child.NodeType == ConfigNodeType.DataSource && child.IsEnabled && child.DataSourceLocation != DataSourceLocation.RemoteProfile)
+							if (child.NodeType == ConfigNodeType.DataSource && child.Enabled && child.DataSourceLocation != DataSourceLocation.RemoteProfile)
 							{
 								var descriptor = (DataSinkSourceDescriptor)child.DataDescriptor;
 								refreshSources.Add(new DataLocator(descriptor.PluginID, descriptor.DataID));
@@ -46,14 +46,14 @@ namespace Vectir.ConfigTreeView
 				}
 			}
 
-			var menus = (ConfigNode)configSearch.GetProfileMenusFolder(e);
+			var menus = (ConfigNode)configSearch.GetProfileMenusfolder(e);
 			if (menus.SubNodes != null)
 			{
 				foreach (var binding in configSearch.FindDataBindingNodesInGroup(menus, true))
 				{
-					if (binding.IsEnabled)
+					if (binding.Enabled)
 					{
-						var source = (ConfigNode)configSearch.GetDataSourceOfBinding(binding);
+						var source = (ConfigNode)configSearch.GetDataSourceFromBinding(binding);
 						var descriptor = (DataSinkSourceDescriptor)source.DataDescriptor;
 						var p = new DataLocator(descriptor.PluginID, descriptor.DataID);
 						if (!refreshSources.Contains(p))
@@ -80,7 +80,7 @@ namespace Vectir.ConfigTreeView
 				bool found = false;
 				foreach (var dialog in desigOutput.ProfileDialogs)
 				{
-					if (dialog.ControlGUID == child.ProfileControlGuid)
+					if (dialog.ControlGUID == child.ProfileControlGUID)
 						found = true;
 				}
 
@@ -96,7 +96,7 @@ namespace Vectir.ConfigTreeView
 				bool handled = false;
 				foreach (var child in root.SubNodes)
 				{
-					if (child.ProfileControlGuid == dialog.ControlGUID)
+					if (child.ProfileControlGUID == dialog.ControlGUID)
 					{
 						handled = true;
 						foreach (var p in dialog.Properties)
@@ -117,10 +117,10 @@ namespace Vectir.ConfigTreeView
 					// if we are here it is a new design. create a node that honors its type, and add the sub nodes specific to the config tree view, launch and close
 					var newD = new ConfigNode(name, ConfigNodeType.ProfileDialog, root);
 					root.SubNodes.Add(newD);
-					newD.ProfileControlGuid = dialog.ControlGUID;
-					if (dialog.ControlType == typeof(HelpControl))
+					newD.ProfileControlGUID = dialog.ControlGUID;
+					if (dialog.ControlType == typeof(MobileHelpDialog))
 						newD.ProfileDialogType = ProfileDialogType.Help;
-					else if (dialog.ControlType == typeof(TextControl))
+					else if (dialog.ControlType == typeof(MobileTextEntryDialog))
 						newD.ProfileDialogType = ProfileDialogType.TextEntry;
 
 					// Add the App Open Command
@@ -152,7 +152,7 @@ namespace Vectir.ConfigTreeView
 			dataSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
 			dataSinkNode.DataSinkType = typeof(bool);
 			dataSinkNode.DataSinkControlName = "AppInstalled";
-			dataSinkNode.DataSinkControlGuid = Guid.NewGuid();
+			dataSinkNode.DataSinkControlGUID = Guid.NewGuid();
 			dataBindingNode.SubNodes.Add(dataSinkNode);
 
 			dataBindingNode = new ConfigNode("App Open", ConfigNodeType.DataBinding, groupNode);
@@ -164,7 +164,7 @@ namespace Vectir.ConfigTreeView
 			dataSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
 			dataSinkNode.DataSinkType = typeof(bool);
 			dataSinkNode.DataSinkControlName = "AppOpen";
-			dataSinkNode.DataSinkControlGuid = Guid.NewGuid();
+			dataSinkNode.DataSinkControlGUID = Guid.NewGuid();
 			dataBindingNode.SubNodes.Add(dataSinkNode);
 
 			dataBindingNode = new ConfigNode("App Opening", ConfigNodeType.DataBinding, groupNode);
@@ -175,7 +175,7 @@ namespace Vectir.ConfigTreeView
 			dataSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
 			dataSinkNode.DataSinkType = typeof(bool);
 			dataSinkNode.DataSinkControlName = "AppOpening";
-			dataSinkNode.DataSinkControlGuid = Guid.NewGuid();
+			dataSinkNode.DataSinkControlGUID = Guid.NewGuid();
 			dataBindingNode.SubNodes.Add(dataSinkNode);
 
 			dataBindingNode = new ConfigNode("App Closing", ConfigNodeType.DataBinding, groupNode);
@@ -186,7 +186,7 @@ namespace Vectir.ConfigTreeView
 			dataSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
 			dataSinkNode.DataSinkType = typeof(bool);
 			dataSinkNode.DataSinkControlName = "AppClosing";
-			dataSinkNode.DataSinkControlGuid = Guid.NewGuid();
+			dataSinkNode.DataSinkControlGUID = Guid.NewGuid();
 			dataBindingNode.SubNodes.Add(dataSinkNode);
 
 			dataBindingNode = new ConfigNode("App Name", ConfigNodeType.DataBinding, groupNode);
@@ -197,7 +197,7 @@ namespace Vectir.ConfigTreeView
 			dataSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
 			dataSinkNode.DataSinkType = typeof(string);
 			dataSinkNode.DataSinkControlName = "AppName";
-			dataSinkNode.DataSinkControlGuid = Guid.NewGuid();
+			dataSinkNode.DataSinkControlGUID = Guid.NewGuid();
 			dataBindingNode.SubNodes.Add(dataSinkNode);
 		}
 

@@ -228,7 +228,7 @@ namespace Vectir.ConfigTreeView
             ConfigNode result = null;
             foreach (ConfigNode current in profileNode.SubNodes)
             {
-                if (profileType == RemoteProfileType.VTCore)
+                if (profileType == RemoteProfileType.Custom)
                 {
                     if (current.GroupType == ConfigGroupType.ProfileKeyCommands)
                     {

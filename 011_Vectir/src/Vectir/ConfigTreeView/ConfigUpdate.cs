@@ -36,7 +36,7 @@ namespace Vectir.ConfigTreeView {
 				{
 					i.GroupEnabled = true;
 					if (i.SubNodes != null) {
-						if (i.NodeType == ConfigNodeType.Parent){
+						if (i.NodeType == ConfigNodeType.Group){
 							if (i.PreGroupDisabledState) {
 								EnableGroupItems(i);
 							}

@@ -114,7 +114,7 @@ namespace Vectir.ConfigTreeView
             desc.TextAlignment = (TextAlignment)mTextBox.TextAlignment.Value;
             desc.DataSourceTextMode = (DataSourceTextMode)mTextBox.DatasourceTextMode.Value;    
             
-            face = (MIDPFontFace)mTextBox.MIDPFontFace.Value;
+            face = MIDPFontFace.Proportional;
             size = (MIDPFontSize)mTextBox.MIDPFontSize.Value;
             style = (MIDPFontStyle)mTextBox.MIDPFontStyle.Value;
             weight = (MIDPFontWeight)mTextBox.MIDPFontWeight.Value;
@@ -220,7 +220,7 @@ namespace Vectir.ConfigTreeView
             desc.CommandCode = (int)mButton.CommandCode.Value;
             desc.Text = mButton.Text.Value.ToString();
 
-            face = (MIDPFontFace)mButton.MIDPFontFace.Value;
+            face = MIDPFontFace.Proportional;
             size = (MIDPFontSize)mButton.MIDPFontSize.Value;
             style = (MIDPFontStyle)mButton.MIDPFontStyle.Value;
             weight = (MIDPFontWeight)mButton.MIDPFontWeight.Value;
@@ -354,7 +354,7 @@ namespace Vectir.ConfigTreeView
 
             switch (option)
             {
-                case BackgroundTransparencyOption.Opaque:
+                case BackgroundTransparencyOption.NotTransparent:
                     lBackColor = lBackColor & 16777215;
                     break;
             }
@@ -444,14 +444,14 @@ namespace Vectir.ConfigTreeView
                 }
 
                 {
-                    DialogType type = DialogType.Info;
+                    DialogType type = DialogType.Help;
                     if (mc.ControlType == typeof(MobileHelpDialog))
                     {
-                        type = DialogType.Info;
+                        type = DialogType.Help;
                     }
                     else if (mc.ControlType == typeof(MobileTextEntryDialog))
                     {
-                        type = DialogType.Entry;
+                        type = DialogType.TextEntry;
                     }
 
                     ProfileDialog dialog = new ProfileDialog(type);
@@ -464,7 +464,7 @@ namespace Vectir.ConfigTreeView
                         dialog.DialogLaunchCode = int.Parse(launchEventNode.SubNodes[0].Event.EventString);
                     }
 
-                    if (dialog.DialogType == DialogType.Info)
+                    if (dialog.DialogType == DialogType.Help)
                     {
                         dialog.DialogCloseCode = RemoteProfile.NoCloseCommand;
                         if (node.SubNodes[1].SubNodes != null && node.SubNodes[1].SubNodes.Count > 0 && (node.SubNodes[1].SubNodes[0].Event != null))
@@ -475,7 +475,7 @@ namespace Vectir.ConfigTreeView
 
                     switch (type)
                     {
-                        case DialogType.Info:
+                        case DialogType.Help:
                             LoadHelpDialog(dialog, mc);
                             if (launchEventNode != null)
                             { 
@@ -486,7 +486,7 @@ namespace Vectir.ConfigTreeView
                                 dialog.HelpButtonTip = "Untriggered dialog, will not display";
                             }
                             break;
-                        case DialogType.Entry:
+                        case DialogType.TextEntry:
                             LoadTextEntryDialog(dialog, mc);
                             break;
                     }
@@ -531,7 +531,7 @@ namespace Vectir.ConfigTreeView
             }
 
             // Title Font
-            face = (MIDPFontFace)helpDialog.TitleFontFace.Value;
+            face = MIDPFontFace.Proportional;
             size = (MIDPFontSize)helpDialog.TitleFontSize.Value;
             style = (MIDPFontStyle)helpDialog.TitleFontStyle.Value;
             weight = (MIDPFontWeight)helpDialog.TitleFontWeight.Value;
@@ -539,7 +539,7 @@ namespace Vectir.ConfigTreeView
             dialog.TitleFont = new MIDPFont(face, size, style, weight);
 
             // Font
-            face = (MIDPFontFace)helpDialog.MIDPFontFace.Value;
+            face = MIDPFontFace.Proportional;
             size = (MIDPFontSize)helpDialog.MIDPFontSize.Value;
             style = (MIDPFontStyle)helpDialog.MIDPFontStyle.Value;
             weight = (MIDPFontWeight)helpDialog.MIDPFontWeight.Value;
@@ -631,7 +631,7 @@ namespace Vectir.ConfigTreeView
                         profMenu.SelectedItemTextColor = Graphics.GetColorFromRGB(node.RemoteMenuDesign.SelectedTextColor);
                     }
 
-                    profMenu.MenuType = MenuType.Static;
+                    profMenu.MenuType = MenuType.Fixed;
                     if (node.RemoteMenuDesign.MenuType == RemoteDesigner.Menu.MenuType.FileBrowser)
                     {
                         profMenu.MenuType = MenuType.FileBrowser;
@@ -642,14 +642,14 @@ namespace Vectir.ConfigTreeView
                     {
                         if (node.SubNodes[3].NodeType == ConfigNodeType.DataBinding)
                         {
-                            profMenu.MenuType = MenuType.DataBinding;
+                            profMenu.MenuType = MenuType.Databound;
                             if (node.SubNodes.Count == 5) {
                                 profMenu.MenuItems = GetMenuItems(node.SubNodes, null);
                             }
                         }
                         else
                         {
-                            profMenu.MenuType = MenuType.Static;
+                            profMenu.MenuType = MenuType.Fixed;
                             profMenu.MenuItems = GetMenuItems(node.SubNodes, null);
                         }
 
@@ -684,7 +684,7 @@ namespace Vectir.ConfigTreeView
                                 pmi.MenuCommandID = node.MenuCommandID;
                                 break;
                             case ConfigNodeType.DataBinding:
-                                pmi.MenuOutput = MenuOutputType.Binding;
+                                pmi.MenuOutput = MenuOutputType.Databinding;
                                 pmi.MenuCommandID = node.MenuCommandID;
                                 if (node.SubNodes.Count == 2)
                                 {
@@ -692,7 +692,7 @@ namespace Vectir.ConfigTreeView
                                 }
                                 break;
                             case ConfigNodeType.ProfileMenuItem:
-                                pmi.MenuOutput = MenuOutputType.ChildMenu;
+                                pmi.MenuOutput = MenuOutputType.SubMenu;
                                 pmi.SubMenu = GetMenuItems(node.SubNodes, pmi);
                                 break;
                         }

@@ -39,15 +39,39 @@ namespace Vectir
     }
 
     /// <summary>
-    /// The messages the main window shows by their key.
+    /// The messages and texts the program shows, by their key.
     /// </summary>
     public static class MessageProvider
     {
         private static readonly Dictionary<string, string> messages = new Dictionary<string, string>
         {
             { "vectiruiwindow_6", "The configuration database could not be opened. A new, empty configuration is used." },
-            { "vectiruiwindow_7", "The configuration could not be loaded. A new, empty configuration is used." }
+            { "vectiruiwindow_7", "The configuration could not be loaded. A new, empty configuration is used." },
+            { "RemoteProfileDesigner", "Remote Profile Designer" },
+            { "CancelButton", "Cancel" },
+            { "SaveAndCloseButton", "Save and Close" },
+            { "DeleteItemButton", "Delete" },
+            { "DefaultButton", "Default" },
+            { "ChangeButton", "Change" },
+            { "Landscape", "Landscape" },
+            { "LandscapeTooltip", "Design the landscape layout of the profile" },
+            { "ZoomPreview", "Zoom" },
+            { "Toolbox", "Toolbox" },
+            { "Properties", "Properties" },
+            { "Dialogs", "Dialogs" },
+            { "Icon", "Icon" },
+            { "ProfileIconSizeRecommendation", "The profile icon should be 48 x 48 pixels." }
         };
+
+        /// <summary>
+        /// The text of a user interface message (the designer's and the plugins' texts by key);
+        /// a key without a text is its own text.
+        /// </summary>
+        public static string GetMessage(string key)
+        {
+            string message;
+            return messages.TryGetValue(key, out message) ? message : key;
+        }
 
         public static void ShowMessageBox(string key)
         {

@@ -95,6 +95,22 @@ namespace Vectir.SetupTreeView
         }
 
         /// <summary>
+        /// Blocks the setup tree while the setup wizard runs.
+        /// </summary>
+        public void BeginBlockingMode()
+        {
+            _setupTree.IsEnabled = false;
+        }
+
+        /// <summary>
+        /// Ends the blocking of the setup tree.
+        /// </summary>
+        public void EndBlockingMode()
+        {
+            _setupTree.IsEnabled = true;
+        }
+
+        /// <summary>
         /// Gets or sets the selected node.
         /// </summary>
         /// <value>The selected node.</value>
@@ -281,7 +297,7 @@ namespace Vectir.SetupTreeView
                 {
                     try
                     {
-                        pluginNode.Icon = wrapper.Plugin.Icon;
+                        pluginNode.Icon = (Bitmap)wrapper.Plugin.Icon;
                         retrieved = true;
                     }
                     catch (Exception ex)
@@ -356,7 +372,7 @@ namespace Vectir.SetupTreeView
                             groupNode = eventsNode;
                         }
 
-                        foreach (EventDescriptor evt in group.Events)
+                        foreach (VectirInterface.EventDescriptor evt in group.Events)
                         {
                             SetupNode cmdNode = new SetupNode(evt.Name, SetupNodeType.Event, wrapper.Plugin.PluginID, type);
                             cmdNode.ItemID = evt.ID;

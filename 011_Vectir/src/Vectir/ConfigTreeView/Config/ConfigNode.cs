@@ -51,6 +51,7 @@ namespace Vectir.ConfigTreeView.Config
         private string dataSinkControlName;
         private string dataSourceControlName;
         private Guid dataSinkControlGUID;
+        private Guid dataSourceControlGUID;
         private DataSinkNodeType dataSinkNodeType;
         private Guid profileControlGUID;
         private ProfileDialogType profileDialogType;
@@ -191,7 +192,7 @@ namespace Vectir.ConfigTreeView.Config
         {
             RemoteProfileActive = isEnabled;
             NotifyPropertyChanged("RemoteProfileActive");
-            if (RmteProfileType == RemoteProfileType.Broadcaster && isEnabled && refreshDataSourcesDelegate != null) {
+            if (RmteProfileType == RemoteProfileType.Custom && isEnabled && refreshDataSourcesDelegate != null) {
                 refreshDataSourcesDelegate(this);
             }
         }
@@ -209,6 +210,11 @@ namespace Vectir.ConfigTreeView.Config
         public Guid DataSinkControlGUID {
             get => dataSinkControlGUID;
             set => dataSinkControlGUID = value;
+        }
+
+        public Guid DataSourceControlGUID {
+            get => dataSourceControlGUID;
+            set => dataSourceControlGUID = value;
         }
 
         public DataSinkNodeType DataSinkNodeType {
@@ -372,7 +378,7 @@ namespace Vectir.ConfigTreeView.Config
                 case ConfigNodeType.RemoteProfile:
                     if (orignlNode.RmteProfile != null)
                     {
-                        RmteProfile = new RemoteProfile(orignlNode.RmteProfile);
+                        RmteProfile = new RemoteProfile(orignlNode.RmteProfile, false);
                     }
                     if (orignlNode.RemoteDesign != null)
                     {
@@ -404,6 +410,7 @@ namespace Vectir.ConfigTreeView.Config
                     DataSinkType = orignlNode.DataSinkType;
                     DataSinkControlGUID = orignlNode.DataSinkControlGUID;
                     DataSourceControlName = orignlNode.DataSourceControlName;
+                    DataSourceControlGUID = orignlNode.DataSourceControlGUID;
                     DataSourceLocation = orignlNode.DataSourceLocation;
                     DataSourceType = orignlNode.DataSourceType;
                     DataSinkNodeType = orignlNode.DataSinkNodeType;
