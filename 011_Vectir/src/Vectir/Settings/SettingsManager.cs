@@ -175,7 +175,7 @@ namespace Vectir.Settings
                 settings = new VectirSettings();
             }
 
-            string settingsFile = ApplicationPath + EmbeddedBlockVerifier.ebbNqkhUT(844);
+            string settingsFile = ApplicationPath + EmbeddedBlockVerifier.ebbNqkhUT(636);
             try
             {
                 using (TextWriter writer = new StreamWriter(settingsFile))
