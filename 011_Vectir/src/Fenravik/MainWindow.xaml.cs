@@ -211,6 +211,7 @@ namespace Vectir
             pluginMngr.newEventDelegate = new NewEventDelegate(eventManager.OnNewEvent);
             pluginMngr.dataWrapperDelegate = new DataSourceDataWrapperDelegate(eventManager.OnNewDataSourceEvent);
             pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Vectir.Logs.Logger.OnPluginLogEvent);
+            pluginMngr.getMessageTranslationDelegate = new GetMessageTranslationDelegate(MessageProvider.GetMessage);
             pluginMngr.BindGetProfileNamesDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
             pluginMngr.BindGetProfileDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
 
