@@ -10,11 +10,11 @@ using System.Xml;
 
 using Drawing = System.Drawing;
 
-using Fenravik.Settings;
+using Vectir.Settings;
 
-namespace Fenravik
+namespace Vectir
 {
-    public partial class MainWindow : Fenravik.ControlLib.Controls.FenravikWindow
+    public partial class MainWindow : Vectir.ControlLib.Controls.VectirWindow
     {
         #region Methods
         /// <summary>
@@ -31,7 +31,7 @@ namespace Fenravik
                 reader.XmlResolver = null;
                 if (reader != null)
                 {
-                    FenravikHelpFileCreator.CheckCreateFile(reader);
+                    reader.MoveToContent();
                 }
             }
             catch(Exception)
@@ -60,7 +60,7 @@ namespace Fenravik
             {
                 trialMessageDisplayed = true;
                 string str = "";
-                string growl = FenravikAppRegistryClass.EnterRegistrationKeyButtonText;
+                string growl = Vectir.Domain.AppRegistry.EnterRegistrationKeyButtonText;
                 if (daysLeft > 1)
                 {
                     str = "You have " + daysLeft + " days left in your Fenravik trial period." + growl;
@@ -87,7 +87,7 @@ namespace Fenravik
             expanderLogs.Height = 170;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowLogsKey, "1");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey, "1");
                 textBoxLog.Text = logStr;
                 scrollviewLog.ScrollToEnd();
             }
@@ -98,7 +98,7 @@ namespace Fenravik
             expanderLogs.Height = 25;
             if (this.IsActive)
             {
-                FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowLogsKey, "0");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey, "0");
             }
         }
 
@@ -107,14 +107,14 @@ namespace Fenravik
             expanderSetupOptions.Height = 170;
             if (this.IsActive)
             {
-                SettingsManager.SaveApplicationSetting(Fenravik.Domain.AppRegistry.ShowSetupOptsKey, "1");
+                SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "1");
             }
         }
 
         private void expanderSetupOptions_Collapsed(object sender, RoutedEventArgs e)
         {
             expanderSetupOptions.Height = 25;
-            FenravikAppRegistryClass.UpdateRegBinaryValue(Fenravik.Domain.AppRegistry.ShowSetupOptsKey, "0");
+            SettingsManager.SaveApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey, "0");
         }
         #endregion Expander events
         #region Properties
@@ -198,14 +198,14 @@ namespace Fenravik
             {
                 go = false;
             }
-            else if (setupMngr.SelectedNode.NodeType == SetupTreeView.SetupNodeType.Folder)
+            else if (setupMngr.SelectedNode.NodeType != SetupTreeView.SetupNodeType.SetupOption)
             {
                 go = false;
             }
 
             if (go)
             {
-                setupMngr.ShowPluginOptions(setupMngr.SelectedNode);
+                setupMngr.ShowPluginDialog(setupMngr.SelectedNode);
             }
             else
             {
@@ -229,7 +229,7 @@ namespace Fenravik
             }
             if (!dropEvent)
             {
-                Fenravik.ControlLib.Controls.FenravikMessageBoxes.ShowWarning("Cannot send commands to an event.");
+                Vectir.ControlLib.Controls.VectirMessageBoxes.ShowWarning("Cannot send commands to an event.");
                 return;
             }
             if (configTree.SelectedItem == null)
@@ -237,12 +237,12 @@ namespace Fenravik
                 MessageBox.Show("Please select an item in the configuration tree.");
                 return;
             }
-            if (!cfgMngr.SetupIndex(setupTree.SelectedItem, configTree.SelectedItem))
+            if (!cfgMngr.IsDropSetupNodeOk(setupTree.SelectedItem, configTree.SelectedItem))
             {
                 MessageBox.Show("This type of configination setup index is not supported.");
                 return;
             }
-            cfgMngr.AddConfigNode(setupTree.SelectedItem, configTree.SelectedItem, false);
+            cfgMngr.DropSetupNode(setupTree.SelectedItem, configTree.SelectedItem, false);
         }
         #endregion
         #region TreeManagement
@@ -253,7 +253,7 @@ namespace Fenravik
         {
             if (e.ButtonState == MouseButtonState.Pressed)
             {
-                setupMngr.RefreshSetupNode();
+                setupMngr.SetupNodeDoubleClicked();
             }
         }
 
@@ -262,8 +262,8 @@ namespace Fenravik
         /// </summary>
         private void OnConfigDrop(object sender, System.Windows.DragEventArgs e)
         {
-            Fenravik.ConfigTreeView.Config.ConfigNode dst = null;
-            Fenravik.ConfigTreeView.Config.ConfigNode src = null;
+            Vectir.ConfigTreeView.Config.ConfigNode dst = null;
+            Vectir.ConfigTreeView.Config.ConfigNode src = null;
 
             if (configTree.TryFindNode(e.GetPosition(configTree)) == null)
             {
@@ -272,14 +272,14 @@ namespace Fenravik
                     ConfigTreeView.Config.ConfigNode cfgNode = null;
                     try
                     {
-                        cfgNode = (Fenravik.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                        cfgNode = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigNode));
                     }
                     catch(Exception)
                     {
                     }
-                    if (cfgNode != null && cfgMngr.DropEvent(cfgNode))
+                    if (cfgNode != null && cfgMngr.DropConfigNode(cfgNode))
                     {
-                        cfgMngr.RefrestItemTree(cfgNode);
+                        configTree.Refresh();
                     }
                 }
                 e.Handled = true;
@@ -288,19 +288,19 @@ namespace Fenravik
 
             src = configTree.SelectedItem;
 
-            Fenravik.SetupTreeView.Setup.SetupNode setupNode= null;
+            Vectir.SetupTreeView.Setup.SetupNode setupNode= null;
             try
             {
-                setupNode = (Fenravik.SetupTreeView.Setup.SetupNode)e.Data.GetData(typeof(SetupTreeView.Setup.SetupNode));
+                setupNode = (Vectir.SetupTreeView.Setup.SetupNode)e.Data.GetData(typeof(SetupTreeView.Setup.SetupNode));
             }
             catch(Exception)
             {
             }
             if (setupNode != null)
             {
-                if (cfgMngr.SetupIndex(setupNode, src))
+                if (cfgMngr.IsDropSetupNodeOk(setupNode, src))
                 {
-                    cfgMngr.AddConfigNode(setupNode, src, true);
+                    cfgMngr.DropSetupNode(setupNode, src, true);
                 }
                 e.Handled = true;
                 return;
@@ -308,15 +308,15 @@ namespace Fenravik
 
             try
             {
-                dst = (Fenravik.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigEvent));
+                dst = (Vectir.ConfigTreeView.Config.ConfigNode)e.Data.GetData(typeof(ConfigTreeView.Config.ConfigNode));
             }
             catch (Exception)
             {
             }
 
-            if (dst != null && !object.ReferenceEquals(dst, src) && cfgMngr.CanDropConfigInfo(dst, src))
+            if (dst != null && !object.ReferenceEquals(dst, src) && cfgMngr.IsDropConfigNodeOk(dst, src))
             {
-                cfgMngr.DropConfigInfo(dst, src);
+                cfgMngr.DropConfigNode(dst, src);
             }
 
             e.Handled = true;
@@ -359,9 +359,9 @@ namespace Fenravik
                 node.NodeType == ConfigNodeType.Command ||
                 node.NodeType == ConfigNodeType.DataSource)
             {
-                if (node.ParentConfigNode != null)
+                if (node.ParentNode != null)
                 {
-                    configTree.TryFindNode(node.ParentConfigNode).Expanded = true;
+                    configTree.TryFindNode(node.ParentNode).IsExpanded = true;
                 }
             }
 

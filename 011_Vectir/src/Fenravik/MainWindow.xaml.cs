@@ -2,46 +2,38 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Threading;
-using System.Management;
 using Microsoft.Win32;
 using System.Windows.Threading;
-using Fenravik.Core.Xml;
-using Fenravik.EventViewer;
-using Fenravik.ControlLib.Controls;
-using Fenravik.SetupTreeView;
-using Fenravik.ConfigTreeView;
-using Fenravik.Settings;
-using Fenravik.Logs;
-using Fenravik.Controls;
-using Fenravik.Helpers;
-using Fenravik.Dialogs;
-using Fenravik.Events;
-using Fenravik.Plugins;
-using Fenravik.Core.LicenseSuite;
+using Vectir.ControlLib.Controls;
+using Vectir.SetupTreeView;
+using Vectir.ConfigTreeView;
+using Vectir.Settings;
+using Vectir.Logs;
+using Vectir.Events;
+using Vectir.Plugins;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenravikInterface;
-using Fenravik.Core;
+using VectirInterface;
 using CommandBindings;
 
-namespace Fenravik
+namespace Vectir
 {
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : FenravikWindow
+    public partial class MainWindow : VectirWindow
     {
         private MainCommandBinder cmndHandler;
         private SetupManager setupMngr;
         private ConfigManager cfgMngr;
         private PluginManager pluginMngr;
-        private Fenravik.Events.EventManager eventManager;
+        private Vectir.Events.EventManager eventManager;
 
         private static bool setupTreeSelected = false;
         private static bool configTreeSelected = false;
         private bool winLaunch = false;
         private bool fileMenuClose = false;
-        private FenravikSplash.SplashScreen splash;
+        private VectirSplash.SplashScreen splash;
         private bool closing = false;
         private static bool dbError = false;
 
@@ -76,11 +68,6 @@ namespace Fenravik
             dtLastUpdateCheck = new DateTime(2000, 1, 1);
 
             this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
-            this.MouseLeave += new MouseEventHandler(FenravikWindow_MouseLeave);
-            this.GotFocus += new RoutedEventHandler(FenravikWindow_GotFocus);
-            this.LostFocus += new RoutedEventHandler(FenravikWindow_LostFocus);
-            this.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_GotKeyboardFocus);
-            this.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(FenravikWindow_LostKeyboardFocus);
 
             this.Cursor = Cursors.Wait;
 
@@ -89,7 +76,7 @@ namespace Fenravik
             // load settings
             SettingsManager.LoadSettings();
 
-            eventManager = new Fenravik.Events.EventManager();
+            eventManager = new Vectir.Events.EventManager();
 
             if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
             {
@@ -145,7 +132,7 @@ namespace Fenravik
 
             startupProgress = 4;
 
-            if (CheckDatabase() == false)
+            if (ConfigManager.CheckVectirDatabase() == false)
             {
                 startupProgress = 5;
                 dbError = true;
@@ -182,7 +169,7 @@ namespace Fenravik
 
             startupProgress = 8;
 
-            cfgMngr.Initialize();
+            cfgMngr.LoadVectirConfig();
 
             startupProgress = 9;
 
@@ -209,14 +196,13 @@ namespace Fenravik
             startupProgress = 12;
 
             setupMngr = (SetupManager)this.FindName("setupManager");
-            setupMngr.SetSetupTree(setupTree);
+            setupMngr.SetupTreeView = setupTree;
 
             startupProgress = 13;
 
             cmndHandler = new MainCommandBinder(cfgMngr, configTree, eventManager, setupMngr, setupTree);
-            cmndHandler.SetVersion(System.Reflection.Assembly.GetEntryAssembly().GetName().Version);
 
-            cfgMngr.AddConfigNodeAdded(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
+            cfgMngr.BindConfigNodeAddedDelegate(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
 
             startupProgress = 14;
 
@@ -224,9 +210,10 @@ namespace Fenravik
 
             pluginMngr.newEventDelegate = new NewEventDelegate(eventManager.OnNewEvent);
             pluginMngr.dataWrapperDelegate = new DataSourceDataWrapperDelegate(eventManager.OnNewDataSourceEvent);
-            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Fenravik.Logs.Logger.OnPluginLogEvent);
-            pluginMngr.BindGetProfileNamesDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
-            pluginMngr.BindGetProfileDelegate(new FenravikInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
+            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Vectir.Logs.Logger.OnPluginLogEvent);
+            pluginMngr.getMessageTranslationDelegate = new GetMessageTranslationDelegate(MessageProvider.GetMessage);
+            pluginMngr.BindGetProfileNamesDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
+            pluginMngr.BindGetProfileDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
 
             eventManager.AddEventOkDelegate(new EventOkDelegate(cfgMngr.NewEvent));
 

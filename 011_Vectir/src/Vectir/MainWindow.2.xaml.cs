@@ -20,14 +20,9 @@ using Vectir.ControlLib.Controls;
 using Vectir.ConfigTreeView;
 using Vectir.Core;
 using Vectir.Events;
-using Vectir.Filesystem;
 using Vectir.Logs;
-using Vectir.Platform;
 using Vectir.Plugins;
-using Vectir.ProcessTracker;
 using Vectir.Settings;
-using Vectir.SystemCheck;
-using Vectir.Utils;
 
 using MessageBox = System.Windows.MessageBox;
 
@@ -88,7 +83,7 @@ namespace Vectir
       [MethodImpl( MethodImplOptions.NoInlining )]
       private void OnEventSetupMethod( PluginEvent e )
       {
-         cfgMngr.AddEventRespNode( e, e.PluginName + EmbeddedBlockVerifier.GetString( 2060 ) );
+         cfgMngr.OnEventSetup( e, e.PluginName + EmbeddedBlockVerifier.GetString( 2060 ) );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -183,7 +178,7 @@ namespace Vectir
       {
          eventManager.EventMode = EventMode.Allow;
          ControlAdapter.SetImageSource( eventModeImage, GetToolbarImage( EmbeddedBlockVerifier.GetString( 2072 ) ) );
-         Log.Print( EmbeddedBlockVerifier.GetString( 2076 ), LogCategory.General );
+         Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2076 ), LogCategory.General );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -191,7 +186,7 @@ namespace Vectir
       {
          eventManager.EventMode = EventMode.Disallow;
          ControlAdapter.SetImageSource( eventModeImage, GetToolbarImage( EmbeddedBlockVerifier.GetString( 2080 ) ) );
-         Log.Print( EmbeddedBlockVerifier.GetString( 2084 ), LogCategory.General );
+         Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2084 ), LogCategory.General );
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]
@@ -290,7 +285,7 @@ namespace Vectir
       {
          if( IsShutdownBlocked() )
          {
-            Log.Print( EmbeddedBlockVerifier.GetString( 2128 ) );
+            Logger.WriteEntry( EmbeddedBlockVerifier.GetString( 2128 ), LogCategory.General );
             return;
          }
 
@@ -301,15 +296,15 @@ namespace Vectir
       [MethodImpl( MethodImplOptions.NoInlining )]
       private void ShutdownThread()
       {
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2132 ) );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2136 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2132 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2136 ) );
          cfgMngr.Close();
          WriteRegAppState( 0 );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2140 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2140 ) );
 
          PluginCloseLogDelegate closeLog = new PluginCloseLogDelegate( OnPluginCloseMessage );
          pluginMngr.ClosePlugins( closeLog );
-         shutdownWindow.Update( EmbeddedBlockVerifier.GetString( 2144 ) );
+         shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2144 ) );
 
          Closing -= new CancelEventHandler( MainWindow_Closing );
          ShutdownRequestHandler shutdownRequest = new ShutdownRequestHandler( ShutdownRequest );

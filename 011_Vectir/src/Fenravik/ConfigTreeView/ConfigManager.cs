@@ -10,13 +10,13 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using Fenravik.ConfigTreeView.Config;
-using Fenravik.Logs;
-using Fenravik.Plugins;
-using FenravikInterface;
-using FenravikInterface.RemoteProfiles;
+using Vectir.ConfigTreeView.Config;
+using Vectir.Logs;
+using Vectir.Plugins;
+using VectirInterface;
+using VectirInterface.RemoteProfiles;
 
-namespace Fenravik.ConfigTreeView {
+namespace Vectir.ConfigTreeView {
     /**
 	 * @brief	Manager, handles config updates from interested sources.
 	 *
@@ -255,7 +255,7 @@ namespace Fenravik.ConfigTreeView {
 
         // Gets a remoteprofile from a backing config node
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RemoteProfile GetRemoteProfile(string name, Size size) {
+        public RemoteProfile GetRemoteProfile(string name, Size size, Version clientVersion) {
             RemoteProfile rp = null;
             ConfigNode configNode = null;
             string errorDetails = null;
@@ -278,7 +278,7 @@ namespace Fenravik.ConfigTreeView {
 
             // We lock this code path, so we dont get multiple requests overwiting the connections.
             if (Monitor.TryEnter(getRemoteProfileLock)) {
-                rp = GetRemoteProfileInternal(configNode, size);
+                rp = GetRemoteProfileInternal(configNode, size, clientVersion);
                 Monitor.Exit(getRemoteProfileLock);
             } else {
                 getRemoteProfileDebug = EmbeddedBlockVerifier.GetString(2704);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using System.Windows;
-using Vectir.ControlLib.Logic;
 using System.Windows.Threading;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -16,7 +15,6 @@ using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using Vectir.ControlLib.Controls;
 using RemoteDesigner.Controls;
-using IVectir;
 using Vectir.Wizard;
 #endregion
 namespace Vectir.ConfigTreeView
@@ -189,13 +187,13 @@ namespace Vectir.ConfigTreeView
                             remoteProfiles = configSearch.GetRemoteProfilesInGroup(profile);
                             foreach (Config.ConfigNode remoteProfile in remoteProfiles)
                             {
-                                remoteProfile.RefreshDataSources += OnRefreshDataSources;
+                                remoteProfile.BindRefreshDataSrcDelegate(OnRefreshDataSources);
                             }
                         }
                     }
                     else if (nodeType == ConfigNodeType.RemoteProfile)
                     {
-                        profile.RefreshDataSources += OnRefreshDataSources;
+                        profile.BindRefreshDataSrcDelegate(OnRefreshDataSources);
                         remoteProfiles.Add(profile);
                     }
                 }
@@ -214,7 +212,7 @@ namespace Vectir.ConfigTreeView
                     //paste to last selected group
                     if (SelectedCfgNode != null)
                     {
-                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigNodeType.Group)
+                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigGroupType.Standard)
                         {
                             SetNodeParent(profile, SelectedCfgNode);
                             SelectedCfgNode.SubNodes.Add(profile);
@@ -240,7 +238,7 @@ namespace Vectir.ConfigTreeView
                             RenameRemoteProfile(profile, newName);
                         }
 
-                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigNodeType.Group)
+                        if (SelectedCfgNode.NodeType == ConfigNodeType.Group && GetGroupType(SelectedCfgNode) == ConfigGroupType.Standard)
                         {
                             SetNodeParent(profile, SelectedCfgNode);
                             SelectedCfgNode.SubNodes.Add(profile);
@@ -308,7 +306,7 @@ namespace Vectir.ConfigTreeView
             Config.ConfigNode noParent = null;
             Config.ConfigNode exportNode = new Config.ConfigNode(node, noParent);
 
-            if (nodeType == ConfigNodeType.Group && GetGroupType(node) == ConfigNodeType.Group)
+            if (nodeType == ConfigNodeType.Group && GetGroupType(node) == ConfigGroupType.Standard)
             {
                 saveDlg.Filter = ("Config Files (*.vectirconfig)|*.vectirconfig" +
                     "|All Files (*.*)|*.*");

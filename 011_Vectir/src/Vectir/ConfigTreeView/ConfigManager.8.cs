@@ -8,14 +8,9 @@ namespace Vectir.ConfigTreeView
     using Config;
     using Events;
     using Vectir.Plugins;
-    using MainWindow.Serializable.UserForms;
     using Vectir.ControlLib.Controls;
-    using Vectir.UserForms;
     using VectirInterface;
     using VectirInterface.RemoteProfiles;
-    using MainWindow.Serializable.Interface;
-    using Vectir.Core2.Utilities;
-    using Vectir.DataControls.UserForms;
     using System.Windows.Controls;
     using Vectir.MessageText;
     using Localization;
@@ -41,7 +36,7 @@ namespace Vectir.ConfigTreeView
             if (result == true)
             {
                 SetItemName(node, GetEventName(dlg));
-                node.Event.EventString = dlg.EventControl.EventString;
+                node.Event.EventString = dlg.EventCode;
 
                 configChanged = true;
                 if (configNodeAddedDelegate != null)
@@ -246,7 +241,7 @@ namespace Vectir.ConfigTreeView
 
             if (selectedNode.NodeType == ConfigNodeType.DesktopCommand)
             {
-                if (selectedNode.ParentNode.ItemConfigType == ConfigGroupType.DesktopNavCommands)
+                if (selectedNode.ParentNode.GroupType == ConfigGroupType.DesktopNavCommands)
                 {
                     ConfigNode groupNode = selectedNode.ParentNode;
                     RemoteProfile profile = groupNode.ParentNode.RmteProfile;

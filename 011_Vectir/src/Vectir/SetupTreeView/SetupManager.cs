@@ -11,7 +11,6 @@ using System.ComponentModel;
 using VectirInterface;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using Vectir.Banzai;
 
 namespace Vectir.SetupTreeView
 {
@@ -93,6 +92,22 @@ namespace Vectir.SetupTreeView
             {
                 _setupTree = value;
             }
+        }
+
+        /// <summary>
+        /// Blocks the setup tree while the setup wizard runs.
+        /// </summary>
+        public void BeginBlockingMode()
+        {
+            _setupTree.IsEnabled = false;
+        }
+
+        /// <summary>
+        /// Ends the blocking of the setup tree.
+        /// </summary>
+        public void EndBlockingMode()
+        {
+            _setupTree.IsEnabled = true;
         }
 
         /// <summary>
@@ -282,7 +297,7 @@ namespace Vectir.SetupTreeView
                 {
                     try
                     {
-                        pluginNode.Icon = wrapper.Plugin.Icon;
+                        pluginNode.Icon = (Bitmap)wrapper.Plugin.Icon;
                         retrieved = true;
                     }
                     catch (Exception ex)
@@ -357,7 +372,7 @@ namespace Vectir.SetupTreeView
                             groupNode = eventsNode;
                         }
 
-                        foreach (EventDescriptor evt in group.Events)
+                        foreach (VectirInterface.EventDescriptor evt in group.Events)
                         {
                             SetupNode cmdNode = new SetupNode(evt.Name, SetupNodeType.Event, wrapper.Plugin.PluginID, type);
                             cmdNode.ItemID = evt.ID;
