@@ -395,7 +395,7 @@ namespace BTRemote
             this.grpBxPluginDetails.SuspendLayout();
             this.grpBxHelp.SuspendLayout();
             base.SuspendLayout();
-            this.imageListIcon.ImageStream = (ImageListStreamer) resources.GetObject("imageListIcon.ImageStream");
+            this.imageListIcon.Images.AddRange(new Image[] { Properties.Resources.Bluetooth, Properties.Resources.Bluetooth });
             this.imageListIcon.TransparentColor = Color.Transparent;
             this.imageListIcon.Images.SetKeyName(0, "Bluetooth.gif");
             this.imageListIcon.Images.SetKeyName(1, "Bluetooth.gif");
@@ -646,7 +646,7 @@ namespace BTRemote
             this.tabHelp.TabIndex = 3;
             this.tabHelp.Text = "Help";
             this.tabHelp.UseVisualStyleBackColor = true;
-            this.imageListBluetooth.ImageStream = (ImageListStreamer) resources.GetObject("imageListBluetooth.ImageStream");
+            this.imageListBluetooth.Images.AddRange(new Image[] { Properties.Resources.Bluetooth, Properties.Resources.Bluetooth_active });
             this.imageListBluetooth.TransparentColor = Color.Transparent;
             this.imageListBluetooth.Images.SetKeyName(0, "Bluetooth.png");
             this.imageListBluetooth.Images.SetKeyName(1, "Bluetooth_active.png");

@@ -548,6 +548,7 @@ namespace BTRemote
                 }//while                
 
                 lastImgQuality = q;
+                lastImage = bitmapImage;
                 Monitor.Exit(imageLock);
 
                 if (ms != null) ms.Dispose();
