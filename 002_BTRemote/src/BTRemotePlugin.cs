@@ -8,7 +8,6 @@
  * through BeginInvoke.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
