@@ -1,7 +1,8 @@
 // Stand-in for the licence component the program keeps and checks its licence with (namespaces
-// Hosting, LicenseModel and LicenseActions) and for the licence server behind it. The server
-// always refuses: no licence given to the component is valid and no activation is granted, so no
-// licence is ever put in force. It makes no key.
+// Hosting, LicenseModel and LicenseActions). It holds the licence it is given, from a licence file,
+// stored licence data or the activation server's answer, and can verify none (that takes the maker's
+// key, which no stand-in holds): no licence given to it is valid, so none is ever put in force. It
+// makes no key.
 using System.IO;
 using LicenseActions;
 using LicenseModel;
@@ -18,7 +19,7 @@ namespace LicenseActions
 namespace LicenseModel
 {
     /// <summary>
-    /// A licence as the component holds it: eXL62y0sG asks the licence server what to do with it,
+    /// A licence as the component holds it: eXL62y0sG verifies it and tells what to do with it,
     /// eWu6ZIVBOC puts a valid licence in force.
     /// </summary>
     public interface ILicenseStateMachine
@@ -51,14 +52,6 @@ namespace Hosting
         public static void SaveLicenseData(byte[] data)
         {
             License = new StoredLicense(data);
-        }
-
-        /// <summary>
-        /// Asks the licence server to activate a licence key for a machine.
-        /// </summary>
-        public static LicenseAction Activate(string licenseKey, string machineCode)
-        {
-            return LicenseAction.Refused;
         }
 
         private class StoredLicense : ILicenseStateMachine

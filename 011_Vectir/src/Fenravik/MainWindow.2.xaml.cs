@@ -44,6 +44,7 @@ namespace Vectir
         /// </summary>
         /// <param name="daysLeft">Number of trial days left</param>
         /// <param name="inCurrentSession">Whether the message is requested again within this session, in which case it is only shown in the last days of the trial</param>
+        /// <remarks>While trial days remain the message offers registration (TrialRemainingDialog), once the trial is used up a licence (ILDialog).</remarks>
         private void ShowTrialMessage(int daysLeft, bool inCurrentSession)
         {
             bool show = false;
@@ -72,6 +73,12 @@ namespace Vectir
                 else
                 {
                     str = "Sorry, you have used all of your Fenravik trial period." + growl;
+                }
+
+                if (daysLeft > 0)
+                {
+                    new TrialRemainingDialog(str).ShowDialog();
+                    return;
                 }
 
                 ILDialog warning = new ILDialog(str, false, true);

@@ -1,12 +1,10 @@
 using System.Windows;
-using Hosting;
-using LicenseActions;
 using Vectir.ControlLib.Controls;
 
 namespace Vectir
 {
     /// <summary>
-    /// Takes a licence key and has the licence server activate it for this machine. The dialog
+    /// Takes a licence key and has the activation server activate it for this machine. The dialog
     /// result is true once the licence is in force.
     /// </summary>
     public partial class ActivationWindow : VectirWindow
@@ -26,7 +24,7 @@ namespace Vectir
                 VectirMessageBoxes.ShowWarning("Please enter your licence key.");
                 return;
             }
-            if (LicenseStorage.Activate(key, LicenseChecker.MachineCode) != LicenseAction.Valid)
+            if (!LicenseChecker.Activate(key))
             {
                 VectirMessageBoxes.ShowError("The licence key could not be activated.");
                 return;

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Net;
 using Hosting;
+using LicenseActions;
+using LicenseModel;
 using Licensing;
+using Vectir.Settings;
 
 namespace Vectir
 {
@@ -10,7 +15,8 @@ namespace Vectir
     /// The program's licence and trial state. A new installation runs in a trial of
     /// TRIAL_PERIOD_DAYS days from its first start; it is licensed only while the licence
     /// component holds a licence in force. The machine code is the licence provider's hash of
-    /// this machine's values, chosen by the six flags.
+    /// this machine's values, chosen by the six flags. A licence key is activated by the activation
+    /// server that the ActivationServer setting names (this machine unless set otherwise).
     /// </summary>
     public static class LicenseChecker
     {
@@ -92,6 +98,37 @@ namespace Vectir
                 bool[] f = machineCodeFlags;
                 return GetMachineCode(f[0], f[1], f[2], f[3], f[4], f[5]);
             }
+        }
+
+        /// <summary>
+        /// Sends a licence key with this machine's code to the activation server and gives the
+        /// licence it answers with to the licence component, which puts it in force if it is valid.
+        /// </summary>
+        /// <returns>Whether the program is now licensed.</returns>
+        public static bool Activate(string licenseKey)
+        {
+            string server = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_ACTIVATION_SERVER) ?? "http://localhost:8731/activate";
+            try
+            {
+                using (WebClient client = new WebClient())
+                {
+                    NameValueCollection request = new NameValueCollection();
+                    request.Add("key", licenseKey);
+                    request.Add("machine", MachineCode);
+                    LicenseStorage.SaveLicenseData(client.UploadValues(server, request));
+                }
+            }
+            catch (WebException)
+            {
+                return false;
+            }
+            ILicenseStateMachine license = (ILicenseStateMachine)LicenseStorage.License;
+            if (license.eXL62y0sG() != LicenseAction.Valid)
+            {
+                return false;
+            }
+            license.eWu6ZIVBOC();
+            return true;
         }
 
         private static IsolatedStorageFile GetStore()

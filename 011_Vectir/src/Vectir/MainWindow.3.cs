@@ -72,6 +72,6 @@ namespace Vectir.Domain
     {
         public const string ShowLogsKey = "LogOnStartup";
         public const string ShowSetupOptsKey = "HideSetupOptions";
-        public const string EnterRegistrationKeyButtonText = " To register, buy a licence or press Enter Key.";
+        public const string EnterRegistrationKeyButtonText = " Register to go on using it after the trial.";
     }
 }

@@ -35,7 +35,7 @@ namespace Vectir
 				catch (Exception ex)
 			{
 				var messageText = "An error ocurred opening the registration Web site. Open the following address in your Web browser:\n";
-				VectirMessageBoxes.ShowError(messageText);
+				VectirMessageBoxes.ShowError(messageText + url);
 			}
 
 			Close();

@@ -33,6 +33,8 @@ namespace Vectir.Settings
         public const string SETTING_SHOW_SPLASH = "__ShowSplash__";
         public const string SETTING_AUTO_UPDATE = "__CheckUpdates__";
         public const string SETTING_EVENT_LOGGING = "__EventLogging__";
+        public const string SETTING_ACTIVATION_SERVER = "__ActivationServer__";
+        public const string SETTING_VERSION_INFO_URL = "__VersionInfoUrl__";
         public const string VALUE_YES = "YES";
         public const string VALUE_NO = "NO";
 
