@@ -233,6 +233,9 @@ namespace Vectir
 
         private void OnSetupWizardFinished(WizardResults results)
         {
+            if (results.WizardComplete == false)
+                return;
+
             bool phoneSelected = results.BluetoothEnabled || results.WiFiEnabled;
 
             if (IsFirstInstall() == false)
@@ -248,9 +251,6 @@ namespace Vectir
                 }
                 return;
             }
-
-            if (results.WizardComplete == false)
-                return;
 
             string restartStr = "";
 

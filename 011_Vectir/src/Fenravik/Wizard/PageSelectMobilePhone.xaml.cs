@@ -11,6 +11,12 @@ namespace Vectir.Wizard
     /// </summary>
     public partial class PageSelectMobilePhone : WizardPage
     {
+        public PageSelectMobilePhone()
+        {
+            InitializeComponent();
+            comboBxPhones.ItemsSource = getDisplayDevices();
+        }
+
         /// <summary>
         /// Gets the directory which holds the mobile phone client files.
         /// </summary>

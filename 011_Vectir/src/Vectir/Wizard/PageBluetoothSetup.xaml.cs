@@ -7,6 +7,11 @@ namespace Vectir.Wizard
 
 	public partial class PageBluetoothSetup : WizardPage
 	{
+		public PageBluetoothSetup()
+		{
+			InitializeComponent();
+		}
+
 		public override string PageTitle
 		{
 			get { return "Finish Bluetooth setup"; }

@@ -11,6 +11,11 @@ namespace Vectir.Wizard
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1812:AvoidUninstantiatedInternalClasses")]
     public partial class PageIRSetup : WizardPage
     {
+        public PageIRSetup()
+        {
+            InitializeComponent();
+        }
+
         #region PAGE CONTROL METHODS
 
         /// <summary>

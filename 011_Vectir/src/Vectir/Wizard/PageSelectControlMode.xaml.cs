@@ -8,6 +8,11 @@ namespace Vectir.Wizard
     /// </summary>
     public partial class PageSelectControlMode : WizardPage
     {
+        public PageSelectControlMode()
+        {
+            InitializeComponent();
+        }
+
         public override string PageTitle
         {
             get { return Properties.Resources.Wizard_SelectControlMode; }

@@ -6,6 +6,11 @@ namespace Vectir.Wizard
 {
     public partial class PageWiFiSetup : WizardPage
     {
+        public PageWiFiSetup()
+        {
+            InitializeComponent();
+        }
+
         public override string PageTitle
         {
             get { return "WiFi Setup"; }

@@ -23,6 +23,7 @@ namespace Vectir.Wizard
 			
 			
 			userControlCollection = new ObservableCollection<UserControl>();
+			userControlCollection.Add(new PageSelectControlMode());
 			
 	
 			Loaded += new RoutedEventHandler(WizardContainer_Loaded);
@@ -226,12 +227,15 @@ namespace Vectir.Wizard
 		{
 			currentPage = PageHost.Content as WizardPage;
 
-			var bitmapImage = new BitmapImage();
-			bitmapImage.BeginInit();
-			bitmapImage.UriSource = new Uri(currentPage.HeaderImgSrc);
-			bitmapImage.EndInit();
+			if (currentPage.HeaderImgSrc != null)
+			{
+				var bitmapImage = new BitmapImage();
+				bitmapImage.BeginInit();
+				bitmapImage.UriSource = new Uri(new Uri("pack://application:,,,/"), currentPage.HeaderImgSrc);
+				bitmapImage.EndInit();
 
-			HeaderImage.Source = bitmapImage;
+				HeaderImage.Source = bitmapImage;
+			}
 
 			if (currentPage.PageId == WizardPageId.SelectControlMode)
 			{
