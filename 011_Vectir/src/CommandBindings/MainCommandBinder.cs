@@ -528,7 +528,7 @@ namespace CommandBindings {
         }
 
         public void CheckVersions(bool silent) {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(40)) {
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(40)) {
                 return;
             }
             if (versionChecker == null) {

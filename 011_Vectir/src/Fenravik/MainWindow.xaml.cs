@@ -114,7 +114,7 @@ namespace Vectir
                 }
             }
 
-            if ((string)SettingsManager.GetApplicationSetting("CheckDbOnStartup") == "True" && winLaunch == false)
+            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH) == SettingsManager.VALUE_YES && winLaunch == false)
             {
                 Thread t = new Thread(ShowSplash);
                 t.IsBackground = true;
@@ -302,7 +302,7 @@ namespace Vectir
 
             startupProgress = 18;
 
-            if ((string)SettingsManager.GetApplicationSetting("EventsEnabled") == "True")
+            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING) == SettingsManager.VALUE_YES)
             {
                 EnableEvents();
             }

@@ -254,7 +254,7 @@ namespace Vectir.VersionCheck
 
                 try
                 {
-                    string onlineVectirVersionInfoUrl = "http://downloads.example/files/setup/VectirSetupVersion.xml";
+                    string onlineVectirVersionInfoUrl = Vectir.Settings.SettingsManager.GetApplicationSetting(Vectir.Settings.SettingsManager.SETTING_VERSION_INFO_URL) ?? "http://localhost:8080/files/setup/VectirSetupVersion.xml";
                     XmlTextReader reader = new XmlTextReader(onlineVectirVersionInfoUrl);
 
                     step = 1;
