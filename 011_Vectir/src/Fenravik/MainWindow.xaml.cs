@@ -15,6 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VectirInterface;
 using CommandBindings;
+using Localization;
 
 namespace Vectir
 {
@@ -114,7 +115,7 @@ namespace Vectir
                 }
             }
 
-            if ((string)SettingsManager.GetApplicationSetting("CheckDbOnStartup") == "True" && winLaunch == false)
+            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH) == SettingsManager.VALUE_YES && winLaunch == false)
             {
                 Thread t = new Thread(ShowSplash);
                 t.IsBackground = true;
@@ -145,7 +146,7 @@ namespace Vectir
 
             Uri iconUri = new Uri("ie.ico", UriKind.RelativeOrAbsolute);
 
-            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(iconUri.ToString());
+            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, iconUri.ToString()));
 
             startupProgress = 7;
 
@@ -170,6 +171,7 @@ namespace Vectir
             startupProgress = 8;
 
             cfgMngr.LoadVectirConfig();
+            configTree.ItemsSource = cfgMngr.ConfigNodes;
 
             startupProgress = 9;
 
@@ -197,10 +199,14 @@ namespace Vectir
 
             setupMngr = (SetupManager)this.FindName("setupManager");
             setupMngr.SetupTreeView = setupTree;
+            // the trees' item selection events (their own, not TreeView's routed ones that XAML would find)
+            setupTree.SelectedItemChanged += OnSetupTreeSelectedItemChanged;
+            configTree.SelectedItemChanged += OnConfigTreeSelectedItemChanged;
 
             startupProgress = 13;
 
             cmndHandler = new MainCommandBinder(cfgMngr, configTree, eventManager, setupMngr, setupTree);
+            cmndHandler.RegisterCommandBindings(this.CommandBindings);
 
             cfgMngr.BindConfigNodeAddedDelegate(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
 
@@ -214,6 +220,9 @@ namespace Vectir
             pluginMngr.getMessageTranslationDelegate = new GetMessageTranslationDelegate(MessageProvider.GetMessage);
             pluginMngr.BindGetProfileNamesDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
             pluginMngr.BindGetProfileDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
+            pluginMngr.BindGetProfileDetailsDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDetailsDelegate(cfgMngr.GetProfileDetails));
+            pluginMngr.BindGetProfileDelegateL(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegateL(cfgMngr.GetRemoteProfile));
+            pluginMngr.pluginErrorDelegate = new PluginErrorDelegate(ReportError);
 
             eventManager.AddEventOkDelegate(new EventOkDelegate(cfgMngr.NewEvent));
 
@@ -270,7 +279,7 @@ namespace Vectir
 
             UpdateSplashText("Loading Interface..");
 
-            if ((string)SettingsManager.GetApplicationSetting("LogOnStartup") == "True")
+            if ((string)SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey) == "0")
             {
                 expanderLogs.IsExpanded = false;
             }
@@ -279,7 +288,7 @@ namespace Vectir
                 expanderLogs.IsExpanded = true;
             }
 
-            if ((string)SettingsManager.GetApplicationSetting("HideSetupOptions") == "True")
+            if ((string)SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey) == "0")
             {
                 expanderSetupOptions.IsExpanded = false;
             }
@@ -297,12 +306,15 @@ namespace Vectir
                 WindowState = WindowState.Normal;
             }
 
-            this.Width = (double)SettingsManager.GetIntegerApplicationSetting("WindowWidth");
-            this.Height = (double)SettingsManager.GetIntegerApplicationSetting("WindowHeight");
+            // the size the window closed with (MainWindow_Closing), where there is one
+            if (SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120)) > 0)
+                this.Width = (double)SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120));
+            if (SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124)) > 0)
+                this.Height = (double)SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124));
 
             startupProgress = 18;
 
-            if ((string)SettingsManager.GetApplicationSetting("EventsEnabled") == "True")
+            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING) != SettingsManager.VALUE_NO)
             {
                 EnableEvents();
             }

@@ -112,6 +112,22 @@ namespace Vectir
             }
         }
 
+        /// <summary>
+        /// Shows the main window, unless another instance runs (its window was shown instead) or the
+        /// start failed: then this instance ends.
+        /// </summary>
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            if (remotingRegistration == null)
+            {
+                return;
+            }
+
+            new MainWindow().Show();
+        }
+
         public void ShowApp()
         {
             Vectir.MainWindow.ShowApp();

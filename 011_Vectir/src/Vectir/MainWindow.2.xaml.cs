@@ -306,7 +306,6 @@ namespace Vectir
          pluginMngr.ClosePlugins( closeLog );
          shutdownWindow.ShowMessage( EmbeddedBlockVerifier.GetString( 2144 ) );
 
-         Closing -= new CancelEventHandler( MainWindow_Closing );
          ShutdownRequestHandler shutdownRequest = new ShutdownRequestHandler( ShutdownRequest );
          this.Dispatcher.Invoke( DispatcherPriority.Normal, shutdownRequest );
       }
@@ -322,6 +321,8 @@ namespace Vectir
       [MethodImpl( MethodImplOptions.NoInlining )]
       private void ShutdownRequest()
       {
+         // on the window's thread: a window's events can't be changed from another
+         Closing -= new CancelEventHandler( MainWindow_Closing );
          Application.Current.Shutdown();
       }
 

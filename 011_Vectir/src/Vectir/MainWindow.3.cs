@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
 using Vectir.Plugins;
 
 namespace Vectir
@@ -28,11 +32,11 @@ namespace Vectir
         }
 
         /// <summary>
-        /// Whether a plugin folder is missing, so that the plugins in it cannot be loaded.
+        /// Whether a folder of the plugins the setup tree shows is missing, so that they cannot be loaded.
         /// </summary>
         private bool CheckPluginErrors()
         {
-            foreach (string folder in new string[] { "Application", "System", "Hardware", "Other" })
+            foreach (string folder in new string[] { "Application", "System", "Hardware" })
             {
                 if (!Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins", folder)))
                 {
@@ -59,6 +63,31 @@ namespace Vectir
         {
             notifyIcon.Dispose();
         }
+
+        /// <summary>
+        /// The tray icon tells of a double click with the left button without a mouse button event.
+        /// </summary>
+        private void OnNotifyIconLeftDoubleClick(object sender, RoutedEventArgs e)
+        {
+            OnNotifyIconDoubleClick(sender, new MouseButtonEventArgs(Mouse.PrimaryDevice, Environment.TickCount, MouseButton.Left));
+        }
+
+        /// <summary>
+        /// Dragging a tree's selected item hands it to the drop on the configuration tree (OnConfigDrop).
+        /// </summary>
+        private void OnTreeMouseMove(object sender, MouseEventArgs e)
+        {
+            TreeView tree = (TreeView)sender;
+            DependencyObject element = e.OriginalSource as Visual;
+            while (element != null && !(element is TreeViewItem))
+            {
+                element = VisualTreeHelper.GetParent(element);
+            }
+            if (e.LeftButton == MouseButtonState.Pressed && element != null && tree.SelectedItem != null)
+            {
+                DragDrop.DoDragDrop(tree, tree.SelectedItem, DragDropEffects.Copy | DragDropEffects.Move);
+            }
+        }
     }
 }
 
@@ -70,8 +99,8 @@ namespace Vectir.Domain
     /// </summary>
     public static class AppRegistry
     {
-        public const string ShowLogsKey = "LogOnStartup";
-        public const string ShowSetupOptsKey = "HideSetupOptions";
+        public const string ShowLogsKey = "ShowLogs";
+        public const string ShowSetupOptsKey = "ShowSetupOptions";
         public const string EnterRegistrationKeyButtonText = " To register, buy a licence or press Enter Key.";
     }
 }

@@ -19,7 +19,8 @@ namespace Vectir.Events
         private DataSourceEventOkDelegate dataSourceEventOkDelegate;
         private EventSetupDelegate eventSetupDelegate;
         private CloseEventDialogDelegate closeEventDialogDelegate;
-        private EventSetupDialog eventSetupDialog;
+        // the EventSetupDialog while it is shown (typed object: EventManager then loads where WPF does not exist)
+        private object eventSetupDialog;
 
         public EventMode EventMode
         {
@@ -69,15 +70,16 @@ namespace Vectir.Events
                     eventMode = EventMode.Setup;
                 }
             }
-            eventSetupDialog = new EventSetupDialog(OnEventCancelled);
-            eventSetupDialog.ShowDialog();
+            EventSetupDialog dialog = new EventSetupDialog(OnEventCancelled);
+            eventSetupDialog = dialog;
+            dialog.ShowDialog();
         }
 
         public void CloseEventDialog()
         {
             if (eventSetupDialog != null)
             {
-                eventSetupDialog.Close();
+                ((EventSetupDialog)eventSetupDialog).Close();
                 eventSetupDialog = null;
             }
         }

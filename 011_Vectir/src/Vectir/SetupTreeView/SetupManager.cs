@@ -24,7 +24,7 @@ namespace Vectir.SetupTreeView
         #region Private variable declarations
         public ShowPluginDlgDelegate showPluginDlgDelegate;
         ObservableCollection<SetupNode> _setupNodes;
-        SetupTree _setupTree;
+        object _setupTree; // the SetupTree (typed object: the manager then loads where WPF does not exist)
         SetupNode _selectedNode;
         #endregion
 
@@ -77,7 +77,7 @@ namespace Vectir.SetupTreeView
             {
                 if (node.TypeOfPlugin == PluginType.Hardware && node.NodeType == SetupNodeType.Category)
                 {
-                    _setupTree.ExpandNode(node);
+                    ((SetupTree)_setupTree).ExpandNode(node);
                 }
             }
         }
@@ -99,7 +99,7 @@ namespace Vectir.SetupTreeView
         /// </summary>
         public void BeginBlockingMode()
         {
-            _setupTree.IsEnabled = false;
+            ((SetupTree)_setupTree).IsEnabled = false;
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Vectir.SetupTreeView
         /// </summary>
         public void EndBlockingMode()
         {
-            _setupTree.IsEnabled = true;
+            ((SetupTree)_setupTree).IsEnabled = true;
         }
 
         /// <summary>
