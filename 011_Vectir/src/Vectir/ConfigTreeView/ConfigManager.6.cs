@@ -155,7 +155,7 @@ namespace Vectir.ConfigTreeView
 
         public void OnEventSearchComplete(List<ConfigNode> nodes, RemoteProfileEventType e)
         {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(312))
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(312))
             {
                 return;
             }
