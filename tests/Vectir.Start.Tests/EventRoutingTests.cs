@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Threading;
+using Vectir.ConfigTreeView.Config;
+using Vectir.Events;
+using Vectir.Plugins;
+using Vectir.SetupTreeView;
+using Vectir.SetupTreeView.Setup;
+using VectirInterface;
+using Xunit;
+
+namespace Vectir.Start.Tests
+{
+    /// <summary>
+    /// Plug-in events and data-source events from the loaded plug-ins reach the configuration through EventManager.
+    /// </summary>
+    [Collection("Program")]
+    public class EventRoutingTests
+    {
+        private readonly Program program;
+
+        public EventRoutingTests(Program program)
+        {
+            this.program = program;
+            program.ConfigManager.ConfigNodes.Clear();
+            program.EventManager.EventMode = EventMode.Allow;
+            SetVolume(10);
+        }
+
+        private void SetVolume(int level)
+        {
+            program.PluginManager.RunCommand(Program.VolumePreset(level), RemoteProfileEventType.Key);
+            Program.WaitUntil(() => program.VolumeLevel() == level);
+        }
+
+        /// <summary>A group with a command that sets the volume, bound to iTunes' "playback started" event.</summary>
+        private void BindVolumeToPlayback(int level)
+        {
+            ConfigNode group = new ConfigNode("Group", ConfigNodeType.Group, null);
+            ConfigNode command = new ConfigNode("Volume", ConfigNodeType.Command, group);
+            command.Command = Program.VolumePreset(level);
+            group.SubNodes.Add(command);
+            ConfigNode started = new ConfigNode("Playback started", ConfigNodeType.Event, command);
+            started.Event = new PluginEvent(Program.ITunes, "1000", "iTunes", PluginEventType.Standard);
+            command.SubNodes.Add(started);
+            program.ConfigManager.ConfigNodes.Add(group);
+        }
+
+        [Fact]
+        public void APluginEventRunsTheCommandBoundToItInTheConfiguration()
+        {
+            BindVolumeToPlayback(30);
+
+            program.PlayITunes();
+
+            Program.WaitUntil(() => program.VolumeLevel() == 30);
+        }
+
+        [Fact]
+        public void WhileEventsAreDisabledAPluginEventRunsNothing()
+        {
+            BindVolumeToPlayback(30);
+            program.EventManager.EventMode = EventMode.Disallow;
+
+            program.PlayITunes();
+            Program.WaitUntil(() => program.Player.PlayerState == iTunesLib.ITPlayerState.ITPlayerStatePlaying);
+            Thread.Sleep(1000);
+
+            Assert.Equal(10, program.VolumeLevel());
+        }
+
+        [Fact]
+        public void ADataSourceEventReachesTheSinkBoundToIt()
+        {
+            SetupNode master = program.SetupNodes().Single(node => node.NodeType == SetupNodeType.DataSource && node.PluginID == Program.Volume);
+            SetupNode iTunesVolume = program.SetupNodes().Single(node => node.NodeType == SetupNodeType.DataSink && node.PluginID == Program.ITunes && node.DataDescriptor.DataID == 102);
+            ConfigNode group = new ConfigNode("Group", ConfigNodeType.Group, null);
+            ConfigNode binding = new ConfigNode("Volume binding", ConfigNodeType.DataBinding, group);
+            group.SubNodes.Add(binding);
+            binding.SubNodes.Add(new ConfigNode(master.ItemName, ConfigNodeType.DataSource, binding) { DataDescriptor = master.DataDescriptor });
+            binding.SubNodes.Add(new ConfigNode(iTunesVolume.ItemName, ConfigNodeType.DataSink, binding) { DataDescriptor = iTunesVolume.DataDescriptor, DataSinkLocation = DataSinkLocation.Plugin });
+            program.ConfigManager.ConfigNodes.Add(group);
+
+            program.PluginManager.RunCommand(Program.VolumePreset(40), RemoteProfileEventType.Key);
+
+            Program.WaitUntil(() => program.Player.SoundVolume == 40);
+        }
+    }
+}
