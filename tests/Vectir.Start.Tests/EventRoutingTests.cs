@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Vectir.ConfigTreeView.Config;
 using Vectir.Events;
+using Vectir.Logs;
 using Vectir.Plugins;
 using Vectir.SetupTreeView;
 using Vectir.SetupTreeView.Setup;
@@ -11,7 +13,8 @@ using Xunit;
 namespace Vectir.Start.Tests
 {
     /// <summary>
-    /// Plug-in events and data-source events from the loaded plug-ins reach the configuration through EventManager.
+    /// Plug-in events and data-source events from the loaded plug-ins reach the configuration through EventManager,
+    /// their log lines the program's log.
     /// </summary>
     [Collection("Program")]
     public class EventRoutingTests
@@ -83,6 +86,18 @@ namespace Vectir.Start.Tests
             program.PluginManager.RunCommand(Program.VolumePreset(40), RemoteProfileEventType.Key);
 
             Program.WaitUntil(() => program.Player.SoundVolume == 40);
+        }
+
+        [Fact]
+        public void APluginsLogLineReachesTheProgramsLogUnderThePluginsName()
+        {
+            List<LogEventArgs> lines = new List<LogEventArgs>();
+            Logger.AddLogEventDelegate((sender, e) => { lock (lines) lines.Add(e); });
+
+            // iTunes' playlist sink warns of a playlist it does not have
+            program.PluginManager.SetData(new DataSourceDataWrapper(0, "No such playlist"), Program.ITunes, 100, PluginType.Application);
+
+            Program.WaitUntil(() => { lock (lines) return lines.Any(e => e.Category == LogCategory.Warning && e.Message.StartsWith("iTunes: ")); });
         }
     }
 }
