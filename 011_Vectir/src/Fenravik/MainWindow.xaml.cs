@@ -306,11 +306,14 @@ namespace Vectir
                 WindowState = WindowState.Normal;
             }
 
-            // the size the window closed with (MainWindow_Closing), where there is one
-            if (SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120)) > 0)
-                this.Width = (double)SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120));
-            if (SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124)) > 0)
-                this.Height = (double)SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124));
+            // the size the window closed with (saved under these names by MainWindow_Closing), where there is one
+            int width = SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120));
+            int height = SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124));
+            if (width > 0 && height > 0)
+            {
+                this.Width = (double)width;
+                this.Height = (double)height;
+            }
 
             startupProgress = 18;
 
