@@ -69,9 +69,9 @@ namespace Vectir.ConfigTreeView
 						if ((profileImage != null))
 						{
 							this.getRemoteProfileDebug = "Image not null";
-							result.ProfileImages = new List<System.Windows.Controls.Image>();
+							result.SerializedProfileImages = new List<byte[]>();
 							this.getRemoteProfileDebug = "Added image to profile image list";
-							result.ProfileImages.Add(profileImage);
+							result.SerializedProfileImages.Add(Vectir.ControlLib.Utility.Graphics.ConvertWpfImageSourceToSerializedPng(profileImage.Source));
 							this.getRemoteProfileDebug = "Testing if there are control descriptors";
 							if ((result.ControlDescriptors == null))
 							{

@@ -158,9 +158,9 @@ namespace Vectir.ConfigTreeView
 
                 imageHolder = new System.Windows.Controls.Image();
                 imageHolder.Source = Graphics.GetWPFImageSource(thumbImage);
-                profile.ProfileImages.Add(imageHolder);
+                profile.SerializedProfileImages.Add(Graphics.ConvertWpfImageSourceToSerializedPng(imageHolder.Source));
 
-                desc.ThumbImageIndex = profile.ProfileImages.Count - 1;
+                desc.ThumbImageIndex = profile.SerializedProfileImages.Count - 1;
             }
             else
             {
@@ -244,8 +244,8 @@ namespace Vectir.ConfigTreeView
                 {
                     adjImage = new System.Windows.Controls.Image();
                     adjImage.Source = rtb;
-                    profile.ProfileImages.Add(adjImage);
-                    desc.DefaultButtonIndex = profile.ProfileImages.Count - 1;
+                    profile.SerializedProfileImages.Add(Graphics.ConvertWpfImageSourceToSerializedPng(adjImage.Source));
+                    desc.DefaultButtonIndex = profile.SerializedProfileImages.Count - 1;
                 }
             }
             else
@@ -280,8 +280,8 @@ namespace Vectir.ConfigTreeView
                 displayImage = new System.Windows.Controls.Image();
                 displayImage.Source = Graphics.GetWPFImageSource(origImage);
 
-                profile.ProfileImages.Add(displayImage);
-                desc.DefaultButtonIndex = profile.ProfileImages.Count - 1;
+                profile.SerializedProfileImages.Add(Graphics.ConvertWpfImageSourceToSerializedPng(displayImage.Source));
+                desc.DefaultButtonIndex = profile.SerializedProfileImages.Count - 1;
             }
 
             if (mButton.PressedImage.Value != null)
@@ -291,8 +291,8 @@ namespace Vectir.ConfigTreeView
                 pressedImageOut = new System.Windows.Controls.Image();
                 pressedImageOut.Source = Graphics.GetWPFImageSource(pressedImage);
                 
-                profile.ProfileImages.Add(pressedImageOut);
-                desc.PressedButtonIndex = profile.ProfileImages.Count - 1;
+                profile.SerializedProfileImages.Add(Graphics.ConvertWpfImageSourceToSerializedPng(pressedImageOut.Source));
+                desc.PressedButtonIndex = profile.SerializedProfileImages.Count - 1;
             }
 
             return desc;
