@@ -28,9 +28,6 @@ namespace VectirInterface.RemoteProfiles
         private List<Byte[]> serializedProfileImages;
 
         [NonSerialized]
-        private List<System.Windows.Controls.Image> profileImages;
-
-        [NonSerialized]
         private Version clientVersion;
 
         private Boolean profileActive;
@@ -156,18 +153,6 @@ namespace VectirInterface.RemoteProfiles
             set
             {
                 serializedProfileImages = value;
-            }
-        }
-
-        public List<System.Windows.Controls.Image> ProfileImages
-        {
-            get
-            {
-                return profileImages;
-            }
-            set
-            {
-                profileImages = value;
             }
         }
 
