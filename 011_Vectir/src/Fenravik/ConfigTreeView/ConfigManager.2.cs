@@ -142,13 +142,13 @@ namespace Vectir.ConfigTreeView
 							if ((profileNode.SubNodes.Count >= 2))
 							{
 								this.getRemoteProfileDebug = "SubNodes.Count >= 2";
-								if ((profileNode.SubNodes[0].NodeType == ConfigNodeType.Command) 
+								if ((profileNode.SubNodes[0].NodeType == ConfigNodeType.Group) 
 											&& (profileNode.SubNodes[0].GroupType == ConfigGroupType.DesktopNavCommands))
 								{
 									this.getRemoteProfileDebug = "Binding navigation commands 1";
 									this.BindNavigationCommands(profileNode.SubNodes[0], result, false);
 								}
-								if ((profileNode.SubNodes[1].NodeType == ConfigNodeType.Command) 
+								if ((profileNode.SubNodes[1].NodeType == ConfigNodeType.Group) 
 											&& (profileNode.SubNodes[1].GroupType == ConfigGroupType.DesktopNavCommands))
 								{
 									this.getRemoteProfileDebug = "Binding navigation commands 2";

@@ -130,7 +130,7 @@ namespace Vectir.ConfigTreeView
             stemp = null;
             stemp1 = null;
             nodelst = configSearch.GetAllRemoteProfileNodes();
-            if (profileType == RemoteProfileType.Desktop)
+            if (profileType == RemoteProfileType.Custom)
                 stemp = "RDP";
             else if (profileType == RemoteProfileType.Desktop)
                 stemp = "Desktop";

@@ -211,7 +211,7 @@ namespace Vectir.ConfigTreeView
             if (!Directory.Exists(dataBasePath))
                 Directory.CreateDirectory(dataBasePath);
 
-            String fileName = dataBasePath + @"\ProfileData.dat";
+            String fileName = dataBasePath + @"\vdb1.dat";
 
             SurrogateSelector ss = new SurrogateSelector();
             ss.AddSurrogate(typeof(ObservableCollection<ConfigNode>), new StreamingContext(StreamingContextStates.All), new ObjectSurrogate<ConfigNode>());
@@ -249,7 +249,7 @@ namespace Vectir.ConfigTreeView
                 if (saved)
                 {
                     if (File.Exists(fileName))
-                        File.Copy(fileName, dataBasePath + @"\ProfileData.bak", true);
+                        File.Copy(fileName, dataBasePath + @"\vdb1.bak", true);
                 }
             }
 

@@ -314,7 +314,8 @@ namespace Vectir.ConfigTreeView
             }
             else if (nodeType == ConfigNodeType.RemoteProfile)
             {
-                saveDlg.Filter = ("All Files (*.*)|*.*");
+                saveDlg.Filter = ("Profile Files (*.vectirprofile)|*.vectirprofile" +
+                    "|All Files (*.*)|*.*");
                 saveDlg.Title = "Save profile as...";
             }
 

@@ -50,7 +50,7 @@ namespace Vectir.ConfigTreeView
 
         public bool CanAddEvent(ConfigNode e)
         {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(304))
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(304))
             {
                 return e.SubNodes == null || e.SubNodes.Count == 0;
             }
@@ -155,7 +155,7 @@ namespace Vectir.ConfigTreeView
 
         public void OnEventSearchComplete(List<ConfigNode> nodes, RemoteProfileEventType e)
         {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(312))
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(312))
             {
                 return;
             }

@@ -222,7 +222,7 @@ namespace Vectir.ConfigTreeView
         /// <param name="eventName">Name of the new event node.</param>
         public void OnEventSetup(PluginEvent pluginEvent, string eventName)
         {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(348))
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(348))
                 return;
 
             if (SelectedCfgNode == null)

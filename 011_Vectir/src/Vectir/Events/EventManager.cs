@@ -19,7 +19,8 @@ namespace Vectir.Events
         private DataSourceEventOkDelegate dataSourceEventOkDelegate;
         private EventSetupDelegate eventSetupDelegate;
         private CloseEventDialogDelegate closeEventDialogDelegate;
-        private EventSetupDialog eventSetupDialog;
+        // The open EventSetupDialog, held as object so that the routing loads where WPF is absent.
+        private object eventSetupDialog;
 
         public EventMode EventMode
         {
@@ -69,15 +70,16 @@ namespace Vectir.Events
                     eventMode = EventMode.Setup;
                 }
             }
-            eventSetupDialog = new EventSetupDialog(OnEventCancelled);
-            eventSetupDialog.ShowDialog();
+            EventSetupDialog dialog = new EventSetupDialog(OnEventCancelled);
+            eventSetupDialog = dialog;
+            dialog.ShowDialog();
         }
 
         public void CloseEventDialog()
         {
             if (eventSetupDialog != null)
             {
-                eventSetupDialog.Close();
+                ((EventSetupDialog)eventSetupDialog).Close();
                 eventSetupDialog = null;
             }
         }
