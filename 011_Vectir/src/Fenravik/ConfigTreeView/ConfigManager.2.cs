@@ -69,9 +69,9 @@ namespace Vectir.ConfigTreeView
 						if ((profileImage != null))
 						{
 							this.getRemoteProfileDebug = "Image not null";
-							result.ProfileImages = new List<System.Windows.Controls.Image>();
+							result.SerializedProfileImages = new List<byte[]>();
 							this.getRemoteProfileDebug = "Added image to profile image list";
-							result.ProfileImages.Add(profileImage);
+							result.SerializedProfileImages.Add(Vectir.ControlLib.Utility.Graphics.ConvertWpfImageSourceToSerializedPng(profileImage.Source));
 							this.getRemoteProfileDebug = "Testing if there are control descriptors";
 							if ((result.ControlDescriptors == null))
 							{
@@ -142,13 +142,13 @@ namespace Vectir.ConfigTreeView
 							if ((profileNode.SubNodes.Count >= 2))
 							{
 								this.getRemoteProfileDebug = "SubNodes.Count >= 2";
-								if ((profileNode.SubNodes[0].NodeType == ConfigNodeType.Command) 
+								if ((profileNode.SubNodes[0].NodeType == ConfigNodeType.Group) 
 											&& (profileNode.SubNodes[0].GroupType == ConfigGroupType.DesktopNavCommands))
 								{
 									this.getRemoteProfileDebug = "Binding navigation commands 1";
 									this.BindNavigationCommands(profileNode.SubNodes[0], result, false);
 								}
-								if ((profileNode.SubNodes[1].NodeType == ConfigNodeType.Command) 
+								if ((profileNode.SubNodes[1].NodeType == ConfigNodeType.Group) 
 											&& (profileNode.SubNodes[1].GroupType == ConfigGroupType.DesktopNavCommands))
 								{
 									this.getRemoteProfileDebug = "Binding navigation commands 2";

@@ -50,7 +50,7 @@ namespace Vectir.ConfigTreeView
 
         public bool CanAddEvent(ConfigNode e)
         {
-            if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(304))
+            if (!EmbeddedBlockVerifier.VerifyEmbeddedBlock(304))
             {
                 return e.SubNodes == null || e.SubNodes.Count == 0;
             }
