@@ -10,16 +10,12 @@ namespace NAudio.CoreAudioApi
 {
     public enum DataFlow
     {
-        Render,
-        Capture,
-        All
+        Render
     }
 
     public enum Role
     {
-        Console,
-        Multimedia,
-        Communications
+        Multimedia
     }
 
     public delegate void AudioEndpointVolumeNotificationDelegate(AudioVolumeNotificationData data);
