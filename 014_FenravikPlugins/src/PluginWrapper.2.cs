@@ -5,7 +5,7 @@ namespace Vectir.Plugins
     public partial class PluginWrapper
     {
         /// <summary>
-        /// Start a command on the plugin's own thread; the callback launches the next queued command.
+        /// Start a command on a thread pool thread; the callback launches the next queued command.
         /// A key released command reaches the plugin with KEY_RELEASED_FLAG set in its ID.
         /// </summary>
         private void RunCommandAsync(PluginCommand command)

@@ -273,11 +273,6 @@ namespace RemoteDesigner.Controls
             buttonBorder.BorderThickness = new Thickness(1.0);
             buttonBorder.CornerRadius = new CornerRadius(2.0);
 
-            // the brushes looked up below, held by the button itself so the lookup finds them
-            // wherever the button is made (the designer, the renderer)
-            Resources["DefaultedBorderBrush"] = Brushes.Black;
-            Resources["DarkBrush"] = Brushes.Gray;
-
             // set the border brush and background
             buttonBorder.BorderBrush = (Brush)FindResource("DefaultedBorderBrush");
             buttonBorder.Background = (Brush)FindResource("DarkBrush");
