@@ -24,7 +24,7 @@ namespace Vectir.Tests.Plugins
         }
 
         [Fact]
-        public void DataGoesToTheSinkOfItsTypeAndImagesAreResized()
+        public void DataGoesToTheSinkOfItsType()
         {
             RecordingPlugin plugin = new RecordingPlugin();
             PluginWrapper wrapper = new PluginWrapper(plugin);
