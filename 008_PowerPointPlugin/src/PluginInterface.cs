@@ -28,6 +28,9 @@ namespace PowerPointPlugin
         // Control
         private PowerPointController ppController = null;
 
+        // Dialog
+        PPDialog ppDialog = null;
+
         private bool ppAvailable;
 
         #region IVectirPlugin
@@ -124,7 +127,7 @@ namespace PowerPointPlugin
 
         public void ShowPluginDialog()
         {
-            PPDialog ppDialog = new PPDialog(getSettingDelegate, saveSettingDelegate, ppAvailable);
+            ppDialog = new PPDialog(getSettingDelegate, saveSettingDelegate, ppAvailable);
             ppDialog.ShowDialog();
         }
 
