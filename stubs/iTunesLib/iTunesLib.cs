@@ -75,7 +75,7 @@ namespace iTunesLib
             if (current == null && libraryPlaylist.tracks.items.Count > 0)
                 current = libraryPlaylist.tracks.items[0];
             if (current != null && !playing)
-                Start(current);
+                Start(current, position);
         }
 
         public void Pause()
@@ -112,10 +112,10 @@ namespace iTunesLib
             current = null;
         }
 
-        internal static void Start(IITTrack track)
+        internal static void Start(IITTrack track, int from)
         {
             current = track;
-            position = 0;
+            position = from;
             playing = true;
             _IiTunesEvents_OnPlayerPlayEventEventHandler handlers = playHandlers;
             if (handlers != null)
@@ -149,7 +149,7 @@ namespace iTunesLib
                 return;
             }
             if (playing)
-                Start(tracks[index]);
+                Start(tracks[index], 0);
             else
             {
                 current = tracks[index];
@@ -212,7 +212,7 @@ namespace iTunesLib
         public void PlayFirstTrack()
         {
             if (tracks.Count > 0)
-                iTunesApp.Start(tracks[1]);
+                iTunesApp.Start(tracks[1], 0);
         }
 
         // Adds a copy of the track that belongs to this playlist, and returns it.
@@ -298,7 +298,7 @@ namespace iTunesLib
 
         public void Play()
         {
-            iTunesApp.Start(this);
+            iTunesApp.Start(this, 0);
         }
 
         public IITArtwork AddArtworkFromFile(string filePath)

@@ -297,7 +297,7 @@ namespace iTunesPlugin.Control
             if (app.CurrentPlaylist != null)
             {
                 index = playlists.FindIndex(p => p.Name == app.CurrentPlaylist.Name);
-                index = (index + step + playlists.Count) % playlists.Count;
+                index = index < 0 ? 0 : (index + step + playlists.Count) % playlists.Count;
             }
 
             playlists[index].PlayFirstTrack();
