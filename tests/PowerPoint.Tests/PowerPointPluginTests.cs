@@ -37,6 +37,7 @@ namespace PowerPoint.Tests
 
         public void Dispose()
         {
+            manager.ClosePlugins(message => { });
             Register(false);
             Directory.Delete(presentationDir, true);
         }
@@ -131,6 +132,8 @@ namespace PowerPoint.Tests
 
         private PluginManager Start()
         {
+            if (manager != null)
+                manager.ClosePlugins(message => { });
             manager = new PluginManager(new Version(1, 0));
             manager.getPluginSettingDelegate = (id, key) => id == PowerPointID && key == "PresentationPath" ? presentationDir : null;
             manager.savePluginSettingDelegate = (id, key, value) => true;
