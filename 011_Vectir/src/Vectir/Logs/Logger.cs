@@ -15,6 +15,8 @@ namespace Vectir.Logs
     public static class Logger
     {
         private static readonly object logLock = new object();
+        // one for the program's run: a serializer made with a root attribute is not cached, each one stays loaded
+        private static readonly XmlSerializer serializer = new XmlSerializer(typeof(List<LogEntry>), new XmlRootAttribute("Log"));
         private static List<LogEntry> entries;
         private static LogEventDelegate logEventDelegate;
 
@@ -33,7 +35,6 @@ namespace Vectir.Logs
             LogEntry entry = new LogEntry(DateTime.Now, message, category);
             lock (logLock)
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(List<LogEntry>), new XmlRootAttribute("Log"));
                 if (entries == null)
                 {
                     entries = new List<LogEntry>();
