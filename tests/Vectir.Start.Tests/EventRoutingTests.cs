@@ -5,16 +5,14 @@ using Vectir.ConfigTreeView.Config;
 using Vectir.Events;
 using Vectir.Logs;
 using Vectir.Plugins;
-using Vectir.SetupTreeView;
-using Vectir.SetupTreeView.Setup;
 using VectirInterface;
 using Xunit;
 
 namespace Vectir.Start.Tests
 {
     /// <summary>
-    /// Plug-in events and data-source events from the loaded plug-ins reach the configuration through EventManager,
-    /// their log lines the program's log.
+    /// Plug-in events from the loaded plug-ins reach no configuration through EventManager while events are off
+    /// (tests/Vectir.ConfigTree.Tests runs the configuration's events and data); their log lines reach the program's log.
     /// </summary>
     [Collection("Program")]
     public class EventRoutingTests
@@ -49,16 +47,6 @@ namespace Vectir.Start.Tests
         }
 
         [Fact]
-        public void APluginEventRunsTheCommandBoundToItInTheConfiguration()
-        {
-            BindVolumeToPlayback(30);
-
-            program.PlayITunes();
-
-            Program.WaitUntil(() => program.VolumeLevel() == 30);
-        }
-
-        [Fact]
         public void WhileEventsAreDisabledAPluginEventRunsNothing()
         {
             BindVolumeToPlayback(30);
@@ -69,23 +57,6 @@ namespace Vectir.Start.Tests
             Thread.Sleep(1000);
 
             Assert.Equal(10, program.VolumeLevel());
-        }
-
-        [Fact]
-        public void ADataSourceEventReachesTheSinkBoundToIt()
-        {
-            SetupNode master = program.SetupNodes().Single(node => node.NodeType == SetupNodeType.DataSource && node.PluginID == Program.Volume);
-            SetupNode iTunesVolume = program.SetupNodes().Single(node => node.NodeType == SetupNodeType.DataSink && node.PluginID == Program.ITunes && node.DataDescriptor.DataID == 102);
-            ConfigNode group = new ConfigNode("Group", ConfigNodeType.Group, null);
-            ConfigNode binding = new ConfigNode("Volume binding", ConfigNodeType.DataBinding, group);
-            group.SubNodes.Add(binding);
-            binding.SubNodes.Add(new ConfigNode(master.ItemName, ConfigNodeType.DataSource, binding) { DataDescriptor = master.DataDescriptor });
-            binding.SubNodes.Add(new ConfigNode(iTunesVolume.ItemName, ConfigNodeType.DataSink, binding) { DataDescriptor = iTunesVolume.DataDescriptor, DataSinkLocation = DataSinkLocation.Plugin });
-            program.ConfigManager.ConfigNodes.Add(group);
-
-            program.PluginManager.RunCommand(Program.VolumePreset(40), RemoteProfileEventType.Key);
-
-            Program.WaitUntil(() => program.Player.SoundVolume == 40);
         }
 
         [Fact]
