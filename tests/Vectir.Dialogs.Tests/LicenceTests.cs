@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Reflection;
+using Vectir.Events;
 using Vectir.Settings;
 using Xunit;
 
@@ -44,18 +45,17 @@ namespace Vectir.Dialogs.Tests
             }
         }
 
-        // EventManager answers its licence state from LicenseChecker (IsValidLicenseAvailable and
-        // IsRegistered: IsLicensed; gracePeriodLeft, TrialDaysLeft and License: TrialDaysLeft) and
-        // begins the trial in Initialize (BeginTrial); it holds a WPF window, so Mono can't load it.
+        // MainWindow's constructor reads the licence state from EventManager and begins the trial in Initialize.
         [Fact]
         public void ANewInstallationRunsItsTrialUnlicensed()
         {
             SetTrialStart(null);
+            EventManager events = new EventManager();
 
-            Assert.False(LicenseChecker.IsLicensed);
-            Assert.Equal(LicenseChecker.TRIAL_PERIOD_DAYS, LicenseChecker.TrialDaysLeft);
+            Assert.False(events.IsValidLicenseAvailable());
+            Assert.Equal(LicenseChecker.TRIAL_PERIOD_DAYS, events.gracePeriodLeft());
 
-            LicenseChecker.BeginTrial();
+            events.Initialize();
             using (IsolatedStorageFile store = TrialStore())
             {
                 Assert.True(store.FileExists(TrialFile));
@@ -66,12 +66,13 @@ namespace Vectir.Dialogs.Tests
         public void PastTheTrialTheStartGateHolds()
         {
             SetTrialStart(DateTime.Today.AddDays(-LicenseChecker.TRIAL_PERIOD_DAYS - 1));
-            LicenseChecker.BeginTrial();
+            EventManager events = new EventManager();
+            events.Initialize();
 
             // A later start does not begin the trial again; MainWindow's constructor shows
             // ILDialog and throws TrialException on these two.
-            Assert.False(LicenseChecker.IsLicensed);
-            Assert.True(LicenseChecker.TrialDaysLeft < 0);
+            Assert.False(events.IsValidLicenseAvailable());
+            Assert.True(events.gracePeriodLeft() < 0);
             SetTrialStart(null);
         }
 
