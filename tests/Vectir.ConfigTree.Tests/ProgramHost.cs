@@ -19,7 +19,7 @@ namespace Vectir.ConfigTree.Tests
 {
     /// <summary>
     /// The program as MainWindow's constructor joins it, without the window: settings, the event
-    /// manager, the configuration manager and the plug-in host over the plug-ins in bin/Plugins.
+    /// manager, the configuration manager, the plug-in host over the plug-ins in bin/Plugins and the setup tree.
     /// The program's data lives in a folder of its own; iTunes (the stand-in) holds one track.
     /// </summary>
     public sealed class ProgramHost : IDisposable
@@ -33,6 +33,7 @@ namespace Vectir.ConfigTree.Tests
         public readonly EventManager Events;
         public readonly ConfigManager Config;
         public readonly PluginManager Plugins = new PluginManager(new Version(4, 0));
+        public readonly SetupManager Setup = new SetupManager();
 
         public ProgramHost()
         {
@@ -66,6 +67,8 @@ namespace Vectir.ConfigTree.Tests
             Config.SetPluginManagerInterface(Plugins);
 
             Plugins.LoadPlugins();
+            Setup.LoadApplicationPlugins(Plugins.ApplicationPlugins);
+            Setup.LoadSystemPlugins(Plugins.SystemPlugins);
             Plugins.EnablePlugins();
         }
 
@@ -82,30 +85,16 @@ namespace Vectir.ConfigTree.Tests
         }
 
         /// <summary>
-        /// A plug-in's command, event, data source or sink as the setup tree holds it (SetupManager
-        /// builds these from the same descriptors; it keeps the WPF tree, so it is not made here).
+        /// A plug-in's command, event, data source or sink in the setup tree SetupManager builds.
         /// </summary>
         public SetupNode SetupItem(int pluginID, SetupNodeType type, int id)
         {
-            IVectir plugin = Plugins.ApplicationPlugins.Concat(Plugins.SystemPlugins).Single(w => w.Plugin.PluginID == pluginID).Plugin;
-            SetupNode node;
-            if (type == SetupNodeType.Command)
-            {
-                CommandDescriptor command = plugin.CommandGroups.SelectMany(g => g.Commands).Single(c => c.ID == id);
-                node = new SetupNode(command.Name, type, pluginID, plugin.TypeOfPlugin) { TypeOfCommand = command.Type, EnableDelay = command.EnableDelay };
-            }
-            else if (type == SetupNodeType.Event)
-            {
-                node = new SetupNode(plugin.EventGroups.SelectMany(g => g.Events).Single(e => e.ID == id).Name, type, pluginID, plugin.TypeOfPlugin);
-            }
-            else
-            {
-                DataDescriptor data = (type == SetupNodeType.DataSource ? plugin.DataSourceGroups : plugin.DataSinkGroups).SelectMany(g => g.DataList).Single(d => d.ID == id);
-                node = new SetupNode(data.Name, type, pluginID, plugin.TypeOfPlugin);
-                node.DataDescriptor = new DataSinkSourceDescriptor(pluginID, plugin.TypeOfPlugin, data.ID, data.DataType, data.Description, plugin.PluginName);
-            }
-            node.ItemID = id;
-            return node;
+            return Nodes(Setup.SetupNodes).Single(n => n.PluginID == pluginID && n.NodeType == type && (n.DataDescriptor == null ? n.ItemID : n.DataDescriptor.DataID) == id);
+        }
+
+        private static IEnumerable<SetupNode> Nodes(IEnumerable<SetupNode> nodes)
+        {
+            return nodes.SelectMany(n => new[] { n }.Concat(Nodes(n.SubNodes)));
         }
 
         /// <summary>
