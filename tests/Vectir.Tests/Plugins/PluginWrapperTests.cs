@@ -26,13 +26,11 @@ namespace Vectir.Tests.Plugins
         [Fact]
         public void DataGoesToTheSinkOfItsType()
         {
-            RecordingPlugin plugin = new RecordingPlugin();
+            RecordingPlugin plugin = new RecordingPlugin { Delay = 50 };
             PluginWrapper wrapper = new PluginWrapper(plugin);
 
             wrapper.SetData(new DataSourceDataWrapper(1, 42), 5);
-            plugin.WaitFor(1);
             wrapper.SetData(new DataSourceDataWrapper(1, "text"), 6);
-            plugin.WaitFor(2);
             wrapper.SetData(new DataSourceDataWrapper(1, (Image)new Bitmap(40, 20)), 7);
 
             Assert.Equal(new[] { "int 5 42", "string 6 text", "image 7 40x20" }, plugin.WaitFor(3));
