@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.IO.IsolatedStorage;
-using System.Reflection;
 using Vectir.Events;
 using Vectir.Settings;
 using Xunit;
@@ -11,37 +9,24 @@ namespace Vectir.Dialogs.Tests
     [Collection("Dialogs")]
     public class LicenceTests
     {
-        private static string TrialFile
-        {
-            get { return (string)typeof(LicenseChecker).GetField("TRIAL_FILE", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue(); }
-        }
-
         /// <summary>
-        /// The isolated storage the program records the start of its trial in.
+        /// Where the program keeps the start of its trial: one place per user, not tied to the program's folder.
         /// </summary>
-        private static IsolatedStorageFile TrialStore()
-        {
-            return (IsolatedStorageFile)typeof(LicenseChecker).GetMethod("GetStore", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        }
+        private static readonly string TrialFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Vectir", "trial.dat");
 
         /// <summary>
         /// Sets when the trial began (null: it never began).
         /// </summary>
         private static void SetTrialStart(DateTime? start)
         {
-            using (IsolatedStorageFile store = TrialStore())
+            if (File.Exists(TrialFile))
             {
-                if (store.FileExists(TrialFile))
-                {
-                    store.DeleteFile(TrialFile);
-                }
-                if (start.HasValue)
-                {
-                    using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream(TrialFile, FileMode.CreateNew, store)))
-                    {
-                        writer.WriteLine(start.Value.Ticks);
-                    }
-                }
+                File.Delete(TrialFile);
+            }
+            if (start.HasValue)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(TrialFile));
+                File.WriteAllText(TrialFile, start.Value.Ticks + Environment.NewLine);
             }
         }
 
@@ -56,10 +41,7 @@ namespace Vectir.Dialogs.Tests
             Assert.Equal(LicenseChecker.TRIAL_PERIOD_DAYS, events.gracePeriodLeft());
 
             events.Initialize();
-            using (IsolatedStorageFile store = TrialStore())
-            {
-                Assert.True(store.FileExists(TrialFile));
-            }
+            Assert.True(File.Exists(TrialFile));
         }
 
         [Fact]

@@ -239,12 +239,12 @@ namespace PowerPointPlugin.Control
 
     private void GetSlideImage(Slide slide)
     {
-      string tempDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Vectir\Temp";
+      string tempDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Vectir", "Temp");
 
       if (Directory.Exists(tempDir) == false)
         Directory.CreateDirectory(tempDir);
 
-      string filename = tempDir + @"\ppImage.png";
+      string filename = Path.Combine(tempDir, "ppImage.png");
 
       bool success = true;
       try

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
-using System.IO.IsolatedStorage;
 using System.Net;
 using Hosting;
 using LicenseActions;
@@ -47,15 +46,9 @@ namespace Vectir
             get
             {
                 DateTime start = DateTime.Today;
-                using (IsolatedStorageFile store = GetStore())
+                if (File.Exists(TrialFile))
                 {
-                    if (store.FileExists(TRIAL_FILE))
-                    {
-                        using (StreamReader reader = new StreamReader(new IsolatedStorageFileStream(TRIAL_FILE, FileMode.Open, FileAccess.Read, store)))
-                        {
-                            start = new DateTime(long.Parse(reader.ReadLine()));
-                        }
-                    }
+                    start = new DateTime(long.Parse(File.ReadAllLines(TrialFile)[0]));
                 }
                 return TRIAL_PERIOD_DAYS - (DateTime.Today - start).Days;
             }
@@ -66,15 +59,10 @@ namespace Vectir
         /// </summary>
         public static void BeginTrial()
         {
-            using (IsolatedStorageFile store = GetStore())
+            if (!File.Exists(TrialFile))
             {
-                if (!store.FileExists(TRIAL_FILE))
-                {
-                    using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream(TRIAL_FILE, FileMode.CreateNew, FileAccess.Write, store)))
-                    {
-                        writer.WriteLine(DateTime.Today.Ticks);
-                    }
-                }
+                Directory.CreateDirectory(Path.GetDirectoryName(TrialFile));
+                File.WriteAllText(TrialFile, DateTime.Today.Ticks + Environment.NewLine);
             }
         }
 
@@ -131,9 +119,12 @@ namespace Vectir
             return true;
         }
 
-        private static IsolatedStorageFile GetStore()
+        /// <summary>
+        /// Where the trial's start is kept: one file per user, wherever the program is.
+        /// </summary>
+        private static string TrialFile
         {
-            return IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Vectir", TRIAL_FILE); }
         }
     }
 }

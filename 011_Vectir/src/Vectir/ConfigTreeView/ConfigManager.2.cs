@@ -64,6 +64,7 @@ namespace Vectir.ConfigTreeView
 			            node = new ConfigNode(GenerateRmtProfileName(RemoteProfileType.Custom), ConfigNodeType.RemoteProfile, e);
 			            node.RemoteDesign = designWindow.RemoteDesign;
 			            node.RmteProfile = new RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Custom);
+			            node.RmteProfile.RemoteMetadata = designWindow.GetRemoteMetaData();
 			            BindRefreshDataSources(node, new ConfigNode.RefreshDataSourcesDelegate(OnRefreshDataSources));
 
 			            e.SubNodes.Add(node);

@@ -166,6 +166,7 @@ namespace Vectir.ConfigTreeView
           {
             cn.RemoteDesign = new RemoteDesigner.Controls.SerializableMobileControl(design.RemoteDesign);
             cn.RmteProfile = new VectirInterface.RemoteProfiles.RemoteProfile(VectirInterface.RemoteProfiles.RemoteProfileType.Custom);
+            cn.RmteProfile.RemoteMetadata = design.GetRemoteMetaData();
 
             foreach (ConfigNode cnTemp in cn.SubNodes)
             {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Vectir.ConfigurationTree
@@ -51,9 +52,17 @@ namespace Vectir.ConfigurationTree
             }
         }
 
+        /// <summary>
+        /// Whether the tree, or an element in it, holds the logical focus of its focus scope
+        /// (it keeps it while a menu holds the keyboard focus).
+        /// </summary>
         public bool ContainsFocus
         {
-            get { return IsKeyboardFocusWithin; }
+            get
+            {
+                Visual focused = FocusManager.GetFocusedElement(FocusManager.GetFocusScope(this)) as Visual;
+                return focused != null && (focused == this || IsAncestorOf(focused));
+            }
         }
 
         /// <summary>
@@ -105,9 +114,41 @@ namespace Vectir.ConfigurationTree
             return element as TreeViewItem;
         }
 
+        /// <summary>
+        /// Rebuilds the tree's nodes, leaving the selected node selected and the expanded nodes open.
+        /// </summary>
         public void Refresh()
         {
+            T selected = SelectedItem;
+            List<T> expanded = new List<T>();
+            CollectExpandedItems(this, expanded);
             Items.Refresh();
+            UpdateLayout();
+            foreach (T item in expanded)
+            {
+                TreeViewItem node = TryFindNode(item);
+                if (node != null)
+                {
+                    node.IsExpanded = true;
+                }
+            }
+            SelectedItem = selected;
+        }
+
+        /// <summary>
+        /// Adds the items of the expanded nodes under a container, parents before their children.
+        /// </summary>
+        private static void CollectExpandedItems(ItemsControl container, List<T> expanded)
+        {
+            foreach (object item in container.Items)
+            {
+                TreeViewItem node = container.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (node != null && node.IsExpanded && item is T)
+                {
+                    expanded.Add((T)item);
+                    CollectExpandedItems(node, expanded);
+                }
+            }
         }
 
         protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
