@@ -23,6 +23,7 @@ namespace BTProfile
 			this.menuItemName		= existingObject.menuItemName;
 			this.btAddress			= existingObject.btAddress;
 			this.profileName		= existingObject.profileName;
+			this.commandString		= existingObject.commandString;
 		}       
 		
 		public int CommandType
