@@ -125,6 +125,7 @@ namespace BTRemote
                 this.chkBxAutoOpen.Checked = false;
                 this.btnOpenClose.Enabled = true;
             }
+            key.Close();
             // Fills the list box by appending, so it relies on the list box being empty at this
             // point.
             this.ShowProfiles();
@@ -227,7 +228,7 @@ namespace BTRemote
         }
 
         /// <summary>
-        /// Looks up the profile by the selected name, the last match winning, and opens the editor
+        /// Looks up the profile by the selected name, the first match winning, and opens the editor
         /// on it; only an OK result changes anything.
         /// </summary>
         private void btnEdit_Click(object sender, EventArgs e)
@@ -241,6 +242,7 @@ namespace BTRemote
                     if (profile2.Name == name)
                     {
                         aProfile = profile2;
+                        break;
                     }
                 }
                 ProfileDialog dialog = new ProfileDialog(aProfile);
@@ -308,6 +310,7 @@ namespace BTRemote
                 key.SetValue("AutoOpen", false);
                 this.btnOpenClose.Enabled = true;
             }
+            key.Close();
         }
 
         /// <summary>
@@ -317,7 +320,9 @@ namespace BTRemote
         private void comboBoxPorts_SelectedIndexChanged(object sender, EventArgs e)
         {
             RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Vectir\Plugins\Hardware\BTRemote");
-            if (Convert.ToBoolean(key.GetValue("AutoOpen")) && (this.PortChanged != null) && (this.comboBoxPorts.SelectedItem != null))
+            bool autoOpen = Convert.ToBoolean(key.GetValue("AutoOpen"));
+            key.Close();
+            if (autoOpen && (this.PortChanged != null) && (this.comboBoxPorts.SelectedItem != null))
             {
                 this.PortChanged(this.comboBoxPorts.SelectedItem.ToString());
             }
@@ -772,11 +777,19 @@ namespace BTRemote
             {
                 // Shows a wait cursor while Process.Start runs, which can take a moment.
                 this.Cursor = Cursors.WaitCursor;
-                Process process = new Process();
-                process.StartInfo.FileName = str2;
-                process.StartInfo.Arguments = fileName;
-                process.Start();
-                this.Cursor = Cursors.Default;
+                try
+                {
+                    using (Process process = new Process())
+                    {
+                        process.StartInfo.FileName = str2;
+                        process.StartInfo.Arguments = fileName;
+                        process.Start();
+                    }
+                }
+                finally
+                {
+                    this.Cursor = Cursors.Default;
+                }
             }
         }
 

@@ -92,6 +92,48 @@ namespace Bluetooth.Tests
         }
 
         [Fact]
+        public void EditingAProfileWhoseNameIsSharedChangesTheOneItOpened()
+        {
+            WithDialog(host.Start(null),
+                () => Click("BTDialog", "btnAdd"),
+                () =>
+                {
+                    if (!IsOpen("ProfileDialog")) return false;
+                    Find<TextBox>("ProfileDialog", "txtName").Text = "Media Player menu";
+                    Find<TextBox>("ProfileDialog", "txtMenuItems").Lines = new[] { "Copy" };
+                    return Click("ProfileDialog", "btnOK");
+                },
+                () =>
+                {
+                    if (IsOpen("ProfileDialog")) return false;
+                    Find<ListBox>("BTDialog", "listBoxProfiles").SelectedItem = "Media Player menu";
+                    return Click("BTDialog", "btnEdit");
+                },
+                () =>
+                {
+                    if (!IsOpen("ProfileDialog")) return false;
+                    TextBox items = Find<TextBox>("ProfileDialog", "txtMenuItems");
+                    items.Lines = items.Lines.Concat(new[] { "Shuffle" }).ToArray();
+                    return Click("ProfileDialog", "btnOK");
+                },
+                () =>
+                {
+                    if (IsOpen("ProfileDialog")) return false;
+                    Find<ListBox>("BTDialog", "listBoxProfiles").SelectedItem = "Media Player menu";
+                    return Click("BTDialog", "btnDelete");
+                },
+                () => Click("BTDialog", "btnOK"));
+            host.Stop();
+
+            host.Start(host.PcPort);
+            host.Phone.ConnectClient();
+
+            Assert.Equal(new[] { "Media Player", "Media Player menu" }, host.Phone.GetProfileList());
+            Assert.Equal(new[] { "Play/Pause", "Stop", "Next Track", "Last Track", "Volume up", "Volume down", "Mute", "Shuffle" },
+                host.Phone.GetProfile("Media Player menu"));
+        }
+
+        [Fact]
         public void ThePhoneIsShownAndGetsItsProfilesAndItsKeysReachTheHost()
         {
             WithDialog(host.Start(host.PcPort),
