@@ -26,7 +26,7 @@ namespace BTRemote
                 CreateEvent = new WqlEventQuery();
                 CreateEvent.EventClassName = "__InstanceCreationEvent";
                 CreateEvent.WithinInterval = new TimeSpan(0, 0, 1);
-                CreateEvent.Condition = "TargetInstance ISA 'Win32_DeviceChangeEvent' ";
+                CreateEvent.Condition = "TargetInstance ISA 'Win32_PnPEntity' ";
                 CreateWatcher = new ManagementEventWatcher(scope, CreateEvent);
                 CreateWatcher.EventArrived += new
                     EventArrivedEventHandler(PortCreateEventArrived);
@@ -35,7 +35,7 @@ namespace BTRemote
                 DeleteEvent = new WqlEventQuery();
                 DeleteEvent.EventClassName = "__InstanceDeletionEvent";
                 DeleteEvent.WithinInterval = new TimeSpan(0, 0, 1);
-                DeleteEvent.Condition = "TargetInstance ISA 'Win32_DeviceChangeEvent' ";
+                DeleteEvent.Condition = "TargetInstance ISA 'Win32_PnPEntity' ";
                 DeleteWatcher = new ManagementEventWatcher(scope, DeleteEvent);
                 DeleteWatcher.EventArrived += new
                                 EventArrivedEventHandler(PortDeleteArrived);
