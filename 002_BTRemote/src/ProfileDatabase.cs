@@ -72,6 +72,7 @@ namespace BTRemote
                 catch (Exception ex)
                 {
                     BTMessages.ShowError("Bluetooth plugin error while loading profile database - " + ex.Message);
+                    profileDB = new System.Collections.ArrayList();
                 }
                 finally
                 {
@@ -79,6 +80,7 @@ namespace BTRemote
                     {
                         dbstream.Close();
                     }
+                    System.AppDomain.CurrentDomain.AssemblyResolve -= new System.ResolveEventHandler(MyResolveEventHandler);
                 }
             }
             else
@@ -91,7 +93,7 @@ namespace BTRemote
         {
             // save using a binary file.
 
-            FileStream dbstream = new FileStream(databaseFileName, FileMode.Create, FileAccess.Write, FileShare.None);
+            MemoryStream dbstream = new MemoryStream();
             BinaryFormatter bformatter = new BinaryFormatter();
 
             // If the database is empty then create a default profile
@@ -120,11 +122,11 @@ namespace BTRemote
                 CommandCntr = 0;
             }
 
+            profileDB.Add(CommandCntr.ToString());
             try
             {
-                profileDB.Add(CommandCntr.ToString());
                 bformatter.Serialize(dbstream, profileDB);
-                profileDB.RemoveAt(profileDB.Count - 1);
+                File.WriteAllBytes(databaseFileName, dbstream.ToArray());
             }
             catch (Exception ex)
             {
@@ -132,6 +134,7 @@ namespace BTRemote
             }
             finally
             {
+                profileDB.RemoveAt(profileDB.Count - 1);
                 dbstream.Close();
             }
         }
@@ -241,7 +244,7 @@ namespace BTRemote
 
             Profile profile = GetProfile(profileName);
 
-            if (profile.MenuItems != null)
+            if (profile != null && profile.MenuItems != null)
             {
                 foreach (string s in profile.MenuItems)
                 {
