@@ -245,9 +245,15 @@ namespace VectirInterface.RemoteProfiles
 
                                 if (Monitor.TryEnter(desc.ControlDataAccess, 3000))
                                 {
-                                    desc.SetData(data);
-                                    desc.DataChanged = true;
-                                    Monitor.Exit(desc.ControlDataAccess);
+                                    try
+                                    {
+                                        desc.SetData(data);
+                                        desc.DataChanged = true;
+                                    }
+                                    finally
+                                    {
+                                        Monitor.Exit(desc.ControlDataAccess);
+                                    }
                                 }
                             }
                         }
@@ -267,9 +273,15 @@ namespace VectirInterface.RemoteProfiles
 
                                 if (Monitor.TryEnter(dialog.ControlDataAccess, 3000))
                                 {
-                                    dialog.SetData(data);
-                                    dialog.DataChanged = true;
-                                    Monitor.Exit(dialog.ControlDataAccess);
+                                    try
+                                    {
+                                        dialog.SetData(data);
+                                        dialog.DataChanged = true;
+                                    }
+                                    finally
+                                    {
+                                        Monitor.Exit(dialog.ControlDataAccess);
+                                    }
                                 }
                             }
                         }
@@ -324,6 +336,8 @@ namespace VectirInterface.RemoteProfiles
 
                 if (Monitor.TryEnter(setDataBoundMenuLock, 3000))
                 {
+                    try
+                    {
                     if (menus != null)
                     {
                         foreach (ProfileMenu profileMenu in menus)
@@ -371,7 +385,11 @@ namespace VectirInterface.RemoteProfiles
                         }
                     }
 
-                    Monitor.Exit(setDataBoundMenuLock);
+                    }
+                    finally
+                    {
+                        Monitor.Exit(setDataBoundMenuLock);
+                    }
                 }
             }
             catch (Exception)
