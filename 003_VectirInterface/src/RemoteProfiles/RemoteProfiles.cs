@@ -50,6 +50,8 @@ namespace VectirInterface.RemoteProfiles
             this.rotatedZoomInKey = obj.RotatedZoomInKey;
             this.rotatedZoom100PcntPrimaryKey = obj.RotatedZoom100PcntPrimaryKey;
             this.rotatedZoom100PcntSecondaryKey = obj.RotatedZoom100PcntSecondaryKey;
+            this.IconImage = obj.IconImage == null ? null : (Image)obj.IconImage.Clone();
+            this.IconSerialized = obj.IconSerialized == null ? null : (byte[])obj.IconSerialized.Clone();
         }
 
         public const int NO_KEY = 65535;  // this should be a value that is not a user facing key
