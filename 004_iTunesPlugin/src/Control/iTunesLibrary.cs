@@ -52,8 +52,9 @@ namespace iTunesPlugin.Control
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.WriteLine("iTunesLibrary.GetTrackNamesForField: " + ex);
                 }
             }
 
@@ -79,8 +80,9 @@ namespace iTunesPlugin.Control
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.WriteLine("iTunesLibrary.GetTrackNamesForGenre: " + ex);
                 }
             }
 
@@ -100,8 +102,9 @@ namespace iTunesPlugin.Control
                         trackList.Add(track.Name);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {                    
+                    System.Diagnostics.Trace.WriteLine("iTunesLibrary.GetTrackNamesForPlaylist: " + ex);
                 }
             }
 
