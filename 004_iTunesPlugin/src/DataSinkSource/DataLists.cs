@@ -62,10 +62,10 @@ namespace iTunesPlugin.DataSinkSource
                     new DataDescriptor() { ID = 1, Name = "iTunes Now Playing Source", Description = "Supplies a list of items in the current playlist", DataType = typeof(List<string>)},
                     new DataDescriptor() { ID = 8, Name = "iTunes Playlist Name", Description = "The name of the current playlist.", DataType = typeof(string)},
                     new DataDescriptor() { ID = 12, Name = "iTunes Albums Source", Description = "Supplies a list of albums in the iTunes library.", DataType = typeof(List<string>)},
-                    new DataDescriptor() { ID = 13, Name = "iTunes Artists Source", Description = "Supplies a list of artists in the iTunes library.", DataType = typeof(string)},
-                    new DataDescriptor() { ID = 20, Name = "iTunes Composers Source", Description = "Supplies a list of composers in the iTunes library.", DataType = typeof(string)},
-                    new DataDescriptor() { ID = 19, Name = "iTunes Genres Source", Description = "Supplies a list of genres in the iTunes library.", DataType = typeof(string)},
-                    new DataDescriptor() { ID = 18, Name = "iTunes Playlist Preview source", Description = "A list of items in the selected preview playlist. The parent menu databinding must bind to a playlist preview sink.", DataType = typeof(string)}
+                    new DataDescriptor() { ID = 13, Name = "iTunes Artists Source", Description = "Supplies a list of artists in the iTunes library.", DataType = typeof(List<string>)},
+                    new DataDescriptor() { ID = 20, Name = "iTunes Composers Source", Description = "Supplies a list of composers in the iTunes library.", DataType = typeof(List<string>)},
+                    new DataDescriptor() { ID = 19, Name = "iTunes Genres Source", Description = "Supplies a list of genres in the iTunes library.", DataType = typeof(List<string>)},
+                    new DataDescriptor() { ID = 18, Name = "iTunes Playlist Preview source", Description = "A list of items in the selected preview playlist. The parent menu databinding must bind to a playlist preview sink.", DataType = typeof(List<string>)}
                 };
                 
         /// <summary>
@@ -74,7 +74,7 @@ namespace iTunesPlugin.DataSinkSource
         public static List<DataDescriptor> VolumeDataSources = new List<DataDescriptor>()
                 {
                     new DataDescriptor() { ID = 2, Name = "iTunes volume source", Description = "Integer value that holds the iTunes volume. Range 0 - 100", DataType = typeof(int)},
-                    new DataDescriptor() { ID = 10, Name = "iTunes volume text source", Description = "Text string that holds the iTunes volume formatted as a percentage, i.e. 25%.", DataType = typeof(int)}
+                    new DataDescriptor() { ID = 10, Name = "iTunes volume text source", Description = "Text string that holds the iTunes volume formatted as a percentage, i.e. 25%.", DataType = typeof(string)}
                 };
 
         /// <summary>
