@@ -260,7 +260,7 @@ namespace iTunesPlugin
             if (txtBxVolumeStep.Text.Length == 0)
                 valid = false;
             else
-                volStepValue = int.Parse(txtBxVolumeStep.Text);
+                int.TryParse(txtBxVolumeStep.Text, out volStepValue);
             
             if (volStepValue > 10 || volStepValue < 1 || valid == false)
             {
@@ -275,7 +275,7 @@ namespace iTunesPlugin
                 if (txtBxPlaylistItems.Text.Length == 0)
                     valid = false;
                 else
-                    maxPlaylistItemsValue = int.Parse(txtBxPlaylistItems.Text);
+                    int.TryParse(txtBxPlaylistItems.Text, out maxPlaylistItemsValue);
 
                 if (maxPlaylistItemsValue < 1 || valid == false)
                 {
@@ -300,7 +300,9 @@ namespace iTunesPlugin
         {
             Assembly currentAssem = Assembly.GetExecutingAssembly();
             System.IO.Stream myStream = currentAssem.GetManifestResourceStream("iTunesPlugin.Resources.iTunes48x48.png");
-            System.Drawing.Bitmap image = new System.Drawing.Bitmap(myStream);
+            System.Drawing.Bitmap image;
+            using (System.Drawing.Bitmap source = new System.Drawing.Bitmap(myStream))
+                image = new System.Drawing.Bitmap(source);
             myStream.Dispose();
             return image;
         }
