@@ -126,7 +126,11 @@ namespace iTunesPlugin
             {
                 Assembly currentAssembly = Assembly.GetExecutingAssembly();
                 Stream s = currentAssembly.GetManifestResourceStream("iTunesPlugin.Resources.iTunes16x16.png");
-                Bitmap icon = new System.Drawing.Bitmap(s);
+                Bitmap icon;
+                using (Bitmap loaded = new System.Drawing.Bitmap(s))
+                {
+                    icon = new System.Drawing.Bitmap(loaded);
+                }
                 s.Dispose();
                 return icon;
             }
