@@ -21,6 +21,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public SlideShowView View { get; private set; }
+
+        /// <summary>Brings the window to the front; this stand-in shows no window.</summary>
+        public void Activate()
+        {
+        }
     }
 
     public class SlideShowView

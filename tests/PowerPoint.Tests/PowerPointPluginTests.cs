@@ -66,6 +66,18 @@ namespace PowerPoint.Tests
         }
 
         [Fact]
+        public void FileSinkOpensOnlyThePresentationOfThatName()
+        {
+            File.WriteAllLines(Path.Combine(presentationDir, "smalltalk.ppt"), new[] { "Small", "Talk" });
+            StartShow();
+            WaitFor(() => events.Contains("0"));
+            Thread.Sleep(200);
+
+            Assert.Equal(new[] { "Welcome", "Slide2", "The plan in short", new string('x', 50) }, Get(SlideNames).StringList);
+            Assert.True(Locked(() => events.Count(e => e == "0") == 1 && !events.Contains("1")));
+        }
+
+        [Fact]
         public void CommandsStartTheSlideShowAndMoveThroughSlides()
         {
             StartShow();

@@ -82,7 +82,7 @@ namespace PowerPointPlugin.Control
           if (ssWindow == null)
             ssWindow = ppPres.SlideShowSettings.Run();
           else if (ssWindow.Active == MsoTriState.msoFalse)
-            ssWindow = ppPres.SlideShowSettings.Run();
+            ssWindow.Activate();
 
           if (ssView == null && ssWindow != null)
             ssView = ssWindow.View;
@@ -94,6 +94,7 @@ namespace PowerPointPlugin.Control
             {
               case CommandID.RUN_SLIDE_SHOW:
                 ssWindow = ppPres.SlideShowSettings.Run();
+                ssView = ssWindow.View;
                 break;
               case CommandID.EXIT_SLIDE_SHOW:
                 ssView.Exit();
@@ -132,12 +133,12 @@ namespace PowerPointPlugin.Control
                   ssView.State = PpSlideShowState.ppSlideShowWhiteScreen;
                 break;
               case CommandID.ZOOM_IN:
-                if (ppApp.ActiveWindow.View.Zoom >= 20)
-                  ppApp.ActiveWindow.View.Zoom = ppApp.ActiveWindow.View.Zoom - 10;
-                break;
-              case CommandID.ZOOM_OUT:
                 if (ppApp.ActiveWindow.View.Zoom <= 390)
                   ppApp.ActiveWindow.View.Zoom = ppApp.ActiveWindow.View.Zoom + 10;
+                break;
+              case CommandID.ZOOM_OUT:
+                if (ppApp.ActiveWindow.View.Zoom >= 20)
+                  ppApp.ActiveWindow.View.Zoom = ppApp.ActiveWindow.View.Zoom - 10;
                 break;
               case CommandID.SHOW_PEN_POINTER:
                 ssView.PointerType = PpSlideShowPointerType.ppSlideShowPointerPen;
@@ -549,7 +550,7 @@ namespace PowerPointPlugin.Control
             string[] filenames = Directory.GetFiles(path, @"*.ppt");
             foreach (string filename in filenames)
             {
-              if (filename.Contains(fileName))
+              if (Path.GetFileName(filename) == fileName)
               {
                 // Close current presentation
                 if (CheckPowerPoint() == true)
@@ -640,8 +641,9 @@ namespace PowerPointPlugin.Control
         PluginEventArgs eventArgs2 = new PluginEventArgs(EventID.SLIDE_SHOW_FINISH.ToString());
         ppEventDelegate(eventArgs2);
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        ppLogDelegate("Slide show end exception - " + ex.Message, PluginLogCategory.Error);
       }
     }
 
