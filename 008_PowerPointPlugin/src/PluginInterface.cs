@@ -114,7 +114,11 @@ namespace PowerPointPlugin
             {
                 System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
                 System.IO.Stream imageStream = asm.GetManifestResourceStream("PowerPointPlugin.Icon.png");
-                System.Drawing.Bitmap pluginImage = new System.Drawing.Bitmap(imageStream);
+                System.Drawing.Bitmap pluginImage;
+                using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(imageStream))
+                {
+                    pluginImage = new System.Drawing.Bitmap(streamImage);
+                }
 
                 imageStream.Dispose();
 
@@ -519,7 +523,7 @@ namespace PowerPointPlugin
             try
             {
                 rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"PowerPoint.Application\CurVer", false);
-                string pversion = rk.GetValue(null).ToString();
+                string pversion = Convert.ToString(rk.GetValue(null));
                 if (pversion.Contains("PowerPoint.Application."))
                 {
                     available = true;
