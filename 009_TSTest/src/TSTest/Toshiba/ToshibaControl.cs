@@ -53,9 +53,19 @@ namespace TSTest.Toshiba
 
             //? Close stack timer
             if (checkStackTimer != null)
+            {
                 checkStackTimer.Stop();
+                checkStackTimer.Dispose();
+                checkStackTimer = null;
+            }
+            if (connectionTimeoutTimer != null)
+            {
+                connectionTimeoutTimer.Stop();
+                connectionTimeoutTimer.Dispose();
+            }
 
             // Close the stack
+            lock (stackCheckLock)
             if (toshibaStack != null)
             {
                 result = toshibaStack->CloseStack();
