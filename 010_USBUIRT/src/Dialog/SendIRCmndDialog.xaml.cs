@@ -150,6 +150,8 @@ namespace USBUIRT.Dialog
             // Converts the System.Drawing bitmap into a WPF image source; callers keep only this
             // Source and discard the Image control.
             img.Source = Graphics.GetWPFImageSource(bit);
+            bit.Dispose();
+            st.Dispose();
             return (img);
         }
 
