@@ -64,6 +64,8 @@ namespace USBUIRT
         /// </summary>
         private string logStr = "";
 
+        private readonly object logLock = new object();
+
         /// <summary>
         /// The device controller. It stays null when the driver check fails or initialisation
         /// throws before creation, and it is set back to null on unplug and close, so most paths
@@ -159,6 +161,7 @@ namespace USBUIRT
             {
                 // Unhooking Received stops received codes from reaching the host after close.
                 mc.Received -= new Controller.ReceivedEventHandler(mc_Received);
+                mc.Dispose();
                 mc = null;
             }
 
@@ -515,6 +518,8 @@ namespace USBUIRT
                             UpdateDialogStatus("Exception thrown from TransmitAsync - " + e.Message);
 
                             LogMessage("Exception thrown from TransmitAsync - " + e.Message, PluginLogCategory.Error);
+
+                            mc.TransmitCompleted -= new Controller.TransmitCompletedEventHandler(mc_TransmitCompleted);
                         }
 
                     }  // end if payload OK
@@ -731,13 +736,15 @@ namespace USBUIRT
 
                 // Opens a remote XML document and moves to its root element; any failure, such as
                 // no network, is caught and ignored.
-                XmlTextReader response = new XmlTextReader(fileName);
-                // DTD processing is prohibited before anything is read.
-                response.DtdProcessing = DtdProcessing.Prohibit;
-                    
-                if (response != null)
+                using (XmlTextReader response = new XmlTextReader(fileName))
                 {
-                    response.MoveToContent();
+                    // DTD processing is prohibited before anything is read.
+                    response.DtdProcessing = DtdProcessing.Prohibit;
+
+                    if (response != null)
+                    {
+                        response.MoveToContent();
+                    }
                 }
             }
             catch (Exception)
@@ -755,29 +762,36 @@ namespace USBUIRT
         private void UpdateDialogStatus(String mssg)
         {
 
-            if (logStr.Length == 0)
+            string logSnapshot;
+            lock (logLock)
             {
-                // The first line gets no leading separator, so the log never starts with a blank
-                // line.
-                logStr = (DateTime.Now.ToLongTimeString()) + " => " + mssg;
-            }
-            else
-            {
-                logStr = logStr + "\r\n" + (DateTime.Now.ToLongTimeString()) + " => " + mssg;
-            }
+                if (logStr.Length == 0)
+                {
+                    // The first line gets no leading separator, so the log never starts with a blank
+                    // line.
+                    logStr = (DateTime.Now.ToLongTimeString()) + " => " + mssg;
+                }
+                else
+                {
+                    logStr = logStr + "\r\n" + (DateTime.Now.ToLongTimeString()) + " => " + mssg;
+                }
 
-            //  40 items is our max # of logged lines
-            if (++logLineCntr > 40)
-            {
-                logLineCntr = 40;  // don't let value get too high
+                //  40 items is our max # of logged lines
+                if (++logLineCntr > 40)
+                {
+                    logLineCntr = 40;  // don't let value get too high
 
-                //  strip off early lines
-                int indx = logStr.IndexOf('\n');
-                logStr = logStr.Remove(0, (indx + 1));
+                    //  strip off early lines
+                    int indx = logStr.IndexOf('\n');
+                    logStr = logStr.Remove(0, (indx + 1));
+                }
+
+                logSnapshot = logStr;
             }
 
             // update our dialog log window if it's open
-            if (usbuirtDlg != null)
+            UsbuirtDialog dlg = usbuirtDlg;
+            if (dlg != null)
                 {
 
                     if (updatelogDelegate == null)
@@ -787,7 +801,7 @@ namespace USBUIRT
                     }
 
                     // update status message on our dialog's UI thread
-                    usbuirtDlg.Dispatcher.Invoke(DispatcherPriority.Normal, updatelogDelegate, logStr);
+                    dlg.Dispatcher.Invoke(DispatcherPriority.Normal, updatelogDelegate, logSnapshot);
 
                 }
 
@@ -1002,6 +1016,14 @@ namespace USBUIRT
 
                 UpdateDialogStatus("USB-UIRT device offline");
             }
+            else
+            {
+                // device is already initialised, so report it as ready
+                isReady = true;
+
+                uint version = mc.ProtocolVersion;
+                devInfo = new DeviceInfo(version.ToString(), mc.FirmwareVersion.ToString(), (mc.FirmwareDate.ToShortDateString()));
+            }
 
             if (updateStatusDelegate == null)
             {
@@ -1044,9 +1066,11 @@ namespace USBUIRT
                         // it stands.
                         mc.LearnAsync(CodeFormat.Pronto, LearnCodeModifier.None, learnCompletedEventArgs);
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
-                        // this really shouldn't happen, but there's really nothing we can do about it
+                        // the learn did not start, so detach the handler and log the error
+                        mc.LearnCompleted -= new Controller.LearnCompletedEventHandler(mc_LearnCompleted);
+                        LogMessage("Exception thrown from LearnAsync - " + e.Message, PluginLogCategory.Error);
                     }
 
                 }
@@ -1077,22 +1101,27 @@ namespace USBUIRT
         {
 
             // don't forget we're in a different thread, must update from our UI dialog thread
-            if (irCmndDlg != null)
+            SendIRCmndDialog dlg = irCmndDlg;
+            if (dlg != null)
             {
                 dialogCaptureStatusDelegate = new DialogCaptureStatusDelegate(UpdateIRCaptureDialog);
 
                 // Invoke waits for UpdateCapturedCode, which calls DialogCaptureModeChanged(false)
                 // for a captured code; the handler may therefore already be detached when the
                 // removal below runs.
-                irCmndDlg.Dispatcher.Invoke(DispatcherPriority.Normal, dialogCaptureStatusDelegate, e.Cancelled, e.Code, e.Error);
+                dlg.Dispatcher.Invoke(DispatcherPriority.Normal, dialogCaptureStatusDelegate, e.Cancelled, e.Code, e.Error);
             
             }
             
-            // stop capture
-            mc.LearnAsyncCancel();
+            Controller ctrl = mc;
+            if (ctrl != null)
+            {
+                // stop capture
+                ctrl.LearnAsyncCancel();
 
-            // remove event handler
-            mc.LearnCompleted -= new Controller.LearnCompletedEventHandler(mc_LearnCompleted);
+                // remove event handler
+                ctrl.LearnCompleted -= new Controller.LearnCompletedEventHandler(mc_LearnCompleted);
+            }
 
         }
 
