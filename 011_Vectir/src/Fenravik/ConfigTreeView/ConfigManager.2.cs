@@ -189,6 +189,7 @@ namespace Vectir.ConfigTreeView
 			{
 				Vectir.Logs.Logger.WriteEntry(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug), Vectir.Logs.LogCategory.Error);
 				System.Diagnostics.Trace.TraceError(("GetRemoteProfileInternal failed: " + this.getRemoteProfileDebug + " Exception msg: " + ex.Message));
+				result = null;
 			}
 			return result;
 		}
