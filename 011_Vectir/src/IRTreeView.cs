@@ -214,6 +214,7 @@ public partial class IRTreeView
             SelectedNode.Text = GroupName + " - Disabled";
         }
         IRDataBasePtr.IRGroupData[SelectedNode.Index, 1] = (byte)((ItmState == true) ? 1 : 0);
+        IRFilePtr.FileSaved = false; // set FileSaved to False
         
         //changing the group items to match
         if (SelectedNode.FirstNode != null)
@@ -238,9 +239,10 @@ public partial class IRTreeView
 
     public string GetSlctdGrpName()
     {
-        if (nodSelected.Parent != null) //Its an item
-            nodSelected = nodSelected.Parent; //get the group node
-        return nodSelected.Text;
+        System.Windows.Forms.TreeNode GrpNode = nodSelected;
+        if (GrpNode.Parent != null) //Its an item
+            GrpNode = GrpNode.Parent; //get the group node
+        return GrpNode.Text;
     }
 
     public void SaveItemName(System.Windows.Forms.TreeView treeViewIRGroups, System.Windows.Forms.TreeNode SelectedNode)
