@@ -1626,7 +1626,7 @@ namespace TorbeVan
 							NumItemAdditions = IRTreeRef.NumItemAdditions;
 							if (NumItemAdditions > (byte)0)
 							{
-								IRTreeRef.NumItemAdditions = (byte)(NumItemAdditions + 255);
+								IRTreeRef.NumItemAdditions = (byte)(NumItemAdditions + 1);
 							}
 
 							#endregion
