@@ -28,6 +28,10 @@ namespace Vectir.ConfigTreeView
         {
             get
             {
+                if (listBoxButtons.SelectedIndex < 0)
+                {
+                    return null;
+                }
                 return listBoxButtons.Items[listBoxButtons.SelectedIndex].ToString();
             }
         }

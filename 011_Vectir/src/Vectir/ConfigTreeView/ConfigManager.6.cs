@@ -134,6 +134,11 @@ namespace Vectir.ConfigTreeView
                 {
                     var selectedIndex = items2.IndexOf((string)GetSelectedButton(dialog));
 
+                    if (selectedIndex < 0)
+                    {
+                        return;
+                    }
+
                     SerializableMobileControl button = list[selectedIndex];
 
                     string description = null;
