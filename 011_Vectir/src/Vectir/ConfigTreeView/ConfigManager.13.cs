@@ -207,6 +207,9 @@ namespace Vectir.ConfigTreeView
             if (!System.Threading.Monitor.TryEnter(configSaveLock))
                 return;
 
+            try
+            {
+
             BinaryFormatter formatter = new BinaryFormatter();
             if (!Directory.Exists(dataBasePath))
                 Directory.CreateDirectory(dataBasePath);
@@ -253,7 +256,11 @@ namespace Vectir.ConfigTreeView
                 }
             }
 
-            System.Threading.Monitor.Exit(configSaveLock);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(configSaveLock);
+            }
         }       
     }
 }
