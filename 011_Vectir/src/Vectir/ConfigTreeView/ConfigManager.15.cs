@@ -130,8 +130,11 @@ namespace Vectir.ConfigTreeView
                 if (configNodes == null)
                 {
                     ConfigNodes = new ObservableCollection<ConfigNode>();
+                    if (dataBaseLoadedOk)
+                    {
+                        databaseError = "[unreadable string 6]" + dataBasePath + "[unreadable string 7]";
+                    }
                     dataBaseLoadedOk = false;
-                    databaseError = "[unreadable string 6]" + dataBasePath + "[unreadable string 7]";
                 }
                 else
                 {
