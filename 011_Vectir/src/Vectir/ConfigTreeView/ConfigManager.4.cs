@@ -168,6 +168,7 @@ namespace Vectir.ConfigTreeView
                         bw.DataSourceControlName = bu;
                         bw.DataSourceControlGUID = bo.ControlGUID;
                         bs.SubNodes.Add(bw);
+                        bi.Add(bw);
                     }
                 }
             }
