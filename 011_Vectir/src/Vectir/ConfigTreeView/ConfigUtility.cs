@@ -73,7 +73,7 @@ namespace Vectir.ConfigTreeView
                     int resourceIndex = 1000;
                     foreach (ControlDescriptor desc in profile.ControlDescriptors)
                     {
-                        if (desc.GetControlType() == typeof(MobileButton))
+                        if (desc.GetControlType() == typeof(ButtonDescriptor) || desc.GetControlType() == typeof(ImageDescriptor))
                             resourceIndex++;
                     }
 
@@ -275,6 +275,9 @@ namespace Vectir.ConfigTreeView
                     brush = new System.Drawing.SolidBrush(System.Drawing.Color.White);
                     size3 = g.MeasureString(desc.Text, font);
                     g.DrawString(desc.Text, font, brush, origImage.Width / 2 - size3.Width / 2, origImage.Height / 2 - size3.Height / 2);
+                    brush.Dispose();
+                    font.Dispose();
+                    g.Dispose();
                 }
 
                 displayImage = new System.Windows.Controls.Image();
@@ -467,7 +470,7 @@ namespace Vectir.ConfigTreeView
                     if (dialog.DialogType == DialogType.Help)
                     {
                         dialog.DialogCloseCode = RemoteProfile.NoCloseCommand;
-                        if (node.SubNodes[1].SubNodes != null && node.SubNodes[1].SubNodes.Count > 0 && (node.SubNodes[1].SubNodes[0].Event != null))
+                        if (node.SubNodes.Count > 1 && node.SubNodes[1].SubNodes != null && node.SubNodes[1].SubNodes.Count > 0 && (node.SubNodes[1].SubNodes[0].Event != null))
                         {
                             dialog.DialogCloseCode = int.Parse(node.SubNodes[1].SubNodes[0].Event.EventString);
                         }
@@ -632,7 +635,7 @@ namespace Vectir.ConfigTreeView
                     }
 
                     profMenu.MenuType = MenuType.Fixed;
-                    if (node.RemoteMenuDesign.MenuType == RemoteDesigner.Menu.MenuType.FileBrowser)
+                    if (node.RemoteMenuDesign != null && node.RemoteMenuDesign.MenuType == RemoteDesigner.Menu.MenuType.FileBrowser)
                     {
                         profMenu.MenuType = MenuType.FileBrowser;
                         profMenu.FileBrowserInitialDir = node.RemoteMenuDesign.BaseDirectory;
