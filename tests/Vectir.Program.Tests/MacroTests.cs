@@ -82,6 +82,18 @@ namespace Vectir.Program.Tests
         }
 
         [Fact]
+        public void AMacroRepeatedManyTimesWithoutDelaysRunsToItsEnd()
+        {
+            ConfigNode macro = Macro(Command(1), Repeat(100000));
+
+            configManager.StartMacro(macro);
+            WaitUntilFinished(macro);
+
+            Assert.Equal(100001, plugins.CommandIds.Count);
+            Assert.True(configManager.CanStartMacro(macro));
+        }
+
+        [Fact]
         public void AStoppedMacroRunsNoMoreCommands()
         {
             ConfigNode macro = Macro(Command(1), Delay(2000), Command(2));

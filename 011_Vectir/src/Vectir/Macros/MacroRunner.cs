@@ -18,6 +18,7 @@ namespace Vectir.Macros
 		private int commandTracker;
 		private bool stopMacroRequest = false;
 		private int repeatCntr;
+		private bool finishedNotified = false;
 
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -44,6 +45,7 @@ namespace Vectir.Macros
 
 			repeatCntr = 0;
 			stopMacroRequest = false;
+			finishedNotified = false;
 
 			if (macroCommands.SubNodes == null)
 			{
@@ -75,6 +77,7 @@ namespace Vectir.Macros
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RunCommands()
 		{
+			nextCommand:
 			if (commandTracker >= macroCommands.SubNodes.Count)
 			{
 				commandTracker = macroCommands.SubNodes.Count;
@@ -108,7 +111,7 @@ namespace Vectir.Macros
 					activeMacroItem.MacroItemActive = true;
 					macroData.iPluginManager.RunCommand(activeMacroItem.Command, default(RemoteProfileEventType));
 					commandTracker++;
-					RunCommands();
+					goto nextCommand;
 				}
 				else if (activeMacroItem.NodeType == ConfigNodeType.MacroItem)
 				{
@@ -125,7 +128,8 @@ namespace Vectir.Macros
 						if (repeatCntr < activeMacroItem.RepeatCount)
 						{
 							repeatCntr++;
-							StartMacro();
+							commandTracker = 0;
+							goto nextCommand;
 						}
 						else if (repeatCntr != 0)
 						{
@@ -133,7 +137,8 @@ namespace Vectir.Macros
 						}
 						else
 						{
-							StartMacro();
+							commandTracker = 0;
+							goto nextCommand;
 						}
 					}
 				}
@@ -145,7 +150,7 @@ namespace Vectir.Macros
 				if (!itemHandled)
 				{
 					commandTracker++;
-					RunCommands();
+					goto nextCommand;
 				}
 			}
 
@@ -158,6 +163,12 @@ namespace Vectir.Macros
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void MacroFinished()
 		{
+			if (finishedNotified)
+			{
+				return;
+			}
+			finishedNotified = true;
+
 			foreach (ConfigNode cmds in macroCommands.SubNodes)
 			{
 				cmds.MacroItemActive = false;
