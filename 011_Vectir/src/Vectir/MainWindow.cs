@@ -240,6 +240,8 @@ namespace Vectir
                 if (message == null)
                     message = "";
 
+                message = Uri.EscapeDataString(message);
+
                 if (e.Exception.StackTrace != null)
                 {
                     message = message + StringTable.FormatLineBreak;
@@ -247,7 +249,7 @@ namespace Vectir
                     int index = e.Exception.StackTrace.IndexOf(StringTable.StackTraceCutMarker);
 
                     if (index > 0)
-                        message = message + e.Exception.StackTrace.Substring(0, index);
+                        message = message + Uri.EscapeDataString(e.Exception.StackTrace.Substring(0, index));
                 }
 
                 string[] emailarg = new string[9];
@@ -264,10 +266,12 @@ namespace Vectir
 
                 string xml = String.Concat(emailarg);
 
-                XmlTextReader overflow = new XmlTextReader(xml);
-                overflow.DtdProcessing = DtdProcessing.Ignore;
+                using (XmlTextReader overflow = new XmlTextReader(xml))
+                {
+                    overflow.DtdProcessing = DtdProcessing.Ignore;
 
-                overflow.MoveToContent();
+                    overflow.MoveToContent();
+                }
             }
             catch (Exception)
             {
@@ -304,10 +308,12 @@ namespace Vectir
 
                 xml = String.Concat(ern);
 
-                XmlTextReader overflow = new XmlTextReader(xml);
-                overflow.DtdProcessing = DtdProcessing.Ignore;
+                using (XmlTextReader overflow = new XmlTextReader(xml))
+                {
+                    overflow.DtdProcessing = DtdProcessing.Ignore;
 
-                overflow.MoveToContent();
+                    overflow.MoveToContent();
+                }
             }
             catch (Exception)
             {
@@ -338,7 +344,7 @@ namespace Vectir
 
                             case 10:
                                 {
-                                    if (ver.Revision.ToString().Equals(StringTable.OsInfoWin98SeRevision))
+                                    if ((ver.Build & 0xFFFF) == 2222)
                                         OsInfo = StringTable.OsInfoBasic98Se;
                                     else
                                         OsInfo = StringTable.OsInfoBasic98;

@@ -30,7 +30,6 @@ namespace Vectir.Core
         internal const string OsInfoBasic95 = "Windows 95";
         internal const string OsInfoBasic98 = "Windows 98";
         internal const string OsInfoBasic98Se = "Windows 98 Second Edition";
-        internal const string OsInfoWin98SeRevision = "2222A";
         internal const string OsInfoBasicMe = "Windows Me";
         internal const string OsInfoBasicNt351 = "Windows NT 3.51";
         internal const string OsInfoBasicNt40 = "Windows NT 4.0";
