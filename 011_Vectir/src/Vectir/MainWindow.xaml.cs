@@ -53,8 +53,8 @@ namespace Vectir
             //compute resolution
             int xPos = item.IndexOf("x");
             int xres = 0, yres = 0;
-            string resy = item.Substring(xPos + 1);
-            string resx = item.Substring(0, xPos);
+            string resy = xPos >= 0 ? item.Substring(xPos + 1) : "";
+            string resx = xPos >= 0 ? item.Substring(0, xPos) : "";
             int.TryParse(resy, out yres);
             int.TryParse(resx, out xres);
 
@@ -137,7 +137,9 @@ namespace Vectir
             Stream str = Vectir.Resource.ResMgr.GetStream("others.vectirsplsh.png");
             if( str != null)
             {
-                System.Drawing.Image imgSplash = System.Drawing.Image.FromStream(str);
+                System.Drawing.Image imgSplash;
+                using (System.Drawing.Image loaded = System.Drawing.Image.FromStream(str))
+                    imgSplash = new System.Drawing.Bitmap(loaded);
                 if( imgSplash != null )
                 {
                     splash = new VectirSplash.SplashScreen(imgSplash);
