@@ -194,9 +194,11 @@ namespace Vectir.Settings
                     try
                     {
                         string errorReport = EmbeddedBlockVerifier.ebbNqkhUT(848) + ex.Message + EmbeddedBlockVerifier.ebbNqkhUT(852);
-                        XmlTextReader reader = new XmlTextReader(errorReport);
-                        reader.DtdProcessing = DtdProcessing.Ignore;
-                        reader.MoveToContent();
+                        using (XmlTextReader reader = new XmlTextReader(errorReport))
+                        {
+                            reader.DtdProcessing = DtdProcessing.Ignore;
+                            reader.MoveToContent();
+                        }
                     }
                     catch (Exception)
                     {
