@@ -484,7 +484,10 @@ namespace Vectir.SetupTreeView
             try
             {
                 System.IO.Stream file = thisExe.GetManifestResourceStream("Vectir.SetupTreeView.Resources." + name);
-                icon = new Bitmap(file);
+                using (Bitmap loaded = new Bitmap(file))
+                {
+                    icon = new Bitmap(loaded);
+                }
                 file.Dispose();
             }
             catch (Exception)
