@@ -45,7 +45,7 @@ namespace Vectir
             }
             else
             {
-                payload = textBoxLog.Text + @":" + DateTime.Now.ToLongTimeString() + @": " + message;
+                payload = textBoxLog.Text + Environment.NewLine + DateTime.Now.ToLongTimeString() + @": " + message;
             }
 
             textBoxLog.Text = payload;
