@@ -147,7 +147,7 @@ namespace Vectir.UICommands
 		private static InputGestureCollection checkForUpdatesGestures = new InputGestureCollection { new KeyGesture(Key.U, ModifierKeys.Control | ModifierKeys.Shift) };
 		private static RoutedUICommand checkForUpdatesCommand = new RoutedUICommand("CheckForUpdates", "CheckForUpdatesCommand", typeof(LibraryCommands), checkForUpdatesGestures);
 		
-		private static InputGestureCollection openPluginDialogGestures = new InputGestureCollection { new KeyGesture(Key.O, ModifierKeys.Control) };
+		private static InputGestureCollection openPluginDialogGestures = new InputGestureCollection { new KeyGesture(Key.L, ModifierKeys.Control) };
 		private static RoutedUICommand openPluginDialogCommand = new RoutedUICommand("OpenPluginDialog", "OpenPluginDialogCommand", typeof(LibraryCommands), openPluginDialogGestures);
 
 		private static RoutedUICommand buyNowCommand = new RoutedUICommand("BuyNow", "BuyNowCommand", typeof(LibraryCommands));
