@@ -81,7 +81,7 @@ namespace Vectir.ControlLib.Media
         {
             if (album == null)
                 return false;
-            return album.ToLower() == query;
+            return album.ToLower() == query.ToLower();
         }
     }
 }
