@@ -7,6 +7,8 @@ namespace Vectir.ControlLib.Utility
         public static string GetEnumDescription(System.Enum value)
         {
             var fi = value.GetType().GetField(value.ToString());
+            if (fi == null)
+                return value.ToString();
             var attributes = (System.ComponentModel.DescriptionAttribute[])
             (fi.GetCustomAttributes(
             typeof(System.ComponentModel.DescriptionAttribute),
