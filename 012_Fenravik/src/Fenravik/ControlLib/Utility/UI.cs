@@ -41,7 +41,7 @@ namespace Vectir.ControlLib.Utility
                         operatingSystem = "95";
                         break;
                     case 10:
-                        if (vs.Revision.ToString() == "2222A")
+                        if ((vs.Build & 0xFFFF) == 2222)
                             operatingSystem = "98SE";
                         else
                             operatingSystem = "98";
