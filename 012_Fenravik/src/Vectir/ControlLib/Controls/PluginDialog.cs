@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 namespace Vectir.ControlLib.Controls
 {
@@ -15,6 +16,9 @@ namespace Vectir.ControlLib.Controls
         private const int BUTTON_WIDTH = 75;
         private const int BUTTON_HEIGHT = 23;
         private const int BUTTON_PADDING = 2;
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         # region Controls
 
@@ -196,7 +200,15 @@ namespace Vectir.ControlLib.Controls
         public TabItem AboutTab
         {
             get { return tabAbout; }
-            set { tabAbout = value; }
+            set
+            {
+                int index = mainTabControl.Items.IndexOf(tabAbout);
+                if (index >= 0)
+                    mainTabControl.Items[index] = value;
+                else
+                    mainTabControl.Items.Add(value);
+                tabAbout = value;
+            }
         }
 
         /// <summary>
@@ -313,12 +325,19 @@ namespace Vectir.ControlLib.Controls
             {
                 IntPtr bmpPtr = value.GetHbitmap();
 
-                System.Windows.Media.ImageSource source =
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                System.Windows.Media.ImageSource source;
+                try
+                {
+                    source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                         bmpPtr,
                         IntPtr.Zero,
                         System.Windows.Int32Rect.Empty,
                         System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(bmpPtr);
+                }
 
                 imgIcon.Width = source.Width;
                 imgIcon.Height = source.Height;
