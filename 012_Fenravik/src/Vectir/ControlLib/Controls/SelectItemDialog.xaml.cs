@@ -21,6 +21,7 @@ namespace Vectir.ControlLib.Controls
         public SelectItemDialog(List<string> items)
         {
             InitializeComponent();
+            btnOk.IsEnabled = false;
             listBoxItems.ItemsSource = items;
             if (items.Count>0)
             {
@@ -76,7 +77,7 @@ namespace Vectir.ControlLib.Controls
 
         void listBoxItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            btnOk.IsEnabled = true;
+            btnOk.IsEnabled = listBoxItems.SelectedIndex >= 0;
         }
     }
 }
