@@ -253,8 +253,9 @@ namespace Vectir.ControlLib.Controls
 					WmGetMinMaxInfo(hwnd, lParam, WindowState == System.Windows.WindowState.Maximized);
 					handled = true;
 					break;
-				case SC_RESTORE:
-					WindowState = System.Windows.WindowState.Normal;
+				case WM_SYSCOMMAND:
+					if ((wParam.ToInt64() & 0xFFF0) == SC_RESTORE)
+						WindowState = System.Windows.WindowState.Normal;
 					break;
 				default:
 					break;
