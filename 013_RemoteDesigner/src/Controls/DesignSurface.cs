@@ -422,6 +422,7 @@ namespace RemoteDesigner.Controls
                 catch (Exception)
                 {
                     this.selectedCanvas = null;
+                    this.selectedMobileControl = null;
                     this.DeselectAdorners();
                 }
             }
@@ -648,6 +649,8 @@ namespace RemoteDesigner.Controls
                             int newTop = (int)toolBoxDropPoint.Y - (int)Canvas.GetTop(parentBorderControl) - (int)parentBorderControl.BorderThickness.Top;
                             Canvas.SetLeft(draggedToolboxControl, newLeft);
                             Canvas.SetTop(draggedToolboxControl, newTop);
+                            draggedToolboxControl.Xlocation.Value = newLeft;
+                            draggedToolboxControl.Ylocation.Value = newTop;
                             response = HitTestResultBehavior.Stop;
                         }
                     }
