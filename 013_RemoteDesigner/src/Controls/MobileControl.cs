@@ -514,6 +514,12 @@ namespace RemoteDesigner.Controls
 
             AlignmentHorizontal.PropertyChanged += new PropertyChangedEventHandler(OnHorizontalAlignmentChanged);
             AlignmentVertical.PropertyChanged += new PropertyChangedEventHandler(OnVerticalAlignmentChanged);
+
+            if (!checkControlNames)
+            {
+                ControlName.PropertyChanged += new PropertyChangedEventHandler(OnNamePropertyChanged);
+            }
+
             InitialiseControl(controlProperties);
         }
 
@@ -2046,7 +2052,14 @@ namespace RemoteDesigner.Controls
         {
             int curSetting = (int)TransparentBackground.Value;
 
-            controlSurface.Background = new SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(aarrggbb));
+            if ((BackgroundTransparencyOption)curSetting == BackgroundTransparencyOption.Transparent && this.ControlType != typeof(MobileButton))
+            {
+                controlSurface.Background = Brushes.Transparent;
+            }
+            else
+            {
+                controlSurface.Background = new SolidColorBrush(LayoutOptions.GetMediaColourFromARGB(aarrggbb));
+            }
             this.InvalidateVisual();
         
             //Set background color property for all child controls
