@@ -69,7 +69,7 @@ namespace RemoteDesigner.Controls
             };
 
             this.properties.Add(CloseDialogMessage);
-            Text.PropertyChanged += new PropertyChangedEventHandler(OnCloseDialogMessagePropertyChanged);
+            CloseDialogMessage.PropertyChanged += new PropertyChangedEventHandler(OnCloseDialogMessagePropertyChanged);
 
             Title = new MobilePropertyDescriptor()
             {
