@@ -252,6 +252,8 @@ namespace RemoteDesigner.Controls
             int val = int.Parse(PreviewValue.Value.ToString());
             if (val > 100)
                 PreviewValue.Value = 100;
+            else if (val < 0)
+                PreviewValue.Value = 0;
 
             SetProgressBar();
             SetThumbImage();
