@@ -139,7 +139,6 @@ namespace RemoteDesigner.Controls
             DatasourceTextMode.ItemsSource = LayoutOptions.DatasourceTextOptions;
             DatasourceTextMode.Value = 0;
             properties.Add(DatasourceTextMode);
-            MIDPFontWeight.PropertyChanged += OnMIDPFontWeightPropertyChanged; ;
 
 
             textBlock = new TextBlock();
