@@ -116,7 +116,7 @@ namespace RemoteDesigner.Controls
                 properties.Add(CloseDialogMessage);
 
                 // Event handler
-                Text.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnCloseDialogMessagePropertyChanged);
+                CloseDialogMessage.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnCloseDialogMessagePropertyChanged);
 
                 Title = new MobilePropertyDescriptor()
                 {
