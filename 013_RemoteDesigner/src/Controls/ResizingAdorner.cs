@@ -103,10 +103,9 @@ namespace RemoteDesigner.Controls
             double adornedLeft = Canvas.GetLeft(AdornedElement);
             double desiredWidth = Math.Max(adornedElement.Width - args.HorizontalChange, hitThumb.DesiredSize.Width);
 
+            Canvas.SetLeft(AdornedElement, adornedLeft + adornedElement.Width - desiredWidth);
             adornedElement.Width = desiredWidth;
             adornedElement.Height = Math.Max(args.VerticalChange + adornedElement.Height, hitThumb.DesiredSize.Height);
-
-            Canvas.SetLeft(AdornedElement, adornedLeft + args.HorizontalChange);
         }
 
         /// <summary>
@@ -126,12 +125,12 @@ namespace RemoteDesigner.Controls
             EnforceSize(adornedElement);
 
             double adornedTop = Canvas.GetTop(AdornedElement);
-            // Computed from the pre-drag height and top, so the order of the later Top and Height
-            // writes does not change the result.
+            // Computed from the pre-drag height and top; Top is written before Height so it still
+            // reads the pre-drag height.
             double desiredHeight = Math.Max(adornedElement.Height - args.VerticalChange, hitThumb.DesiredSize.Height);
 
             adornedElement.Width = Math.Max(adornedElement.Width + args.HorizontalChange, hitThumb.DesiredSize.Width);
-            Canvas.SetTop(AdornedElement, adornedTop + args.VerticalChange);
+            Canvas.SetTop(AdornedElement, adornedTop + adornedElement.Height - desiredHeight);
             adornedElement.Height = desiredHeight;
         }
 
@@ -156,8 +155,8 @@ namespace RemoteDesigner.Controls
             double adornedTop = Canvas.GetTop(AdornedElement);
             double desiredHeight = Math.Max(adornedElement.Height - args.VerticalChange, hitThumb.DesiredSize.Height);
 
-            Canvas.SetLeft(AdornedElement, adornedLeft + args.HorizontalChange);
-            Canvas.SetTop(AdornedElement, adornedTop + args.VerticalChange);
+            Canvas.SetLeft(AdornedElement, adornedLeft + adornedElement.Width - desiredWidth);
+            Canvas.SetTop(AdornedElement, adornedTop + adornedElement.Height - desiredHeight);
 
             adornedElement.Width = desiredWidth;
             adornedElement.Height = desiredHeight;
@@ -199,8 +198,8 @@ namespace RemoteDesigner.Controls
             double adornedLeft = Canvas.GetLeft(AdornedElement);
             double desiredWidth = Math.Max(adornedElement.Width - args.HorizontalChange, hitThumb.DesiredSize.Width);
 
+            Canvas.SetLeft(AdornedElement, adornedLeft + adornedElement.Width - desiredWidth);
             adornedElement.Width = desiredWidth;
-            Canvas.SetLeft(AdornedElement, adornedLeft + args.HorizontalChange);
         }
 
         /// <summary>
@@ -222,8 +221,8 @@ namespace RemoteDesigner.Controls
             double adornedTop = Canvas.GetTop(AdornedElement);
             double desiredHeight = Math.Max(adornedElement.Height - args.VerticalChange, hitThumb.DesiredSize.Height);
 
+            Canvas.SetTop(AdornedElement, adornedTop + adornedElement.Height - desiredHeight);
             adornedElement.Height = desiredHeight;
-            Canvas.SetTop(AdornedElement, adornedTop + args.VerticalChange);
         }
 
         /// <summary>
