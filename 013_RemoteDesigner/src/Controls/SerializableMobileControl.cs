@@ -288,8 +288,7 @@ namespace RemoteDesigner.Controls
         
         /// <summary>
         /// Disposes the icon, image-valued properties and every image in image-list properties,
-        /// then recurses into Children. Children are visited only when this control's Properties is
-        /// non-null, and ProfileDialogs are not visited.
+        /// then recurses into Children and ProfileDialogs.
         /// </summary>
         private void FreeImages(SerializableMobileControl obj)
         {
@@ -333,13 +332,21 @@ namespace RemoteDesigner.Controls
                         }
                     }
                 }
+            }
 
-                if (obj.Children != null)
+            if (obj.Children != null)
+            {
+                foreach (SerializableMobileControl childObj in obj.Children)
                 {
-                    foreach (SerializableMobileControl childObj in obj.Children)
-                    {
-                        FreeImages(childObj);
-                    }
+                    FreeImages(childObj);
+                }
+            }
+
+            if (obj.ProfileDialogs != null)
+            {
+                foreach (SerializableMobileControl dialogObj in obj.ProfileDialogs)
+                {
+                    FreeImages(dialogObj);
                 }
             }
         }
