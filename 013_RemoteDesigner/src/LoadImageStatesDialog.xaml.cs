@@ -123,12 +123,15 @@ namespace RemoteDesigner
                         img = System.Drawing.Image.FromStream(ms);
                         
                         tmpImg.Dispose(); tmpImg = null;
-                        ms.Dispose();
-                        fileStream.Dispose();
+                        //ms stays open for the life of img
                     }
                     catch (Exception ex)
                     {
                         VectirMessageBoxes.ShowError("Error loading image - " + ex.Message);
+                    }
+                    finally
+                    {
+                        fileStream.Dispose();
                     }
                 }
 
@@ -146,7 +149,12 @@ namespace RemoteDesigner
 
             else if (img != null && imageStateVm != null)
             {
+                System.Drawing.Image oldImg = imageStateVm.Image;
                 imageStateVm.Image = img;
+                if (oldImg != null && oldImg != img)
+                {
+                    oldImg.Dispose();
+                }
             }
         }
 
