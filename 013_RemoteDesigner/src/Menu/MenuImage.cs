@@ -29,6 +29,7 @@ namespace RemoteDesigner.Menu
     {
       this.ID = obj.ID;
       this.Description = obj.Description;
+      this.ProfileImageListIndex = obj.ProfileImageListIndex;
       // The bitmap goes through DeepCopyImage rather than having obj.Image assigned directly, and
       // the result is cast back to System.Drawing.Image.
       this.Image = (Image)Vectir.ControlLib.Utility.Graphics.DeepCopyImage(obj.Image);
