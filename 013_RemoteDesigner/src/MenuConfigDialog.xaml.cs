@@ -129,7 +129,8 @@ namespace RemoteDesigner
                 }
             }
 
-            fileBrowserImageIndexes = design.FileBrowserImageIndexes;
+            fileBrowserImageIndexes = design.FileBrowserImageIndexes != null
+                ? new Dictionary<FileBrowserFileType, Guid>(design.FileBrowserImageIndexes) : null;
             if (design.MenuType == MenuType.FileBrowser)
             {
                 if (design.FileBrowserImageIndexes != null)
@@ -357,7 +358,7 @@ namespace RemoteDesigner
                 }
             }
 
-            if (textBoxName.Text.Length == 0)
+            if (textBoxName.Text.Trim().Length == 0)
             {
                 VectirMessageBoxes.ShowWarning("Please enter a menu name!");
                 ok = false;
@@ -616,7 +617,6 @@ namespace RemoteDesigner
             viewModel.FileBrowserMenuImages.Add(tempImage);
             fileBrowserImageIndexes.Add(FileBrowserFileType.Folder, tempImage.ID);
 
-            GetDefaultFileIcon();
             tempImage = GenerateDefaultFileBrowserImage(FileBrowserFileType.File);
             viewModel.MenuImages.Add(tempImage);
             viewModel.FileBrowserMenuImages.Add(tempImage);
@@ -752,7 +752,7 @@ namespace RemoteDesigner
 
             if (isFileBrowserImage)
             {
-                var fbImageIndex = fileBrowserImageIndexes.Where(kvp => kvp.Value == menuImageToDelete.ID);
+                var fbImageIndex = fileBrowserImageIndexes.Where(kvp => kvp.Value == menuImageToDelete.ID).ToList();
                 for (int fbImagePos = 0; fbImagePos < fbImageIndex.Count(); fbImagePos++)
                 {
                     KeyValuePair<FileBrowserFileType, Guid> kvp = fbImageIndex.ElementAt(fbImagePos);
@@ -853,7 +853,8 @@ namespace RemoteDesigner
                 return;
             }
 
-            var index = fileBrowserImageIndexes.Where(fbi => fbi.Value == selectedMenuImage.ID).SingleOrDefault();
+            int menuImageIndex = viewModel.FileBrowserMenuImages.IndexOf(selectedMenuImage);
+            var index = fileBrowserImageIndexes.ElementAt(menuImageIndex);
             if (selectedMenuImage.Image == null)
             {
                 switch (index.Key)
@@ -874,7 +875,6 @@ namespace RemoteDesigner
                 {
                     fileBrowserImageIndexes[index.Key] = selectMenuImageDialog.SelectedMenuImage.ID;
 
-                    int menuImageIndex = viewModel.FileBrowserMenuImages.IndexOf(selectedMenuImage);
                     viewModel.FileBrowserMenuImages[menuImageIndex] = selectMenuImageDialog .SelectedMenuImage;
                 }
             }
