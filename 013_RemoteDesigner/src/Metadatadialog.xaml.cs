@@ -50,7 +50,7 @@ namespace RemoteDesigner
     private void btnApplyClick(object sender, RoutedEventArgs e)
     {
       // An empty name stops Apply with a warning and leaves the dialog open.
-      if (txtBoxName.Text.Length == 0)
+      if (txtBoxName.Text.Trim().Length == 0)
       {
         VectirMessageBoxes.ShowWarning("Please enter a remote name");
         return;
