@@ -36,6 +36,7 @@ namespace Vectir.Plugins
                 }
             }
             RemoteProfileID = commandCopy.RemoteProfileID;
+            KeyReleased = commandCopy.KeyReleased;
         }
         public int PluginID { get; set; }
         public int CommandID { get; set; }
