@@ -181,17 +181,16 @@ namespace Vectir.Plugins
 
         public void RunCommand(PluginCommand command)
         {
-            if (!commandLock)
+            lock (commandQueue)
             {
-                commandLock = true;
-                RunCommandAsync(command);
-            }
-            else
-                if (Monitor.TryEnter(commandQueue, 100))
+                if (!commandLock)
                 {
-                    commandQueue.Enqueue(command);
-                    Monitor.Exit(commandQueue);
+                    commandLock = true;
+                    RunCommandAsync(command);
                 }
+                else
+                    commandQueue.Enqueue(command);
+            }
         }
 
         private delegate bool RunStandardCommandDelegate(int commandID);
@@ -219,43 +218,45 @@ namespace Vectir.Plugins
         private void AfterCommandCallback(bool result)
         {
             // item should have been removed from the queue already, just need to launch another one
-            if (commandQueue.Count > 0)
+            lock (commandQueue)
             {
-                bool lockTaken = false;
-                try
+                if (commandQueue.Count > 0)
                 {
-                    Monitor.Enter(commandQueue, ref lockTaken);
+                    bool lockTaken = false;
+                    try
+                    {
+                        Monitor.Enter(commandQueue, ref lockTaken);
 
-                    RunCommandAsync((PluginCommand)commandQueue.Dequeue());
+                        RunCommandAsync((PluginCommand)commandQueue.Dequeue());
 
-                    Monitor.Pulse(commandQueue);
+                        Monitor.Pulse(commandQueue);
+                    }
+                    finally
+                    {
+                        // Ensure that the lock is released.
+                        if (lockTaken)
+                            Monitor.Exit(commandQueue);
+                    }
                 }
-                finally
-                {
-                    // Ensure that the lock is released.
-                    if (lockTaken)
-                        Monitor.Exit(commandQueue);
-                }
+                else
+                    commandLock = false;
             }
-            else
-                commandLock = false;
         }
 
         public void SetData(DataSourceDataWrapper dataSourceWrapper, int dataSinkID)
         {
             DataSourceEventWrapper eventWrapper = new DataSourceEventWrapper(dataSourceWrapper, dataSinkID);
 
-            if (!dataSinkLock)
+            lock (dataSinkQueue)
             {
-                dataSinkLock = true;
-                SetDataAsync(eventWrapper);
-            }
-            else
-                if (Monitor.TryEnter(dataSinkQueue, 50))
+                if (!dataSinkLock)
                 {
-                    dataSinkQueue.Enqueue(eventWrapper);
-                    Monitor.Exit(dataSinkQueue);
+                    dataSinkLock = true;
+                    SetDataAsync(eventWrapper);
                 }
+                else
+                    dataSinkQueue.Enqueue(eventWrapper);
+            }
         }
 
         private delegate bool SetDataAsyncDelegate(DataSourceEventWrapper dataEventWrapper);
@@ -324,26 +325,29 @@ namespace Vectir.Plugins
 
             bool results = asyncOperation.EndInvoke(result);
 
-            if (dataSinkQueue.Count > 0)
+            lock (dataSinkQueue)
             {
-                bool lockTaken = false;
-                try
+                if (dataSinkQueue.Count > 0)
                 {
-                    Monitor.Enter(dataSinkQueue, ref lockTaken);
+                    bool lockTaken = false;
+                    try
+                    {
+                        Monitor.Enter(dataSinkQueue, ref lockTaken);
 
-                    SetDataAsync((DataSourceEventWrapper)dataSinkQueue.Dequeue());
+                        SetDataAsync((DataSourceEventWrapper)dataSinkQueue.Dequeue());
 
-                    Monitor.Pulse(dataSinkQueue);
+                        Monitor.Pulse(dataSinkQueue);
+                    }
+                    finally
+                    {
+                        // Ensure that the lock is released.
+                        if (lockTaken)
+                            Monitor.Exit(dataSinkQueue);
+                    }
                 }
-                finally
-                {
-                    // Ensure that the lock is released.
-                    if (lockTaken)
-                        Monitor.Exit(dataSinkQueue);
-                }
+                else
+                    dataSinkLock = false;
             }
-            else
-                dataSinkLock = false;
         }
 
         #endregion
