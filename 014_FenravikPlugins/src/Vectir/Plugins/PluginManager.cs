@@ -384,14 +384,16 @@ namespace Vectir.Plugins
             dlgt.EndInvoke(result);
 
             //process more events if we have them waiting in the queue
-            if (eventQueue.Count > 0)
-                lock (eventQueue)
+            lock (eventQueue)
+            {
+                if (eventQueue.Count > 0)
                 {
                     NewEventAsync((PluginEvent)eventQueue.Dequeue());
                     Monitor.Pulse(eventQueue);
                 }
-            else
-                eventLock = false;
+                else
+                    eventLock = false;
+            }
         }
 
          /// <summary>
@@ -463,8 +465,11 @@ namespace Vectir.Plugins
             }
 
             //we got a list of plugins so lets go.
-            dataLocatorsWaiting = dataLocators;
-            dataSourceWaitQueue.Clear();
+            lock (dataSourceEventQueue)
+            {
+                dataLocatorsWaiting = dataLocators;
+                dataSourceWaitQueue.Clear();
+            }
 
             RefreshDataSources(dataLocators);
 
@@ -479,7 +484,8 @@ namespace Vectir.Plugins
                 if (alive ++ > 300) //intentional 3 seconds wait - to get a keep alive
                     break;
             }
-            return dataSourceWaitQueue;
+            lock (dataSourceEventQueue)
+                return new List<DataSourceDataWrapper>(dataSourceWaitQueue);
         }
 
          /// <summary>
@@ -504,14 +510,16 @@ namespace Vectir.Plugins
             dlgt.EndInvoke(result);
 
             //process more events if we have them waiting in the queue
-            if (dataSourceEventQueue.Count > 0)
-                lock (dataSourceEventQueue)
+            lock (dataSourceEventQueue)
+            {
+                if (dataSourceEventQueue.Count > 0)
                 {
                     NewDataEventAsync((DataSourceDataWrapper)dataSourceEventQueue.Dequeue());
                     Monitor.Pulse(dataSourceEventQueue);
                 }
-            else
-                dataSourceEventLock = false;
+                else
+                    dataSourceEventLock = false;
+            }
         }
 
         /// <summary>
@@ -605,15 +613,26 @@ namespace Vectir.Plugins
         {
             InvokeLogEventDelegate dlgt = (InvokeLogEventDelegate)result.AsyncState;
 
+            try
+            {
+                dlgt.EndInvoke(result);
+            }
+            catch (Exception)
+            {
+                // a failing log handler must not end the program or stop the log queue
+            }
+
             //process more events if we have them waiting in the queue
-            if (logEventQueue.Count > 0)
-                lock (logEventQueue)
+            lock (logEventQueue)
+            {
+                if (logEventQueue.Count > 0)
                 {
                     NewLogEventAsync((PluginManagerLogEventArgs)logEventQueue.Dequeue());
                     Monitor.Pulse(logEventQueue);
                 }
-            else
-                logEventLock = false;
+                else
+                    logEventLock = false;
+            }
         }
 
         /// <summary>
@@ -851,7 +870,7 @@ namespace Vectir.Plugins
                         try
                         {
                             key = Registry.ClassesRoot.OpenSubKey("PowerPoint.Application\\CurVer", RegistryKeyPermissionCheck.ReadSubTree);
-                            string val = key.GetValue(null).ToString();
+                            string val = Convert.ToString(key.GetValue(null));
 
                             if (!val.Contains("PowerPoint.Application."))
                                 isValid = false;
@@ -1096,7 +1115,7 @@ namespace Vectir.Plugins
                         operatingSystem = "95";
                         break;
                     case 10:
-                        if (vs.Revision.ToString() == "2222A")
+                        if ((vs.Build & 0xFFFF) == 2222)
                             operatingSystem = "98SE";
                         else
                             operatingSystem = "98";
