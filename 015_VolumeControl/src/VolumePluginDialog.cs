@@ -218,12 +218,12 @@ namespace VolumeControl
 
             if (txtBxMasterStep.Text.Length != 0)
             {
-                settingValue = int.Parse(txtBxMasterStep.Text);
+                int.TryParse(txtBxMasterStep.Text, out settingValue);
                 if (settingValue <= 10 && settingValue >= 1)
                 {
                     if (txtBxWaveStepSize.Text.Length != 0)
                     {
-                        settingValue = int.Parse(txtBxWaveStepSize.Text);
+                        int.TryParse(txtBxWaveStepSize.Text, out settingValue);
                         if (settingValue <= 10 && settingValue >= 1)
                         {
                             saveSettingDelegate("MasterStepSize", txtBxMasterStep.Text);
