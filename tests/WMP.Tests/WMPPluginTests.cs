@@ -175,6 +175,10 @@ namespace WMP.Tests
                     host.Expect(18, "Delta|Echo");
                     host.Set(106, "Echo");
                     host.Expect(5, "Party - Echo");
+
+                    File.WriteAllLines(Path.Combine(dir, "LOUD.M3U"), new[] { "#EXTM3U", "#EXTINF:180,Ann - Beta", "/music/beta.mp3" });
+                    host.Set(112, "LOUD.M3U");
+                    host.Expect(18, "Beta");
                 }
             }
             finally

@@ -10,9 +10,9 @@ namespace WMPPlugin.Control {
 
                         if (!File.Exists (playlistPath)) {return tracks;}
 
-                        if (playlistPath.Contains (".m3u")) {
+                        if (playlistPath.IndexOf (".m3u", StringComparison.OrdinalIgnoreCase) > -1) {
                                 tracks = GetM3UPlaylistItems (playlistPath);
-                        } else if (playlistPath.Contains (".wpl")) {
+                        } else if (playlistPath.IndexOf (".wpl", StringComparison.OrdinalIgnoreCase) > -1) {
                                 tracks = GetWPLPlaylistItems (playlistPath);
                         }
 
