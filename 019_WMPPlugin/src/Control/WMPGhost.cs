@@ -234,12 +234,16 @@ namespace WMPPlugin.Control
                             catch (Exception) { this.BitRate = ""; }
 
                             // PlaylistIndex is zero-based, so index "4" in a 12-item playlist
-                            // named Mix gives "5 of 12 in Mix". Unlike the bit rate, a conversion
-                            // failure here jumps to the outer catch, so MediaDuration keeps its
-                            // old value and no event is raised.
-                            string playOrder = (Convert.ToInt32(media.getItemInfo("PlaylistIndex")) + 1).ToString() + " of ";
-                            playOrder = playOrder + playerRef.currentPlaylist.count.ToString() + " in " + PlaylistName;
-                            PlayOrderInPlaylist = playOrder;
+                            // named Mix gives "5 of 12 in Mix". As with the bit rate, a conversion
+                            // failure, such as an empty value, only clears PlayOrderInPlaylist and
+                            // lets the refresh continue.
+                            try
+                            {
+                                string playOrder = (Convert.ToInt32(media.getItemInfo("PlaylistIndex")) + 1).ToString() + " of ";
+                                playOrder = playOrder + playerRef.currentPlaylist.count.ToString() + " in " + PlaylistName;
+                                PlayOrderInPlaylist = playOrder;
+                            }
+                            catch (Exception) { PlayOrderInPlaylist = ""; }
 
                             // Duration in seconds, as reported by the media item.
                             MediaDuration = media.duration;
@@ -1164,7 +1168,7 @@ namespace WMPPlugin.Control
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex) { System.Diagnostics.Trace.WriteLine("WMPGhost.GetAttributeStrings: " + ex); }
             }
 
             return attribList;
@@ -1560,7 +1564,7 @@ namespace WMPPlugin.Control
         {
 			// Finds the saved playlist with this name, using the first match, makes it current and
 			// starts playback if asked.
-			bool ret = true;
+			bool ret = false;
 
             IWMPPlaylist playlist = GetPlaylist(playlistName, PlaylistPreviewSource.Playlist);
             IWMPPlayer4 player = this.GetIWMPPlayer4();
@@ -1727,7 +1731,7 @@ namespace WMPPlugin.Control
                     }
 
 					string currentTitle;
-					foreach(IWMPMedia track in tracks)
+					foreach(IWMPMedia track in tracks.Take(numTracks))
 					{
 						// A title that can't be read sends control to the catch, and the titles
 						// collected so far are returned.
@@ -1738,7 +1742,7 @@ namespace WMPPlugin.Control
 					}
 					
                 }
-                catch (Exception) { }
+                catch (Exception ex) { System.Diagnostics.Trace.WriteLine("WMPGhost.GetTrackNamesForPlaylist: " + ex); }
             }
 
             if(playlistType != PlaylistPreviewSource.Album)
