@@ -49,17 +49,17 @@ namespace WMPPlugin.DataSinkSource
                new DataDescriptor { ID = 1, Name = "WMP Playlist Items Source", Description = "Supplies a list of items in the current playlist", DataType = typeof(List<string>)},
                new DataDescriptor { ID = 8, Name = "WMP Playlist Name", Description = "The name of the current playlist.", DataType = typeof(string)},
                new DataDescriptor { ID = 12, Name = "WMP Albums Source", Description = "Supplies a list of albums in the WMP music library.", DataType = typeof(List<string>)},
-               new DataDescriptor { ID = 13, Name = "WMP Artists Source", Description = "Supplies a list of artists in the WMP library.", DataType = typeof(string)},
-               new DataDescriptor { ID = 20, Name = "WMP Composers Source", Description = "Supplies a list of composers in the WMP library.", DataType = typeof(string)},
-               new DataDescriptor { ID = 19, Name = "WMP Genres Source", Description = "Supplies a list of genres in the WMP library.", DataType = typeof(string)},
-               new DataDescriptor { ID = 18, Name = "WMP Playlist Preview source", Description = "A list of items in the selected preview playlist. The parent menu databinding must bind to a playlist preview sink.", DataType = typeof(string)},
-               new DataDescriptor { ID = 26, Name = "WMP Artist Album Preview Source", Description = "A list of albums in the selected artist preview playlist. The parent menu databinding must bind to a artists playlist preview sink.", DataType = typeof(string)},
+               new DataDescriptor { ID = 13, Name = "WMP Artists Source", Description = "Supplies a list of artists in the WMP library.", DataType = typeof(List<string>)},
+               new DataDescriptor { ID = 20, Name = "WMP Composers Source", Description = "Supplies a list of composers in the WMP library.", DataType = typeof(List<string>)},
+               new DataDescriptor { ID = 19, Name = "WMP Genres Source", Description = "Supplies a list of genres in the WMP library.", DataType = typeof(List<string>)},
+               new DataDescriptor { ID = 18, Name = "WMP Playlist Preview source", Description = "A list of items in the selected preview playlist. The parent menu databinding must bind to a playlist preview sink.", DataType = typeof(List<string>)},
+               new DataDescriptor { ID = 26, Name = "WMP Artist Album Preview Source", Description = "A list of albums in the selected artist preview playlist. The parent menu databinding must bind to a artists playlist preview sink.", DataType = typeof(List<string>)},
             };
 
         public static List<DataDescriptor> VolumeDataSources = new List<DataDescriptor>()
             {
                new DataDescriptor { ID = 2, Name = "WMP volume source", Description = "Integer value that holds the WMP volume. Range = 0-100.", DataType = typeof(int)},
-               new DataDescriptor { ID = 10, Name = "WMP volume text source", Description = "Text string that holds the WMP volume formatted as a percentage, i.e. 25%.", DataType = typeof(int)}
+               new DataDescriptor { ID = 10, Name = "WMP volume text source", Description = "Text string that holds the WMP volume formatted as a percentage, i.e. 25%.", DataType = typeof(string)}
             };
 
         public static List<DataDescriptor> ApplicationDataSources = new List<DataDescriptor>()
