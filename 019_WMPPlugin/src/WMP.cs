@@ -263,7 +263,11 @@ namespace WMPPlugin
             {
                 Assembly asm = Assembly.GetExecutingAssembly();
                 Stream str = asm.GetManifestResourceStream("WMPPlugin.Icon.png");
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(str);
+                System.Drawing.Bitmap bitmap;
+                using (System.Drawing.Bitmap source = new System.Drawing.Bitmap(str))
+                {
+                    bitmap = new System.Drawing.Bitmap(source);
+                }
                 str.Dispose();
                 return bitmap;
             }
