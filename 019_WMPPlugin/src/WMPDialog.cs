@@ -436,7 +436,7 @@ namespace WMPPlugin
             }
             else
             {
-                value = int.Parse(txtBxVolumeStep.Text);
+                int.TryParse(txtBxVolumeStep.Text, out value);
             }
 
             if (value > 10 || value < 1 || success == false)
@@ -446,7 +446,7 @@ namespace WMPPlugin
             }
 
             //read in the playlist directory
-            if (lblPlaylistDir.Content != null && lblPlaylistDir.Content.ToString().Length > 0)
+            if (lblPlaylistDir.Content != null && lblPlaylistDir.Content.ToString().Length > 0 && lblPlaylistDir.Content.ToString() != "No playlist directory is set")
             {
                 saveSettingDelegate("PlaylistDir", lblPlaylistDir.Content.ToString());
             }
@@ -463,7 +463,7 @@ namespace WMPPlugin
                 }
                 else
                 {
-                    plItems = int.Parse(txtBxPlaylistItems.Text);
+                    int.TryParse(txtBxPlaylistItems.Text, out plItems);
                 }
 
                 if (plItems < 1 || success == false)
@@ -503,7 +503,11 @@ namespace WMPPlugin
             //read the image from the DLL resources
             Assembly myAssembly = Assembly.GetExecutingAssembly();
             Stream myStream = myAssembly.GetManifestResourceStream("WMPPlugin.WMP_logo.png");
-            System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(myStream);
+            System.Drawing.Bitmap bmp;
+            using (System.Drawing.Bitmap src = new System.Drawing.Bitmap(myStream))
+            {
+                bmp = new System.Drawing.Bitmap(src);
+            }
             myStream.Dispose();
             return bmp;
         }
