@@ -66,6 +66,7 @@ namespace BTRemote
                     OpenPort(portName);
                 }
             }
+            key.Close();
         }
 
         public void ClosePlugin()
