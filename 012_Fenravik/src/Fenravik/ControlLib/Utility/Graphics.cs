@@ -27,6 +27,9 @@ namespace Vectir.ControlLib.Utility
 
     public static class Graphics
     {
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Obsolete microsoft nonsense:  https://msdn.microsoft.com/en-us/library/system.drawing.image.getthumbnailimageabort%28v=vs.110%29.aspx
         /// </summary>
@@ -140,6 +143,7 @@ namespace Vectir.ControlLib.Utility
             // default size options keep the source dimensions.
             ImageSource WpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
             return WpfBitmap;
         }
 
@@ -378,7 +382,6 @@ namespace Vectir.ControlLib.Utility
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
             Image returnImage = Image.FromStream(ms, true); //last param: useEmbeddedColorManagement
-            ms.Dispose();
             return returnImage;
         }
 
