@@ -106,15 +106,17 @@ namespace RemoteDesigner
 
                         source.Dispose();
                         source = null;
-                        memStream.Dispose();
-
-                        inputStream.Dispose();
+                        //memStream stays open for the life of temp
                     }
                     catch (Exception ex)
                     {
                         // On failure temp stays null, so the current image and the Apply state are
                         // left as they were. The folder is still remembered.
                         VectirMessageBoxes.ShowError("Error loading image - " + ex.Message);
+                    }
+                    finally
+                    {
+                        inputStream.Dispose();
                     }
                 }
 
@@ -123,6 +125,7 @@ namespace RemoteDesigner
 
             if (temp != null)
             {
+                if (this.loadedImage != null) this.loadedImage.Dispose();
                 this.LoadedImage = temp;
                 this.btnApply.IsEnabled = true;
             }
