@@ -168,10 +168,10 @@ namespace RemoteDesigner.Menu
             loadedImage = Image.FromStream(memoryStream);
             imageTmp.Dispose();
             imageTmp = null;
-            memoryStream.Dispose();
-            imageStream.Dispose();
+            //memoryStream stays open for the life of loadedImage
           }
           catch (Exception ex) { VectirMessageBoxes.ShowError("Error loading image - " + ex.Message); }
+          finally { imageStream.Dispose(); }
         }
 
         // Updated after any accepted choice, even when decoding failed and no image was produced.
