@@ -1190,12 +1190,15 @@ namespace RemoteDesigner
                         newImage = System.Drawing.Image.FromStream(ms);
                         tmpSrcImage.Dispose();
                         tmpSrcImage = null;
-                        ms.Dispose();
-                        fs.Dispose();
+                        //ms stays open for the life of newImage
                     }
                     catch (Exception ex)
                     {
                         VectirMessageBoxes.ShowError("Error loading image - " + ex.Message);
+                    }
+                    finally
+                    {
+                        fs.Dispose();
                     }
                 }
 
