@@ -121,6 +121,7 @@ namespace Winamp
 					if (xmlReader != null)
 					{
 						xmlReader.MoveToContent();
+						xmlReader.Close();
 					}
 				}
 				catch (Exception e1)
