@@ -13,242 +13,242 @@ namespace Vectir.ConfigTreeView
 {
     public partial class ConfigManager : INotifyPropertyChanged
     {
-        private void AddDataBindingsFromDesign(ConfigNode e, ConfigNode ap)
+        private void AddDataBindingsFromDesign(ConfigNode profileNode, ConfigNode bindingsFolder)
         {
-            SerializableMobileControl aq = null;
-            List<SerializableMobileControl> ar;
-            List<ConfigNode> @as;
+            SerializableMobileControl design = null;
+            List<SerializableMobileControl> sinkControls;
+            List<ConfigNode> sinkNodes;
 
-            aq = (SerializableMobileControl)e.RemoteDesign;
+            design = (SerializableMobileControl)profileNode.RemoteDesign;
 
-            if (aq.Children != null)
+            if (design.Children != null)
             {
-                ar = SerializableMobileControl.GetDataSinkControls(aq);
-                @as = configSearch.GetDataSinksFromBindingsFolder(ap);
+                sinkControls = SerializableMobileControl.GetDataSinkControls(design);
+                sinkNodes = configSearch.GetDataSinksFromBindingsFolder(bindingsFolder);
 
-                foreach (ConfigNode at in @as)
+                foreach (ConfigNode sinkNode in sinkNodes)
                 {
-                    if (at.DataSinkLocation == DataSinkLocation.RemoteProfile)
+                    if (sinkNode.DataSinkLocation == DataSinkLocation.RemoteProfile)
                     {
-                        bool au = false;
-                        foreach (SerializableMobileControl av in ar)
+                        bool controlStillExists = false;
+                        foreach (SerializableMobileControl designControl in sinkControls)
                         {
-                            if (av.ControlGUID == at.DataSinkControlGUID)
+                            if (designControl.ControlGUID == sinkNode.DataSinkControlGUID)
                             {
-                                au = true;
+                                controlStillExists = true;
                             }
                         }
 
-                        if (!au)
+                        if (!controlStillExists)
                         {
-                            ConfigNode aw = (ConfigNode)at.ParentNode;
-                            ConfigNode ax = (ConfigNode)aw.ParentNode;
-                            ax.SubNodes.Remove(aw);
+                            ConfigNode staleBinding = (ConfigNode)sinkNode.ParentNode;
+                            ConfigNode staleBindingFolder = (ConfigNode)staleBinding.ParentNode;
+                            staleBindingFolder.SubNodes.Remove(staleBinding);
                         }
                     }
                 }
 
-                foreach (SerializableMobileControl ay in ar)
+                foreach (SerializableMobileControl sinkControl in sinkControls)
                 {
-                    bool az = false;
-                    foreach (ConfigNode ba in @as)
+                    bool bindingExists = false;
+                    foreach (ConfigNode existingSinkNode in sinkNodes)
                     {
-                        if (ba.DataSinkLocation == DataSinkLocation.RemoteProfile && ba.DataSinkControlGUID == ay.ControlGUID)
+                        if (existingSinkNode.DataSinkLocation == DataSinkLocation.RemoteProfile && existingSinkNode.DataSinkControlGUID == sinkControl.ControlGUID)
                         {
-                            az = true;
-                            foreach (MobilePropertyDescriptor bb in ay.Properties)
+                            bindingExists = true;
+                            foreach (MobilePropertyDescriptor property in sinkControl.Properties)
                             {
-                                if (bb.ID == Resources.ResourceElements.DataSink)
+                                if (property.ID == Resources.ResourceElements.DataSink)
                                 {
-                                    ba.DataSinkControlName = bb.Value.ToString();
-                                    ba.ItemName = bb.Value.ToString();
-                                    ((ConfigNode)ba.ParentNode).ItemName = bb.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                    existingSinkNode.DataSinkControlName = property.Value.ToString();
+                                    existingSinkNode.ItemName = property.Value.ToString();
+                                    ((ConfigNode)existingSinkNode.ParentNode).ItemName = property.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
                                 }
                             }
                         }
                     }
 
-                    if (!az)
+                    if (!bindingExists)
                     {
-                        ConfigNode bc = AddDataBinding(ap);
-                        string bd = "";
-                        string be = "";
+                        ConfigNode newBinding = AddDataBinding(bindingsFolder);
+                        string nodeName = "";
+                        string controlName = "";
 
-                        foreach (MobilePropertyDescriptor bf in ay.Properties)
+                        foreach (MobilePropertyDescriptor nameProperty in sinkControl.Properties)
                         {
-                            if (bf.ID == Resources.ResourceElements.MobileControlDataBindingName)
+                            if (nameProperty.ID == Resources.ResourceElements.MobileControlDataBindingName)
                             {
-                                bc.ItemName = bf.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
-                                be = bf.Value.ToString();
-                                bd = be;
+                                newBinding.ItemName = nameProperty.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                controlName = nameProperty.Value.ToString();
+                                nodeName = controlName;
                             }
                         }
 
-                        ConfigNode bg = new ConfigNode(bd, ConfigNodeType.DataSink, bc);
-                        bg.DataSinkLocation = DataSinkLocation.RemoteProfile;
-                        bg.DataSinkType = ay.DataSinkDataType;
-                        bg.DataSinkControlName = be;
-                        bg.DataSinkControlGUID = ay.ControlGUID;
-                        bc.SubNodes.Add(bg);
+                        ConfigNode newSinkNode = new ConfigNode(nodeName, ConfigNodeType.DataSink, newBinding);
+                        newSinkNode.DataSinkLocation = DataSinkLocation.RemoteProfile;
+                        newSinkNode.DataSinkType = sinkControl.DataSinkDataType;
+                        newSinkNode.DataSinkControlName = controlName;
+                        newSinkNode.DataSinkControlGUID = sinkControl.ControlGUID;
+                        newBinding.SubNodes.Add(newSinkNode);
                     }
                 }
             }
 
-            if (aq.Children != null)
+            if (design.Children != null)
             {
-                List<SerializableMobileControl> bh = SerializableMobileControl.GetDataSourceControls(aq.Children);
-                List<ConfigNode> bi = ConfigSearch.GetDataSourcesFromBindingsFolder(ap);
+                List<SerializableMobileControl> sourceControls = SerializableMobileControl.GetDataSourceControls(design.Children);
+                List<ConfigNode> sourceNodes = ConfigSearch.GetDataSourcesFromBindingsFolder(bindingsFolder);
 
-                foreach (ConfigNode bj in bi)
+                foreach (ConfigNode sourceNode in sourceNodes)
                 {
-                    if (bj.DataSourceLocation == DataSourceLocation.RemoteProfile)
+                    if (sourceNode.DataSourceLocation == DataSourceLocation.RemoteProfile)
                     {
-                        bool bk = false;
-                        foreach (SerializableMobileControl bl in bh)
+                        bool sourceControlStillExists = false;
+                        foreach (SerializableMobileControl designSourceControl in sourceControls)
                         {
-                            if (bl.ControlGUID == bj.DataSourceControlGUID)
+                            if (designSourceControl.ControlGUID == sourceNode.DataSourceControlGUID)
                             {
-                                bk = true;
+                                sourceControlStillExists = true;
                             }
                         }
 
-                        if (!bk)
+                        if (!sourceControlStillExists)
                         {
-                            ConfigNode bm = (ConfigNode)bj.ParentNode;
-                            ConfigNode bn = (ConfigNode)bm.ParentNode;
-                            bn.SubNodes.Remove(bm);
+                            ConfigNode staleSourceBinding = (ConfigNode)sourceNode.ParentNode;
+                            ConfigNode staleSourceBindingFolder = (ConfigNode)staleSourceBinding.ParentNode;
+                            staleSourceBindingFolder.SubNodes.Remove(staleSourceBinding);
                         }
                     }
                 }
 
-                foreach (SerializableMobileControl bo in bh)
+                foreach (SerializableMobileControl sourceControl in sourceControls)
                 {
-                    bool bp = false;
-                    foreach (ConfigNode bq in bi)
+                    bool sourceBindingExists = false;
+                    foreach (ConfigNode existingSourceNode in sourceNodes)
                     {
-                        if (bq.DataSourceLocation == DataSourceLocation.RemoteProfile)
+                        if (existingSourceNode.DataSourceLocation == DataSourceLocation.RemoteProfile)
                         {
-                            if (bq.DataSourceControlGUID == bo.ControlGUID)
+                            if (existingSourceNode.DataSourceControlGUID == sourceControl.ControlGUID)
                             {
-                                bp = true;
+                                sourceBindingExists = true;
 
-                                foreach (MobilePropertyDescriptor br in bo.Properties)
+                                foreach (MobilePropertyDescriptor sourceProperty in sourceControl.Properties)
                                 {
-                                    if (br.ID == Resources.ResourceElements.MultipleDataSourceValue)
+                                    if (sourceProperty.ID == Resources.ResourceElements.MultipleDataSourceValue)
                                     {
-                                        bq.DataSourceControlName = br.Value.ToString();
-                                        bq.ItemName = br.Value.ToString();
-                                        ((ConfigNode)bq.ParentNode).ItemName = br.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                        existingSourceNode.DataSourceControlName = sourceProperty.Value.ToString();
+                                        existingSourceNode.ItemName = sourceProperty.Value.ToString();
+                                        ((ConfigNode)existingSourceNode.ParentNode).ItemName = sourceProperty.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
                                     }
                                 }
                             }
                         }
                     }
 
-                    if (!bp)
+                    if (!sourceBindingExists)
                     {
-                        ConfigNode bs = AddDataBinding(ap);
-                        string bt = "";
-                        string bu = "";
+                        ConfigNode newSourceBinding = AddDataBinding(bindingsFolder);
+                        string sourceNodeName = "";
+                        string sourceControlName = "";
 
-                        foreach (MobilePropertyDescriptor bv in bo.Properties)
+                        foreach (MobilePropertyDescriptor sourceNameProperty in sourceControl.Properties)
                         {
-                            if (bv.ID == Resources.ResourceElements.DataSource)
+                            if (sourceNameProperty.ID == Resources.ResourceElements.DataSource)
                             {
-                                bs.ItemName = bv.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
-                                bu = bv.Value.ToString();
-                                bt = bu;
+                                newSourceBinding.ItemName = sourceNameProperty.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                sourceControlName = sourceNameProperty.Value.ToString();
+                                sourceNodeName = sourceControlName;
                             }
                         }
-                        ConfigNode bw = new ConfigNode(bt, ConfigNodeType.DataSource, bs);
-                        bw.DataSourceLocation = DataSourceLocation.RemoteProfile;
-                        bw.DataSourceType = bo.DataSourceDataType;
-                        int bx = ConfigUtility.GenerateDataSourceDataID(bi);
-                        bw.DataDescriptor = new Plugins.DataSinkSourceDescriptor(bx, bo.DataSourceDataType, e.ItemName, e.RmteProfile.ID);
-                        bw.DataSourceControlName = bu;
-                        bw.DataSourceControlGUID = bo.ControlGUID;
-                        bs.SubNodes.Add(bw);
-                        bi.Add(bw);
+                        ConfigNode newSourceNode = new ConfigNode(sourceNodeName, ConfigNodeType.DataSource, newSourceBinding);
+                        newSourceNode.DataSourceLocation = DataSourceLocation.RemoteProfile;
+                        newSourceNode.DataSourceType = sourceControl.DataSourceDataType;
+                        int dataId = ConfigUtility.GenerateDataSourceDataID(sourceNodes);
+                        newSourceNode.DataDescriptor = new Plugins.DataSinkSourceDescriptor(dataId, sourceControl.DataSourceDataType, profileNode.ItemName, profileNode.RmteProfile.ID);
+                        newSourceNode.DataSourceControlName = sourceControlName;
+                        newSourceNode.DataSourceControlGUID = sourceControl.ControlGUID;
+                        newSourceBinding.SubNodes.Add(newSourceNode);
+                        sourceNodes.Add(newSourceNode);
                     }
                 }
             }
         }
 
-        public bool CanAddProfileMenu(ConfigNode e)
+        public bool CanAddProfileMenu(ConfigNode node)
         {
-            bool ap = false;
-            if (e.Enabled && e.NodeType == ConfigNodeType.Group)
+            bool canAdd = false;
+            if (node.Enabled && node.NodeType == ConfigNodeType.Group)
             {
-                if (e.GroupType == ConfigGroupType.ProfileMenus)
+                if (node.GroupType == ConfigGroupType.ProfileMenus)
                 {
-                    ap = true;
+                    canAdd = true;
                 }
             }
 
-            return ap;
+            return canAdd;
         }
 
-        public bool CanAddRemoteProfile(ConfigNode e)
+        public bool CanAddRemoteProfile(ConfigNode node)
         {
-            bool ap = false;
-            if (e.Enabled && e.NodeType == ConfigNodeType.Group)
+            bool canAdd = false;
+            if (node.Enabled && node.NodeType == ConfigNodeType.Group)
             {
-                if (e.GroupType == ConfigGroupType.Standard)
+                if (node.GroupType == ConfigGroupType.Standard)
                 {
-                    ap = true;
+                    canAdd = true;
                 }
             }
-            return ap;
+            return canAdd;
         }
 
-        public ConfigNode AddProfileMenu(ConfigNode e)
+        public ConfigNode AddProfileMenu(ConfigNode menusFolder)
         {
-                string ap = GenerateNodeName(e, ConfigNodeType.ProfileMenu);
-                List<string> aq = configSearch.GetMenuNamesFromProfile((ConfigNode)e.ParentNode);
-                MenuConfigDialog ar;
-                ar = new MenuConfigDialog(ap, aq, null, null);
-                ConfigNode @as = null;
+                string menuName = GenerateNodeName(menusFolder, ConfigNodeType.ProfileMenu);
+                List<string> existingMenuNames = configSearch.GetMenuNamesFromProfile((ConfigNode)menusFolder.ParentNode);
+                MenuConfigDialog dialog;
+                dialog = new MenuConfigDialog(menuName, existingMenuNames, null, null);
+                ConfigNode menuNode = null;
 
-                bool? at = ar.ShowDialog();
-                if (at == true && e != null)
+                bool? dialogResult = dialog.ShowDialog();
+                if (dialogResult == true && menusFolder != null)
                 {
-                    ap = ar.MenuName;
-                    @as = new ConfigNode(ap, ConfigNodeType.ProfileMenu, e);
+                    menuName = dialog.MenuName;
+                    menuNode = new ConfigNode(menuName, ConfigNodeType.ProfileMenu, menusFolder);
 
-                    @as.RemoteMenuDesign = ar.GetMenuDesign();
+                    menuNode.RemoteMenuDesign = dialog.GetMenuDesign();
 
-                    if (@as.RemoteMenuDesign.BackMessage == null)
+                    if (menuNode.RemoteMenuDesign.BackMessage == null)
                     {
-                        @as.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
+                        menuNode.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
                     }
-                    else if (@as.RemoteMenuDesign.BackMessage.Length == 0)
+                    else if (menuNode.RemoteMenuDesign.BackMessage.Length == 0)
                     {
-                        @as.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
-                    }
-
-                    if (@as.RemoteMenuDesign.SearchMessage == null)
-                    {
-                        @as.RemoteMenuDesign.SearchMessage = "";
+                        menuNode.RemoteMenuDesign.BackMessage = Resources.ResourceElements.DefaultBackMessage;
                     }
 
-                    e.SubNodes.Add(@as);
+                    if (menuNode.RemoteMenuDesign.SearchMessage == null)
+                    {
+                        menuNode.RemoteMenuDesign.SearchMessage = "";
+                    }
 
-                    ConfigNode au = new ConfigNode(Resources.ResourceElements.LaunchCommand, ConfigNodeType.LaunchMenuCommand, @as);
-                    @as.SubNodes.Add(au);
+                    menusFolder.SubNodes.Add(menuNode);
 
-                    ConfigNode av = new ConfigNode(Resources.ResourceElements.CloseCommand, ConfigNodeType.CloseMenuCommand, @as);
-                    @as.SubNodes.Add(av);
+                    ConfigNode launchCommand = new ConfigNode(Resources.ResourceElements.LaunchCommand, ConfigNodeType.LaunchMenuCommand, menuNode);
+                    menuNode.SubNodes.Add(launchCommand);
 
-                    ConfigNode aw = new ConfigNode(Resources.ResourceElements.SearchCommand, ConfigNodeType.SearchMenuCommand, @as);
-                    @as.SubNodes.Add(aw);
+                    ConfigNode closeCommand = new ConfigNode(Resources.ResourceElements.CloseCommand, ConfigNodeType.CloseMenuCommand, menuNode);
+                    menuNode.SubNodes.Add(closeCommand);
+
+                    ConfigNode searchCommand = new ConfigNode(Resources.ResourceElements.SearchCommand, ConfigNodeType.SearchMenuCommand, menuNode);
+                    menuNode.SubNodes.Add(searchCommand);
 
                     if (configNodeAddedDelegate != null)
                     {
-                        configNodeAddedDelegate(@as, true);
+                        configNodeAddedDelegate(menuNode, true);
                     }
                 }
 
-                return @as;
+                return menuNode;
         }
     }
 }
