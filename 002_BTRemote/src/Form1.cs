@@ -14,15 +14,15 @@ namespace BTRemote
 		/// The serialization runtime calls this to rebuild the exception, with the base restoring
 		/// the message and the inner exception.
 		/// </summary>
-		protected StoreException(SerializationInfo t, StreamingContext @as) : base(t, @as)
+		protected StoreException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 
-		public StoreException(string t, Exception @as) : base(t, @as)
+		public StoreException(string message, Exception innerException) : base(message, innerException)
 		{
 		}
 
-		public StoreException(string t) : base(t)
+		public StoreException(string message) : base(message)
 		{
 		}
 	}
@@ -30,7 +30,7 @@ namespace BTRemote
 	[Serializable]
 	internal class InternalException : Exception
 	{
-		protected InternalException(SerializationInfo t, StreamingContext @as) : base(t, @as)
+		protected InternalException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 

@@ -17,8 +17,8 @@ namespace RemoteDesigner
     {
       DependencyObject current = initial;
       DependencyObject result = initial;
-      int wtf = 0;
-      while (current != null && wtf++ < 100) //Arbitrary guard to stop infinite loop
+      int steps = 0;
+      while (current != null && steps++ < 100) //Arbitrary guard to stop infinite loop
       {
         result = current;
 

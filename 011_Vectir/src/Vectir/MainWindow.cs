@@ -298,15 +298,15 @@ namespace Vectir
 
             try
             {
-                string[] ern = new string[6];
-                ern[0] = StringTable.NewlineCharacter;
-                ern[1] = GetVectirVersion().ToString();
-                ern[2] = StringTable.NewlineCharacter;
-                ern[3] = Environment.NewLine;
-                ern[4] = msg;
-                ern[5] = StringTable.ErrorReportMachineInfo;
+                string[] errorReportParts = new string[6];
+                errorReportParts[0] = StringTable.NewlineCharacter;
+                errorReportParts[1] = GetVectirVersion().ToString();
+                errorReportParts[2] = StringTable.NewlineCharacter;
+                errorReportParts[3] = Environment.NewLine;
+                errorReportParts[4] = msg;
+                errorReportParts[5] = StringTable.ErrorReportMachineInfo;
 
-                xml = String.Concat(ern);
+                xml = String.Concat(errorReportParts);
 
                 using (XmlTextReader overflow = new XmlTextReader(xml))
                 {

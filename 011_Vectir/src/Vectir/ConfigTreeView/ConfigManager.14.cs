@@ -24,18 +24,17 @@ namespace Vectir.ConfigTreeView
         /// <summary>
         /// Import default profiles
         /// </summary>
-        /// <param name="e"></param>
-        /// <param name="ap">should we import append mode or overwrite mode</param>
+        /// <param name="phoneCategory"></param>
+        /// <param name="appendMode">should we import append mode or overwrite mode</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ImportDefaultProfiles(PhoneCategory e, bool ap)
+        public void ImportDefaultProfiles(PhoneCategory phoneCategory, bool appendMode)
         {
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Vectir");
             SelectedCfgNode = null;
-            PhoneCategory PhoneCategoryChoice = e;
-            switch (PhoneCategoryChoice)
+            switch (phoneCategory)
             {
                 case PhoneCategory.BlackberryPearl:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -44,7 +43,7 @@ namespace Vectir.ConfigTreeView
                     break;
                 case PhoneCategory.Blackberry8800Series:
                 case PhoneCategory.BlackberryBoldCurveTour:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -52,7 +51,7 @@ namespace Vectir.ConfigTreeView
                                 @"Default1", false);
                     break;
                 case PhoneCategory.BlackberryTorch:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -67,7 +66,7 @@ namespace Vectir.ConfigTreeView
                 case PhoneCategory.SonyEricsson:
                 case PhoneCategory.Samsung:
                 case PhoneCategory.OtherKeypadPhone:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -75,7 +74,7 @@ namespace Vectir.ConfigTreeView
                                 @"Dtmf2TextJ2ME", false);
                     break;
                 case PhoneCategory.Motorola:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -83,7 +82,7 @@ namespace Vectir.ConfigTreeView
                                 @"Dtmf2TextMidwareSMS", false);
                     break;
                 case PhoneCategory.NokiaTouchScreen:
-                    if (ap)
+                    if (appendMode)
                     {
                         return;
                     }
@@ -97,7 +96,7 @@ namespace Vectir.ConfigTreeView
                 case PhoneCategory.SamsungTouchScreen:
                 case PhoneCategory.SonyEricssonTouchScreen:
                 case PhoneCategory.OtherTouchScreenPhone:
-                    if (ap)
+                    if (appendMode)
                     {
                         ShowWarningMessage("No default profiles are available for this phone.");
                     }

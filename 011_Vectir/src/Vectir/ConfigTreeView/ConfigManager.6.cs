@@ -244,14 +244,14 @@ namespace Vectir.ConfigTreeView
             return false;
         }
 
-        private void RunCommand(ConfigNode e, RemoteProfileEventType ap)
+        private void RunCommand(ConfigNode e, RemoteProfileEventType profileEventType)
         {
-            if (ap != RemoteProfileEventType.Profile)
+            if (profileEventType != RemoteProfileEventType.Profile)
             {
                 WriteLogEntry(EmbeddedBlockVerifier.GetString(3288) + GetNodeItemName(e) + EmbeddedBlockVerifier.GetString(3292), LogCategory.Command);
             }
 
-            iPluginManager.RunCommand((PluginCommand)GetCommand(e), ap);
+            iPluginManager.RunCommand((PluginCommand)GetCommand(e), profileEventType);
         }
     }
 }

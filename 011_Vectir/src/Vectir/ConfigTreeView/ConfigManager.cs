@@ -208,24 +208,24 @@ namespace Vectir.ConfigTreeView
             }
         }
 
-        private void RenameRemoteProfile(Config.ConfigNode e, string s)
+        private void RenameRemoteProfile(Config.ConfigNode profileNode, string newName)
         {
-            e.ItemName = s;
+            profileNode.ItemName = newName;
 
             //Update the name in the DataSinkSource
-            foreach (Config.ConfigNode node in e.SubNodes)
+            foreach (Config.ConfigNode node in profileNode.SubNodes)
             {
                 if (node.GroupType == ConfigGroupType.ProfileDataBindings)
                 {
                     List<Config.ConfigNode> 
-                        dsckTor = ConfigSearch.GetDataSourcesFromBindingsFolder(node);
-                    if (dsckTor != null)
+                        dataSources = ConfigSearch.GetDataSourcesFromBindingsFolder(node);
+                    if (dataSources != null)
                     {
-                        foreach (Config.ConfigNode dssdTor in dsckTor)
+                        foreach (Config.ConfigNode dataSource in dataSources)
                         {
-                            if (GetDataSourceLocation(dssdTor) == DataSourceLocation.RemoteProfile)
+                            if (GetDataSourceLocation(dataSource) == DataSourceLocation.RemoteProfile)
                             {
-                                ((Plugins.DataSinkSourceDescriptor)GetDataDescriptorOfNode(dssdTor)).RemoteProfileName = e.ItemName;
+                                ((Plugins.DataSinkSourceDescriptor)GetDataDescriptorOfNode(dataSource)).RemoteProfileName = profileNode.ItemName;
                             }
                         }
                     }

@@ -178,7 +178,7 @@ namespace Vectir.Macros
 		}
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnDelayTmrEvent(object e, ElapsedEventArgs ap)
+		private void OnDelayTmrEvent(object sender, ElapsedEventArgs args)
 		{
 			delayTimer.Stop();
 			commandTracker++;
