@@ -814,7 +814,7 @@ namespace RemoteDesigner
 
         private void OnSelectImageClick(object sender, RoutedEventArgs e)
         {
-            int selectedControlIndex   = (int)comboBoxControls.SelectedIndex;
+            int selectedControlIndex   = comboBoxControls.SelectedIndex;
             MobileControl selectedDesignerControl = mobileControls[selectedControlIndex];
             LoadImageDialog lId = new LoadImageDialog(LastFileDialogDirectory);
             var btnSender = sender as Button;
@@ -963,7 +963,7 @@ namespace RemoteDesigner
 
         private void OnEditHelpDialogClick(object sender, RoutedEventArgs e)
         {
-            int selectedControlIndex = (int)comboBoxControls.SelectedIndex;
+            int selectedControlIndex = comboBoxControls.SelectedIndex;
             MobileControl selectedDesignerControl = mobileControls[selectedControlIndex];
 
             
@@ -1029,7 +1029,7 @@ namespace RemoteDesigner
 
                 propDesc.Value = newColorLong;
 
-                int selectedControlIndex = (int)comboBoxControls.SelectedIndex;
+                int selectedControlIndex = comboBoxControls.SelectedIndex;
 
                 if (propDesc.ID == "backgroundColor")
                 {
@@ -1247,7 +1247,7 @@ namespace RemoteDesigner
 
         private void OnSelectFontClick(object sender, RoutedEventArgs e)
         {
-            int selectedControlIndex = (int)comboBoxControls.SelectedIndex;
+            int selectedControlIndex = comboBoxControls.SelectedIndex;
             MobileButton selectedDesignerControl = mobileControls[selectedControlIndex] as MobileButton;
             MobilePropertyDescriptor propDesc = FindPropertyDescriptorFromButton(sender as Button);
 

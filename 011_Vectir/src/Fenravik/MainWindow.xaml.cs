@@ -115,7 +115,7 @@ namespace Vectir
                 }
             }
 
-            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH) == SettingsManager.VALUE_YES && winLaunch == false)
+            if (SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH) == SettingsManager.VALUE_YES && winLaunch == false)
             {
                 Thread t = new Thread(ShowSplash);
                 t.IsBackground = true;
@@ -279,7 +279,7 @@ namespace Vectir
 
             UpdateSplashText("Loading Interface..");
 
-            if ((string)SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey) == "0")
+            if (SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey) == "0")
             {
                 expanderLogs.IsExpanded = false;
             }
@@ -288,7 +288,7 @@ namespace Vectir
                 expanderLogs.IsExpanded = true;
             }
 
-            if ((string)SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey) == "0")
+            if (SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey) == "0")
             {
                 expanderSetupOptions.IsExpanded = false;
             }
@@ -297,7 +297,7 @@ namespace Vectir
                 expanderSetupOptions.IsExpanded = true;
             }
 
-            if ((string)SettingsManager.GetApplicationSetting("StartMaximized") == "True" && winLaunch == false)
+            if (SettingsManager.GetApplicationSetting("StartMaximized") == "True" && winLaunch == false)
             {
                 WindowState = WindowState.Maximized;
             }
@@ -317,7 +317,7 @@ namespace Vectir
 
             startupProgress = 18;
 
-            if ((string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING) != SettingsManager.VALUE_NO)
+            if (SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING) != SettingsManager.VALUE_NO)
             {
                 EnableEvents();
             }

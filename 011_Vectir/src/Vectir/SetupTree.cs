@@ -23,7 +23,7 @@ namespace Vectir
 
         public override SetupNode GetParentItem(SetupNode item)
         {
-            return (SetupNode) item.ParentNode;
+            return item.ParentNode;
         }
 
         public void ExpandNode(SetupNode item)

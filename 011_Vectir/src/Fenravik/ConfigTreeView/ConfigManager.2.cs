@@ -27,9 +27,9 @@ namespace Vectir.ConfigTreeView
 				if (((profileNode.RmteProfile == null) == false))
 				{
 					this.getRemoteProfileDebug = "Profile not null";
-					result = ((RemoteProfile)(profileNode.RmteProfile));
+					result = profileNode.RmteProfile;
 					result.ProfileName = profileNode.ItemName;
-					ConfigNode closeNode = ((ConfigNode)(this.configSearch.GetCloseProfileCommand(profileNode)));
+					ConfigNode closeNode = this.configSearch.GetCloseProfileCommand(profileNode);
 					if ((closeNode != null))
 					{
 						result.CloseProfileKey = this.configSearch.GetCloseProfileKeyCommand(closeNode);
@@ -50,12 +50,12 @@ namespace Vectir.ConfigTreeView
 						{
 							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), new System.Windows.Forms.MethodInvoker(delegate
 							{
-								imgObj = this.GetProfileImageOnUIThread(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)), screenSize, standardControls, dialogControls, clientVersion);
+								imgObj = this.GetProfileImageOnUIThread(profileNode.RemoteDesign, screenSize, standardControls, dialogControls, clientVersion);
 							}));
 						}
 						else
 						{
-							imgObj = RemoteDesigner.Renderer.GetProfileImage(((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)), screenSize, standardControls, dialogControls, clientVersion);
+							imgObj = RemoteDesigner.Renderer.GetProfileImage(profileNode.RemoteDesign, screenSize, standardControls, dialogControls, clientVersion);
 						}
 						if ((imgObj != null))
 						{
@@ -159,7 +159,7 @@ namespace Vectir.ConfigTreeView
 							this.getRemoteProfileDebug = "Getting the dialog controls";
 							List<MobileControl> dialogControls = new List<MobileControl>();
 							DialogControlsCallback dialogControlsCallback = new DialogControlsCallback(this.GetDialogControlsOnUIThread);
-							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), dialogControlsCallback, ((RemoteDesigner.Controls.SerializableMobileControl)(profileNode.RemoteDesign)).ProfileDialogs, new object[] { dialogControls });
+							Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, TimeSpan.FromSeconds(8), dialogControlsCallback, profileNode.RemoteDesign.ProfileDialogs, new object[] { dialogControls });
 							this.getRemoteProfileDebug = "Creating the profile dialog list";
 							if ((result.Dialogs == null))
 							{
@@ -237,10 +237,10 @@ namespace Vectir.ConfigTreeView
 					{
 						if ((navNode.SubNodes[0].NodeType == ConfigNodeType.Event))
 						{
-							if ((((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Event)).EventString != null))
+							if ((navNode.SubNodes[0].Event.EventString != null))
 							{
 								keyBound = true;
-								int keyCode = int.Parse(((Vectir.Plugins.PluginEvent)(navNode.SubNodes[0].Event)).EventString);
+								int keyCode = int.Parse(navNode.SubNodes[0].Event.EventString);
 								this.BindNavigationKey(navNode, profile, keyCode, rotated);
 							}
 						}
@@ -268,91 +268,91 @@ namespace Vectir.ConfigTreeView
 				case DesktopCommandType.MoveRight:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedRightNavKey = keyCode;
+						profile.DesktopProfileSettings.RotatedRightNavKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RightNavKey = keyCode;
+						profile.DesktopProfileSettings.RightNavKey = keyCode;
 					}
 					break;
                 case DesktopCommandType.MoveLeft:
                     if (rotated)
                     {
-                        ((DesktopSettings)(profile.DesktopProfileSettings)).RotatedLeftNavKey = keyCode;
+                        profile.DesktopProfileSettings.RotatedLeftNavKey = keyCode;
                     }
                     else
                     {
-                        ((DesktopSettings)(profile.DesktopProfileSettings)).LeftNavKey = keyCode;
+                        profile.DesktopProfileSettings.LeftNavKey = keyCode;
                     }
                     break;
 				case DesktopCommandType.Rotate:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedRotateKey = keyCode;
+						profile.DesktopProfileSettings.RotatedRotateKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotateKey = keyCode;
+						profile.DesktopProfileSettings.RotateKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.Zoom100Secondary:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedZoom100PcntSecondaryKey = keyCode;
+						profile.DesktopProfileSettings.RotatedZoom100PcntSecondaryKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).Zoom100PcntSecondaryKey = keyCode;
+						profile.DesktopProfileSettings.Zoom100PcntSecondaryKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.Zoom100Primary:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedZoom100PcntPrimaryKey = keyCode;
+						profile.DesktopProfileSettings.RotatedZoom100PcntPrimaryKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).Zoom100PcntPrimaryKey = keyCode;
+						profile.DesktopProfileSettings.Zoom100PcntPrimaryKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.ZoomIn:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedZoomInKey = keyCode;
+						profile.DesktopProfileSettings.RotatedZoomInKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).ZoomInKey = keyCode;
+						profile.DesktopProfileSettings.ZoomInKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.ZoomOut:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedZoomOutKey = keyCode;
+						profile.DesktopProfileSettings.RotatedZoomOutKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).ZoomOutKey = keyCode;
+						profile.DesktopProfileSettings.ZoomOutKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.MoveDown:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedDownNavKey = keyCode;
+						profile.DesktopProfileSettings.RotatedDownNavKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).DownNavKey = keyCode;
+						profile.DesktopProfileSettings.DownNavKey = keyCode;
 					}
 					break;
 				case DesktopCommandType.MoveUp:
 					if (rotated)
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).RotatedUpNavKey = keyCode;
+						profile.DesktopProfileSettings.RotatedUpNavKey = keyCode;
 					}
 					else
 					{
-						((DesktopSettings)(profile.DesktopProfileSettings)).UpNavKey = keyCode;
+						profile.DesktopProfileSettings.UpNavKey = keyCode;
 					}
 					break;
 			}

@@ -29,7 +29,7 @@ namespace Vectir.ConfigTreeView
                 return;
             }
 
-            ConfigNode profileNode = (ConfigNode)GetRemoteProfileNodeByName(configSearch, e.ProfileName);
+            ConfigNode profileNode = GetRemoteProfileNodeByName(configSearch, e.ProfileName);
 
             if (profileNode == null)
             {
@@ -164,7 +164,7 @@ namespace Vectir.ConfigTreeView
 
                     foreach (ConfigNode menu in menus)
                     {
-                        if ((string)GetNodeItemName(menu) == e.MenuName)
+                        if (GetNodeItemName(menu) == e.MenuName)
                         {
                             menuNode = menu;
                         }
@@ -227,8 +227,8 @@ namespace Vectir.ConfigTreeView
             if (IsNodeEnabled(currentDataSinkNode) == false)
                 return;
 
-            DataSourceDataWrapper dataSourceDataWrapper = new DataSourceDataWrapper(((DataSinkSourceDescriptor)sourceDataSinkNode.DataDescriptor).DataID, itemValue);
-            iPluginManager.SetData(dataSourceDataWrapper, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).PluginID, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).DataID, ((DataSinkSourceDescriptor)currentDataSinkNode.DataDescriptor).TypeOfPlugin);
+            DataSourceDataWrapper dataSourceDataWrapper = new DataSourceDataWrapper(sourceDataSinkNode.DataDescriptor.DataID, itemValue);
+            iPluginManager.SetData(dataSourceDataWrapper, currentDataSinkNode.DataDescriptor.PluginID, currentDataSinkNode.DataDescriptor.DataID, currentDataSinkNode.DataDescriptor.TypeOfPlugin);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -178,7 +178,7 @@ namespace Vectir.ConfigTreeView {
             // generate a list of the sink source descriptors we need to get
             List<DataLocator> dataLocator = new List<DataLocator>();
 
-            ConfigNode descNode = ((ConfigNode)GetDataBindingsFolderOf(configSearch, node)).SubNodes[0];
+            ConfigNode descNode = GetDataBindingsFolderOf(configSearch, node).SubNodes[0];
 
             DataSinkSourceDescriptor dssdAppInstalled = null;
             DataSinkSourceDescriptor dssdAppClosing = null;
@@ -198,19 +198,19 @@ namespace Vectir.ConfigTreeView {
                     DataSinkNodeType dsnt = GetDataSinkNodeType(sink);
                     switch (dsnt) {
                         case DataSinkNodeType.AppOpening:
-                            dssdAppOpening = (DataSinkSourceDescriptor)GetDataDescriptorOfNode(lookup);
+                            dssdAppOpening = GetDataDescriptorOfNode(lookup);
                             break;
                         case DataSinkNodeType.AppOpen:
-                            dssdAppOpen = (DataSinkSourceDescriptor)GetDataDescriptorOfNode(lookup);
+                            dssdAppOpen = GetDataDescriptorOfNode(lookup);
                             break;
                         case DataSinkNodeType.AppClosing:
-                            dssdAppClosing = (DataSinkSourceDescriptor)GetDataDescriptorOfNode(lookup);
+                            dssdAppClosing = GetDataDescriptorOfNode(lookup);
                             break;
                         case DataSinkNodeType.AppName:
-                            dssdAppName = (DataSinkSourceDescriptor)GetDataDescriptorOfNode(lookup);
+                            dssdAppName = GetDataDescriptorOfNode(lookup);
                             break;
                         case DataSinkNodeType.AppInstalled:
-                            dssdAppInstalled = (DataSinkSourceDescriptor)GetDataDescriptorOfNode(lookup);
+                            dssdAppInstalled = GetDataDescriptorOfNode(lookup);
                             break;
                     } // switch
 

@@ -177,7 +177,7 @@ namespace Vectir.ConfigTreeView
             }
             else if(targ.NodeType == ConfigNodeType.Event)
             {
-                node = (ConfigNode)targ.ParentNode;
+                node = targ.ParentNode;
             }
             return node;
         }
@@ -204,7 +204,7 @@ namespace Vectir.ConfigTreeView
 
                 case ConfigNodeType.Command:
                 case ConfigNodeType.MacroItem:
-                    node = (ConfigNode)targ.ParentNode;
+                    node = targ.ParentNode;
                     break;
 
                 case ConfigNodeType.ProfileMenuItem:
@@ -253,7 +253,7 @@ namespace Vectir.ConfigTreeView
             {
                 if (targ.GroupType == ConfigGroupType.MacroCommands)
                 {
-                    var macroItem = (ConfigNode)con;
+                    var macroItem = con;
                     if (macroItem.MacroItemType == ConfigMacroItemType.Delay)
                     {
                         node = targ;
@@ -266,10 +266,10 @@ namespace Vectir.ConfigTreeView
             }
             else if ((targ.NodeType == ConfigNodeType.Command || targ.NodeType == ConfigNodeType.MacroItem) && targ.ParentNode.GroupType == ConfigGroupType.MacroCommands)
             {
-                var macroItem = (ConfigNode)con;
+                var macroItem = con;
                 if (macroItem.MacroItemType == ConfigMacroItemType.Delay)
                 {
-                    node = (ConfigNode)targ.ParentNode;
+                    node = targ.ParentNode;
                 }
                 else if (macroItem.MacroItemType == ConfigMacroItemType.Repeat && !ContainsRepeatNode(targ.ParentNode))
                 {
@@ -296,7 +296,7 @@ namespace Vectir.ConfigTreeView
             }
             else if (targ.NodeType == ConfigNodeType.Command)
             {
-                var targP = (ConfigNode)targ.ParentNode;
+                var targP = targ.ParentNode;
                 if (targP != null && targP.NodeType == ConfigNodeType.Group && targP.GroupType == ConfigGroupType.DesktopStandardCommands)
                 {
                     node = targP;

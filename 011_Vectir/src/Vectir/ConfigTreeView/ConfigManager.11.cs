@@ -136,7 +136,7 @@ namespace Vectir.ConfigTreeView
 
                         if (extCommand != null)
                         {
-                            ((PluginCommand)GetCommand(configNode)).Payload = extCommand.Payload;
+                            GetCommand(configNode).Payload = extCommand.Payload;
                             SetItemName(configNode, profileName + GetCommandName(extCommand));
                         }
                         else
@@ -186,7 +186,7 @@ namespace Vectir.ConfigTreeView
             }
             else
             {
-                dropOLC = ((Config.ConfigNode)node.ParentNode).SubNodes;
+                dropOLC = node.ParentNode.SubNodes;
             }
 
             if (dropOLC.Contains(node))
@@ -344,7 +344,7 @@ namespace Vectir.ConfigTreeView
             }
             else
             {
-                dropOLC = ((Config.ConfigNode)node.ParentNode).SubNodes;
+                dropOLC = node.ParentNode.SubNodes;
             }
 
             if (dropOLC.Contains(node))

@@ -103,7 +103,7 @@ namespace Vectir.ConfigTreeView
             string stemp, stemp1;
             bool done;
             int i;
-            stemp = (string)CreateNodeName(cNode, nodeType);
+            stemp = CreateNodeName(cNode, nodeType);
 
             stemp1 = stemp;
             done = false;

@@ -37,7 +37,7 @@ namespace Vectir.ConfigTreeView
         theRemoteProfileNode.SubNodes.Add(lastInputFolder);
 
       VectirInterface.RemoteProfiles.DesktopSettings settings =
-        (VectirInterface.RemoteProfiles.DesktopSettings)theRemoteProfileNode.RmteProfile.DesktopProfileSettings;
+        theRemoteProfileNode.RmteProfile.DesktopProfileSettings;
 
 
       ConfigNode sendLeftKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3020), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -159,7 +159,7 @@ namespace Vectir.ConfigTreeView
           if ((string)GetApplicationSetting(Localization.EmbeddedBlockVerifier.GetString(3068)) == Localization.EmbeddedBlockVerifier.GetString(3072))
             useCenter = true;
 
-          DesignWindow design = new DesignWindow((RemoteDesigner.Controls.SerializableMobileControl) cn.RemoteDesign, cn.RmteProfile.RemoteMetadata, theSize, useCenter, MessageProvider.GetMessage, null);
+          DesignWindow design = new DesignWindow(cn.RemoteDesign, cn.RmteProfile.RemoteMetadata, theSize, useCenter, MessageProvider.GetMessage, null);
             bool? dr3 = design.ShowDialog();
 
           if (dr3.HasValue && dr3.Value)
@@ -174,7 +174,7 @@ namespace Vectir.ConfigTreeView
                 AddDataBindingsFromDesign(cn, cnTemp);
 
               if (cnTemp.GroupType == ConfigGroupType.ProfileDialogs)
-                AddDialogsFromDesign((RemoteDesigner.Controls.SerializableMobileControl)cn.RemoteDesign, cnTemp);
+                AddDialogsFromDesign(cn.RemoteDesign, cnTemp);
             }
 
             configChanged = true;
@@ -224,7 +224,7 @@ namespace Vectir.ConfigTreeView
         cn.ItemName = dialog.ProfileName;
 
         VectirInterface.RemoteProfiles.DesktopSettings settings =
-          (VectirInterface.RemoteProfiles.DesktopSettings)cn.RmteProfile.DesktopProfileSettings;
+          cn.RmteProfile.DesktopProfileSettings;
         settings.ImageQuality = dialog.ImageQuality;
         settings.InitialZoom = dialog.Zoom;
         settings.Grayscale = dialog.Grayscale;
@@ -251,7 +251,7 @@ namespace Vectir.ConfigTreeView
         if (dataSource.DataSourceLocation != DataSourceLocation.Plugin)
           continue;
 
-        DataSinkSourceDescriptor descriptor = (DataSinkSourceDescriptor)dataSource.DataDescriptor;
+        DataSinkSourceDescriptor descriptor = dataSource.DataDescriptor;
         dataLocators.Add(new DataLocator(descriptor.PluginID, descriptor.DataID));
       }
 

@@ -19,7 +19,7 @@ namespace Vectir.ConfigTreeView
             List<SerializableMobileControl> sinkControls;
             List<ConfigNode> sinkNodes;
 
-            design = (SerializableMobileControl)profileNode.RemoteDesign;
+            design = profileNode.RemoteDesign;
 
             if (design.Children != null)
             {
@@ -41,8 +41,8 @@ namespace Vectir.ConfigTreeView
 
                         if (!controlStillExists)
                         {
-                            ConfigNode staleBinding = (ConfigNode)sinkNode.ParentNode;
-                            ConfigNode staleBindingFolder = (ConfigNode)staleBinding.ParentNode;
+                            ConfigNode staleBinding = sinkNode.ParentNode;
+                            ConfigNode staleBindingFolder = staleBinding.ParentNode;
                             staleBindingFolder.SubNodes.Remove(staleBinding);
                         }
                     }
@@ -62,7 +62,7 @@ namespace Vectir.ConfigTreeView
                                 {
                                     existingSinkNode.DataSinkControlName = property.Value.ToString();
                                     existingSinkNode.ItemName = property.Value.ToString();
-                                    ((ConfigNode)existingSinkNode.ParentNode).ItemName = property.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                    existingSinkNode.ParentNode.ItemName = property.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
                                 }
                             }
                         }
@@ -114,8 +114,8 @@ namespace Vectir.ConfigTreeView
 
                         if (!sourceControlStillExists)
                         {
-                            ConfigNode staleSourceBinding = (ConfigNode)sourceNode.ParentNode;
-                            ConfigNode staleSourceBindingFolder = (ConfigNode)staleSourceBinding.ParentNode;
+                            ConfigNode staleSourceBinding = sourceNode.ParentNode;
+                            ConfigNode staleSourceBindingFolder = staleSourceBinding.ParentNode;
                             staleSourceBindingFolder.SubNodes.Remove(staleSourceBinding);
                         }
                     }
@@ -138,7 +138,7 @@ namespace Vectir.ConfigTreeView
                                     {
                                         existingSourceNode.DataSourceControlName = sourceProperty.Value.ToString();
                                         existingSourceNode.ItemName = sourceProperty.Value.ToString();
-                                        ((ConfigNode)existingSourceNode.ParentNode).ItemName = sourceProperty.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
+                                        existingSourceNode.ParentNode.ItemName = sourceProperty.Value.ToString() + Resources.ResourceElements.DataBindingsFolderSuffix;
                                     }
                                 }
                             }
@@ -204,7 +204,7 @@ namespace Vectir.ConfigTreeView
         public ConfigNode AddProfileMenu(ConfigNode menusFolder)
         {
                 string menuName = GenerateNodeName(menusFolder, ConfigNodeType.ProfileMenu);
-                List<string> existingMenuNames = configSearch.GetMenuNamesFromProfile((ConfigNode)menusFolder.ParentNode);
+                List<string> existingMenuNames = configSearch.GetMenuNamesFromProfile(menusFolder.ParentNode);
                 MenuConfigDialog dialog;
                 dialog = new MenuConfigDialog(menuName, existingMenuNames, null, null);
                 ConfigNode menuNode = null;

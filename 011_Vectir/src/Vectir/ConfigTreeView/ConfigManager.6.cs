@@ -84,21 +84,21 @@ namespace Vectir.ConfigTreeView
                 return false;
             }
 
-            ConfigNode profileNode = (ConfigNode)FindProfileParentNode(e);
+            ConfigNode profileNode = FindProfileParentNode(e);
 
             if (profileNode == null)
             {
                 return false;
             }
 
-            if (((SerializableMobileControl)GetNodeRemoteDesign(profileNode)).Children == null)
+            if (GetNodeRemoteDesign(profileNode).Children == null)
             {
                 return false;
             }
 
             List<SerializableMobileControl> list = new List<SerializableMobileControl>();
 
-            ConfigUtility.GetTouchScreenButtons(list, ((SerializableMobileControl)GetNodeRemoteDesign(profileNode)).Children);
+            ConfigUtility.GetTouchScreenButtons(list, GetNodeRemoteDesign(profileNode).Children);
 
             return list.Count > 0;
         }
@@ -107,11 +107,11 @@ namespace Vectir.ConfigTreeView
         {
             if (EmbeddedBlockVerifier.VerifyEmbeddedBlock(308))
             {
-                ConfigNode configNode = (ConfigNode)FindProfileParentNode(e);
+                ConfigNode configNode = FindProfileParentNode(e);
 
                 List<SerializableMobileControl> list = new List<SerializableMobileControl>();
 
-                ConfigUtility.GetTouchScreenButtons(list, ((SerializableMobileControl)GetNodeRemoteDesign(configNode)).Children);
+                ConfigUtility.GetTouchScreenButtons(list, GetNodeRemoteDesign(configNode).Children);
 
                 var items2 = new List<string>();
 
@@ -132,7 +132,7 @@ namespace Vectir.ConfigTreeView
 
                 if (windowResults != null && windowResults == true)
                 {
-                    var selectedIndex = items2.IndexOf((string)GetSelectedButton(dialog));
+                    var selectedIndex = items2.IndexOf(GetSelectedButton(dialog));
 
                     if (selectedIndex < 0)
                     {
@@ -153,7 +153,7 @@ namespace Vectir.ConfigTreeView
 
                     var eventArgs = new PluginEvent(0, description, EmbeddedBlockVerifier.GetString(3284), PluginEventType.RemoteProfile);
 
-                    OnEventSetup(eventArgs, (string)GetSelectedButton(dialog));
+                    OnEventSetup(eventArgs, GetSelectedButton(dialog));
                 }
             }
         }
@@ -251,7 +251,7 @@ namespace Vectir.ConfigTreeView
                 WriteLogEntry(EmbeddedBlockVerifier.GetString(3288) + GetNodeItemName(e) + EmbeddedBlockVerifier.GetString(3292), LogCategory.Command);
             }
 
-            iPluginManager.RunCommand((PluginCommand)GetCommand(e), profileEventType);
+            iPluginManager.RunCommand(GetCommand(e), profileEventType);
         }
     }
 }

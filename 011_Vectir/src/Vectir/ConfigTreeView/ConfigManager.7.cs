@@ -37,7 +37,7 @@ namespace Vectir.ConfigTreeView
       if (!this.IsNodeEnabled(e))
         return false;
       if (e.NodeType == ConfigNodeType.Command && this.GetCommand(e) != null)
-        return ((PluginCommand) this.GetCommand(e)).TypeOfCommand == VectirInterface.CommandType.Extended;
+        return this.GetCommand(e).TypeOfCommand == VectirInterface.CommandType.Extended;
       if (e.NodeType == ConfigNodeType.MacroItem)
         return e.MacroItemType == ConfigMacroItemType.Delay || e.MacroItemType == ConfigMacroItemType.Repeat;
       if (e.NodeType == ConfigNodeType.RemoteProfile || e.NodeType == ConfigNodeType.ProfileMenu || e.NodeType == ConfigNodeType.Event)
@@ -93,7 +93,7 @@ namespace Vectir.ConfigTreeView
       RemoteDesigner.Controls.MobileHelpDialog dialog = (RemoteDesigner.Controls.MobileHelpDialog) null;
       foreach (RemoteDesigner.Controls.MobileControl listedControl in mobileControlList)
       {
-        if (listedControl.ControlName.Value.ToString() == (string) this.GetNodeItemName(e))
+        if (listedControl.ControlName.Value.ToString() == this.GetNodeItemName(e))
           dialog = listedControl as RemoteDesigner.Controls.MobileHelpDialog;
       }
       if (dialog == null)
@@ -163,7 +163,7 @@ namespace Vectir.ConfigTreeView
         string pluginName = this.iPluginManager.GetPluginName(pluginCommand.TypeOfPlugin, e.Command.PluginID) + "\\";
         this.SetItemName(e, pluginName + result.Name);
       }
-      ((PluginCommand) this.GetCommand(e)).Payload = result.Payload;
+      this.GetCommand(e).Payload = result.Payload;
       this.configChanged = true;
     }
   }

@@ -23,7 +23,7 @@ namespace Vectir.ConfigTreeView
             List<ProfileDetails> details = new List<ProfileDetails>();
             foreach (string name in GetProfileNames())
             {
-                ConfigNode node = (ConfigNode)GetRemoteProfileNodeByName(configSearch, name);
+                ConfigNode node = GetRemoteProfileNodeByName(configSearch, name);
                 ProfileDetails profileDetails = new ProfileDetails();
                 profileDetails.ProfileName = name;
                 if (node.RmteProfile != null)

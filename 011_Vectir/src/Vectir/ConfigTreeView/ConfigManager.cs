@@ -199,11 +199,11 @@ namespace Vectir.ConfigTreeView
                 if (e.NodeType != ConfigNodeType.RemoteProfile ||
                     GetRemoteProfileType(e) != RemoteProfileType.Custom)
                 {
-                    e.ItemName = (string)renameDialog.ItemName;
+                    e.ItemName = renameDialog.ItemName;
                 }
                 else
                 {
-                    RenameRemoteProfile(e, (string)renameDialog.ItemName);
+                    RenameRemoteProfile(e, renameDialog.ItemName);
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace Vectir.ConfigTreeView
                         {
                             if (GetDataSourceLocation(dataSource) == DataSourceLocation.RemoteProfile)
                             {
-                                ((Plugins.DataSinkSourceDescriptor)GetDataDescriptorOfNode(dataSource)).RemoteProfileName = profileNode.ItemName;
+                                GetDataDescriptorOfNode(dataSource).RemoteProfileName = profileNode.ItemName;
                             }
                         }
                     }

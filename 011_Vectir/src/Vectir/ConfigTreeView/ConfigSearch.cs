@@ -48,8 +48,8 @@ namespace Vectir.ConfigTreeView
 
                     if (current.NodeType == ConfigNodeType.Event)
                     {
-                        if (((PluginEvent)current.Event).EventString == eventString
-                            && ((PluginEvent)current.Event).PluginID == pluginId)
+                        if (current.Event.EventString == eventString
+                            && current.Event.PluginID == pluginId)
                         {
                             this._enabledEventNodes.Add(current);
                         }
@@ -93,7 +93,7 @@ namespace Vectir.ConfigTreeView
                 }
                 if (current.Enabled)
                 {
-                    if ((string)current.ItemName == profileName)
+                    if (current.ItemName == profileName)
                     {
                         result = current;
                     }
@@ -326,7 +326,7 @@ namespace Vectir.ConfigTreeView
                     while (enumerator.MoveNext())
                     {
                         ConfigNode current = enumerator.Current;
-                        if ((string)current.ItemName == menuName)
+                        if (current.ItemName == menuName)
                         {
                             if (current.NodeType == ConfigNodeType.ProfileMenu)
                             {
@@ -364,7 +364,7 @@ namespace Vectir.ConfigTreeView
                     enumeratedNode = enumerator.Current;
                     if (enumeratedNode.NodeType == ConfigNodeType.ProfileMenuItem)
                     {
-                        if ((string)enumeratedNode.ItemName == menuItemName && enumeratedNode.MenuCommandID == menuItemID)
+                        if (enumeratedNode.ItemName == menuItemName && enumeratedNode.MenuCommandID == menuItemID)
                         {
                             menuCommand = enumeratedNode;
                         }

@@ -176,7 +176,7 @@ namespace Vectir.ConfigTreeView
                     {
                         if (node.ProfileControlGUID == mc.ControlGUID)
                         {
-                            desc.DataSourceID = ((DataSinkSourceDescriptor)node.DataDescriptor).DataID;
+                            desc.DataSourceID = node.DataDescriptor.DataID;
                         }
                     }
                 }
@@ -724,7 +724,7 @@ namespace Vectir.ConfigTreeView
 
                 while (tempNode != null)
                 {
-                    profileNode = (Config.ConfigNode)tempNode.ParentNode;
+                    profileNode = tempNode.ParentNode;
                     if (profileNode == null)
                     {
                         break;

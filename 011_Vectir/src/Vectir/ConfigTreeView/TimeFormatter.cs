@@ -9,7 +9,7 @@ namespace Vectir.ConfigTreeView
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetTimeString(TimeSpan e)
     {
-      string str = (string) null;
+      string str = null;
       if (e.Milliseconds > 0)
         str = TimeFormatter.FormatMilliseconds(e);
       else if (e.Seconds > 0)

@@ -30,7 +30,7 @@ namespace Vectir.Settings {
 
             //--- General
 
-            string strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_START_ON_WINDOWS);
+            string strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_START_ON_WINDOWS);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxRunOnWinStart.IsChecked = true;
             }
@@ -38,7 +38,7 @@ namespace Vectir.Settings {
                 this.checkBoxRunOnWinStart.IsChecked = false;
             }
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_TO_SYS_TRAY_ON_CLOSE);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_TO_SYS_TRAY_ON_CLOSE);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxMinimiseToSysTrayClose.IsChecked = true;
             }
@@ -46,7 +46,7 @@ namespace Vectir.Settings {
                 this.checkBoxMinimiseToSysTrayClose.IsChecked = false;
             }
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_ON_WINDOWS_START);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_ON_WINDOWS_START);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxMinimiseOnWinStart.IsChecked = true;
             }
@@ -54,7 +54,7 @@ namespace Vectir.Settings {
                 this.checkBoxMinimiseOnWinStart.IsChecked = false;
             }
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_TO_SYS_TRAY);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_MINIMISE_TO_SYS_TRAY);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxMinimiseToSysTray.IsChecked = true;
             }
@@ -63,7 +63,7 @@ namespace Vectir.Settings {
                 this.checkBoxMinimiseToSysTrayClose.IsEnabled = false;
             }
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxShowSplash.IsChecked = true;
             }
@@ -71,13 +71,13 @@ namespace Vectir.Settings {
                 this.checkBoxShowSplash.IsChecked = false;
             }
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_AUTO_UPDATE);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_AUTO_UPDATE);
             if(strVal == SettingsManager.VALUE_YES)
                 this.checkBoxAutoUpdateCheck.IsChecked = true;
             else
                 this.checkBoxAutoUpdateCheck.IsChecked = false;
 
-            strVal = (string)SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING);
+            strVal = SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING);
             if (strVal == SettingsManager.VALUE_YES) {
                 this.checkBoxEnableEvents.IsChecked = true;
             }

@@ -238,7 +238,7 @@ namespace Vectir.ControlLib.Utility
                 // to 5, the loop condition fails, and the quality-10 bytes are returned even if
                 // they still exceed maxImageBytes. A limit of zero or less therefore always costs
                 // 19 encodes and returns the quality-10 result.
-                var qualityParam = new EncoderParameter(Encoder.Quality, (long)imageJpgQuality);
+                var qualityParam = new EncoderParameter(Encoder.Quality, imageJpgQuality);
 
                 var imageEncoderParameters = new EncoderParameters(1);
                 imageEncoderParameters.Param[0] = qualityParam;
