@@ -455,7 +455,7 @@ namespace WMPPlugin
             {
                 switch (dataID)
                 {
-                    case 102:
+                    case DataID.VOLUME_SINK:
                         // set Volume
                         success = wmpController.SetVolume(data);
                         break;

@@ -10,6 +10,7 @@ using Graphics = Vectir.ControlLib.Utility.Graphics;
 using System.IO;
 using PowerPointPlugin.Commands;
 using PowerPointPlugin.Events;
+using PowerPointPlugin.DataSinkSource;
 
 namespace PowerPointPlugin.Control
 {
@@ -183,31 +184,31 @@ namespace PowerPointPlugin.Control
       {
         switch (dataID)
         {
-          case 100:
+          case DataID.PRESENTATION_FILE_NAMES:
             UpdateFileNames();
             break;
-          case 101:
+          case DataID.SLIDE_NAMES:
             UpdateSlideNames();
             break;
-          case 102:
+          case DataID.SLIDE_COUNT:
             UpdateSlideCount();
             break;
-          case 103:
+          case DataID.SLIDE_INDEX:
             UpdateSlideIndex();
             break;
-          case 104:
+          case DataID.CURRENT_SLIDE_NAME:
             UpdateCurrentSlideName();
             break;
-          case 106:
+          case DataID.NEXT_SLIDE_NAME:
             UpdateNextSlideName();
             break;
-          case 105:
+          case DataID.LAST_SLIDE_NAME:
             UpdateLastSlideName();
             break;
-          case 107:
+          case DataID.SLIDE_PROGRESS_STRING:
             UpdateSlideProgressStr();
             break;
-          case 108:
+          case DataID.SLIDE_IMAGE:
             UpdateSlideImageDataSource();
             break;
           default:
@@ -223,7 +224,7 @@ namespace PowerPointPlugin.Control
     private void UpdateSlideImageDataSource()
     {
       if (slideImage == null) slideImage = new Bitmap(280, 200);
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(108, slideImage);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_IMAGE, slideImage);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -368,7 +369,7 @@ namespace PowerPointPlugin.Control
         GetSlideImage(ssView.Slide);
       }
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(104, slideName);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.CURRENT_SLIDE_NAME, slideName);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -385,7 +386,7 @@ namespace PowerPointPlugin.Control
           slideName = "[End of slides]";
       }
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(106, slideName);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.NEXT_SLIDE_NAME, slideName);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -408,7 +409,7 @@ namespace PowerPointPlugin.Control
           slideName = "[Start of slides]";
       }
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(105, slideName);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.LAST_SLIDE_NAME, slideName);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -422,13 +423,13 @@ namespace PowerPointPlugin.Control
         progressStr = index.ToString() + " of " + GetSlideCount().ToString();
       }
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(107, progressStr);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_PROGRESS_STRING, progressStr);
       ppDataEventDelegate(eventArgs);
     }
 
     private void UpdateSlideCount()
     {
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(102, GetSlideCount());
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_COUNT, GetSlideCount());
       ppDataEventDelegate(eventArgs);
     }
 
@@ -443,7 +444,7 @@ namespace PowerPointPlugin.Control
 
     private void UpdateSlideIndex()
     {
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(103, GetSlideIndex());
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_INDEX, GetSlideIndex());
       ppDataEventDelegate(eventArgs);
     }
 
@@ -474,7 +475,7 @@ namespace PowerPointPlugin.Control
       else
         slideNames.Clear();
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(101, slideNames);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_NAMES, slideNames);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -533,7 +534,7 @@ namespace PowerPointPlugin.Control
         }
       }
 
-      DataSourceEventArgs eventArgs = new DataSourceEventArgs(100, ppFileNames);
+      DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.PRESENTATION_FILE_NAMES, ppFileNames);
       ppDataEventDelegate(eventArgs);
     }
 
@@ -635,7 +636,7 @@ namespace PowerPointPlugin.Control
         slideNames.Clear();
         ClearSlideImage();
 
-        DataSourceEventArgs eventArgs = new DataSourceEventArgs(101, slideNames);
+        DataSourceEventArgs eventArgs = new DataSourceEventArgs(DataID.SLIDE_NAMES, slideNames);
         ppDataEventDelegate(eventArgs);
 
         PluginEventArgs eventArgs2 = new PluginEventArgs(EventID.SLIDE_SHOW_FINISH.ToString());

@@ -248,7 +248,7 @@ namespace Vectir.ConfigTreeView
 				}
 				if ((keyBound == false))
 				{
-					this.BindNavigationKey(navNode, profile, 0xFFFF, rotated);
+					this.BindNavigationKey(navNode, profile, DesktopSettings.NO_KEY, rotated);
 				}
 			}
 		}

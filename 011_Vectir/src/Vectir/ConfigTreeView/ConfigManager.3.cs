@@ -45,9 +45,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(sendLeftKey);
 
       if (bRotated)
-        settings.RotatedLeftNavKey = 65535;
+        settings.RotatedLeftNavKey = DesktopSettings.NO_KEY;
       else
-        settings.LeftNavKey = 65535;
+        settings.LeftNavKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode sendRightKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3024), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -55,9 +55,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(sendRightKey);
 
       if (bRotated)
-        settings.RotatedRightNavKey = 65535;
+        settings.RotatedRightNavKey = DesktopSettings.NO_KEY;
       else
-        settings.RightNavKey = 65535;
+        settings.RightNavKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode sendUpKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3028), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -65,9 +65,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(sendUpKey);
 
       if (bRotated)
-        settings.RotatedUpNavKey = 65535;
+        settings.RotatedUpNavKey = DesktopSettings.NO_KEY;
       else
-        settings.UpNavKey = 65535;
+        settings.UpNavKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode sendDownKey = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3032), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -75,9 +75,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(sendDownKey);
 
       if (bRotated)
-        settings.RotatedDownNavKey = 65535;
+        settings.RotatedDownNavKey = DesktopSettings.NO_KEY;
       else
-        settings.DownNavKey = 65535;
+        settings.DownNavKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode ZoomInCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3036), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -85,9 +85,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(ZoomInCommand);
 
       if (bRotated)
-        settings.RotatedZoomInKey = 65535;
+        settings.RotatedZoomInKey = DesktopSettings.NO_KEY;
       else
-        settings.ZoomInKey = 65535;
+        settings.ZoomInKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode ZoomOutCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3040), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -95,9 +95,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(ZoomOutCommand);
 
       if (bRotated)
-        settings.RotatedZoomOutKey = 65535;
+        settings.RotatedZoomOutKey = DesktopSettings.NO_KEY;
       else
-        settings.ZoomOutKey = 65535;
+        settings.ZoomOutKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode Zoom100PrimaryCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3044), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -105,9 +105,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(Zoom100PrimaryCommand);
 
       if (bRotated)
-        settings.RotatedZoom100PcntPrimaryKey = 65535;
+        settings.RotatedZoom100PcntPrimaryKey = DesktopSettings.NO_KEY;
       else
-        settings.Zoom100PcntPrimaryKey = 65535;
+        settings.Zoom100PcntPrimaryKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode Zoom100SecondaryCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3048), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -115,9 +115,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(Zoom100SecondaryCommand);
 
       if (bRotated)
-        settings.RotatedZoom100PcntSecondaryKey = 65535;
+        settings.RotatedZoom100PcntSecondaryKey = DesktopSettings.NO_KEY;
       else
-        settings.Zoom100PcntSecondaryKey = 65535;
+        settings.Zoom100PcntSecondaryKey = DesktopSettings.NO_KEY;
 
 
       ConfigNode RotateCommand = new ConfigNode(Localization.EmbeddedBlockVerifier.GetString(3052), ConfigNodeType.DesktopCommand, lastInputFolder);
@@ -125,9 +125,9 @@ namespace Vectir.ConfigTreeView
       lastInputFolder.SubNodes.Add(RotateCommand);
 
       if (bRotated)
-        settings.RotatedRotateKey = 65535;
+        settings.RotatedRotateKey = DesktopSettings.NO_KEY;
       else
-        settings.RotateKey = 65535;
+        settings.RotateKey = DesktopSettings.NO_KEY;
 
       return lastInputFolder;
     }

@@ -209,18 +209,18 @@ namespace Vectir.Plugins
             {
                 plugins = null;
 
-                if (dataLocator.PluginID >= 10000 && dataLocator.PluginID < 19999)  //app plugin				
+                if (dataLocator.PluginID >= PluginConstants.APP_ID_MIN && dataLocator.PluginID < PluginConstants.APP_ID_MAX)  //app plugin				
                     plugins = GetPluginList(PluginType.Application);
 
-                else if (dataLocator.PluginID >= 30000 && dataLocator.PluginID < 39999)  //hw plugin
+                else if (dataLocator.PluginID >= PluginConstants.HW_ID_MIN && dataLocator.PluginID < PluginConstants.HW_ID_MAX)  //hw plugin
                     plugins = GetPluginList(PluginType.Hardware);
 
-                else if (dataLocator.PluginID >= 20000 && dataLocator.PluginID < 29999)  //system plugin
+                else if (dataLocator.PluginID >= PluginConstants.SYS_ID_MIN && dataLocator.PluginID < PluginConstants.SYS_ID_MAX)  //system plugin
                     plugins = GetPluginList(PluginType.System);
 
                 //if we are between 50000 and 99999 we can't be sure at the moment what type of plugin we have
                 //so we have to run through the plugins to work out where we are
-                else if (dataLocator.PluginID >= 50000 && dataLocator.PluginID < 99999)
+                else if (dataLocator.PluginID >= PluginConstants.USER_ID_MIN && dataLocator.PluginID < PluginConstants.USER_ID_MAX)
                 {
                     foundPlugin = false;
                     plugins = GetPluginList(PluginType.Application);
@@ -321,11 +321,11 @@ namespace Vectir.Plugins
 
         public bool AutoSetupWiFi()
         {
-            PluginWrapper wrapper = GetPluginWrapper(PluginType.Hardware, 30003);
+            PluginWrapper wrapper = GetPluginWrapper(PluginType.Hardware, PluginConstants.WIFI_PLUGIN_ID);
 
             if (wrapper != null && wrapper.Plugin != null)
             {
-                wrapper.Plugin.RunStandardCommand(1000);
+                wrapper.Plugin.RunStandardCommand(PluginConstants.WIFI_AUTO_SETUP_COMMAND);
                 return true;
             }
 
@@ -351,7 +351,7 @@ namespace Vectir.Plugins
                     eventLock = true;
                     NewEventAsync(pluginEvent);
                 }
-                else if (eventQueue.Count < 30) //have rope to hang yourself on just in case plugins do something wrong and spam
+                else if (eventQueue.Count < PluginConstants.MAX_QUEUED_EVENTS) //have rope to hang yourself on just in case plugins do something wrong and spam
                     eventQueue.Enqueue(pluginEvent);
 
                 Monitor.Exit(eventQueue);
@@ -418,7 +418,7 @@ namespace Vectir.Plugins
                     dataSourceEventLock = true;
                     NewDataEventAsync(dataWrapper);
                 }
-                else if (dataSourceEventQueue.Count < 30) //have rope to hang yourself on just in case plugins do something wrong and spam
+                else if (dataSourceEventQueue.Count < PluginConstants.MAX_QUEUED_EVENTS) //have rope to hang yourself on just in case plugins do something wrong and spam
                     dataSourceEventQueue.Enqueue(dataWrapper);
 
                 //is this event the one we are waiting for?
@@ -596,7 +596,7 @@ namespace Vectir.Plugins
                     logEventLock = true;
                     NewLogEventAsync(logEventArgs);
                 }
-                else  if (logEventQueue.Count < 30) //have rope to hang yourself on just in case plugins do something wrong and spam
+                else  if (logEventQueue.Count < PluginConstants.MAX_QUEUED_EVENTS) //have rope to hang yourself on just in case plugins do something wrong and spam
                     logEventQueue.Enqueue(logEventArgs);
 
                 Monitor.Exit(logEventQueue);
