@@ -1,280 +1,371 @@
 using System;
-using System.IO;
-using System.Threading;
+using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Input;
+using System.Threading;
+using Microsoft.Win32;
 using System.Windows.Threading;
-
-using Vectir.Settings;
-using Vectir.Wizard;
-using Vectir.ControlLib.Utility;
 using Vectir.ControlLib.Controls;
+using Vectir.SetupTreeView;
+using Vectir.ConfigTreeView;
+using Vectir.Settings;
+using Vectir.Logs;
+using Vectir.Events;
+using Vectir.Plugins;
+using System.Windows.Controls;
+using System.Windows.Input;
+using VectirInterface;
+using CommandBindings;
+using Localization;
 
 namespace Vectir
 {
-
-
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
     public partial class MainWindow : VectirWindow
     {
+        private MainCommandBinder cmndHandler;
+        private SetupManager setupMngr;
+        private ConfigManager cfgMngr;
+        private PluginManager pluginMngr;
+        private Vectir.Events.EventManager eventManager;
 
-        //updated on save from plugin UI
-        private bool OnSavePluginSetting(int profileId, string key, string pwd)
+        private static bool setupTreeSelected = false;
+        private static bool configTreeSelected = false;
+        private bool winLaunch = false;
+        private bool fileMenuClose = false;
+        private VectirSplash.SplashScreen splash;
+        private bool closing = false;
+        private static bool dbError = false;
+
+        private DateTime dtLastUpdateCheck;
+
+        private int startupProgress;
+        private int shutdownProgress;
+
+        private static MainWindow windowRef;
+
+        private Window altTabHiderWindow = null;
+
+        private bool rebootRequest = false;
+
+        private bool windowLoaded = false;
+
+        private ShutdownWindow shutdownWindow;
+
+        private bool appClosing = false;
+
+        private bool trialMessageDisplayed = false;
+        private bool winLaunchTrialCheck = false;
+
+        public static int SetOwnerDebug = 0;
+
+        private string logStr;
+        private int logLineCntr;
+
+        public MainWindow()
         {
-            if (key == "__pwd__")
+            // set update time (1/1/2000)
+            dtLastUpdateCheck = new DateTime(2000, 1, 1);
+
+            this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
+
+            this.Cursor = Cursors.Wait;
+
+            startupProgress = 0;
+
+            // load settings
+            SettingsManager.LoadSettings();
+
+            eventManager = new Vectir.Events.EventManager();
+
+            if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
             {
-                if (cfgMngr.ConfigNodes.Count == 0)
-                    LoadDefaultProfiles(pwd);
+                ILDialog dialog = new ILDialog("", true, false);
+                dialog.ShowDialog();
+
+                if (eventManager.IsValidLicenseAvailable() == false && eventManager.gracePeriodLeft() < 0)
+                {
+                    throw new TrialException();
+                }
+            }
+
+            this.Closed += new EventHandler(AppMainWindow_Closed);
+
+            WriteRegAppState(1);
+
+            startupProgress = 1;
+            startupProgress = 2;
+
+            int loadStep = 0;
+
+            winLaunch = false;
+
+            // process params
+            string[] args = Environment.GetCommandLineArgs();
+
+            for (int ctr = 0; ctr < args.Length; ctr++)
+            {
+                string param = args[ctr];
+
+                if (param == "/win-launch")
+                {
+                    winLaunch = true;
+                    winLaunchTrialCheck = true;                    
+                }
+            }
+
+            if (SettingsManager.GetApplicationSetting(SettingsManager.SETTING_SHOW_SPLASH) == SettingsManager.VALUE_YES && winLaunch == false)
+            {
+                Thread t = new Thread(ShowSplash);
+                t.IsBackground = true;
+
+                t.Start();
+
+                Thread.Sleep(500);
+            }
+
+            startupProgress = 3;
+
+            loadStep++;
+
+            UpdateSplashText("Loading Settings..");
+
+            startupProgress = 4;
+
+            if (ConfigManager.CheckVectirDatabase() == false)
+            {
+                startupProgress = 5;
+                dbError = true;
+                ShowDatabaseError();
+            }
+
+            startupProgress = 6;
+
+            InitializeComponent();
+
+            Uri iconUri = new Uri("ie.ico", UriKind.RelativeOrAbsolute);
+
+            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, iconUri.ToString()));
+
+            startupProgress = 7;
+
+            if (eventManager.IsValidLicenseAvailable())
+            {
+                if (dockPanelToolbar.Children.Contains(stackPanelTrial))
+                {
+                    dockPanelToolbar.Children.Remove(stackPanelTrial);
+                }
+
+                if (dockPanelToolbar.Children.Contains(separatorToolbar))
+                {
+                    dockPanelToolbar.Children.Remove(separatorToolbar);
+                }
+            }
+
+            Logger.AddLogEventDelegate(new LogEventDelegate(OnLogEvent));
+            Logger.WriteEntry("Recording Event Log", LogCategory.General);
+
+            cfgMngr = (ConfigManager)this.FindName("configManager");
+
+            startupProgress = 8;
+
+            cfgMngr.LoadVectirConfig();
+            configTree.ItemsSource = cfgMngr.ConfigNodes;
+
+            startupProgress = 9;
+
+            this.StateChanged += new EventHandler(MainWindow_StateChanged);
+            this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
+            this.Activated += new EventHandler(MainWindow_Activated);
+
+            loadStep++;
+
+            UpdateSplashText("Initializing Settings..");
+
+            startupProgress = 10;
+
+            eventManager.Initialize();
+
+            startupProgress = 11;
+
+            pluginMngr = new PluginManager((Version)GlobalHeap.GetItem("SoftwareVersion"));
+            pluginMngr.getPluginSettingDelegate = new GetPluginSettingDelegate(SettingsManager.GetPluginSetting);
+            pluginMngr.savePluginSettingDelegate = new SavePluginSettingDelegate(this.OnSavePluginSetting);
+            pluginMngr.deletePluginSettingDelegate = new DeletePluginSettingDelegate(SettingsManager.DeletePluginSetting);
+            pluginMngr.refreshPluginDatasinkDelegate = new RefreshPluginDatasinkDelegate(cfgMngr.OnRefreshDatasink);
+
+            startupProgress = 12;
+
+            setupMngr = (SetupManager)this.FindName("setupManager");
+            setupMngr.SetupTreeView = setupTree;
+            // the trees' item selection events (their own, not TreeView's routed ones that XAML would find)
+            setupTree.SelectedItemChanged += OnSetupTreeSelectedItemChanged;
+            configTree.SelectedItemChanged += OnConfigTreeSelectedItemChanged;
+
+            startupProgress = 13;
+
+            cmndHandler = new MainCommandBinder(cfgMngr, configTree, eventManager, setupMngr, setupTree);
+            cmndHandler.RegisterCommandBindings(this.CommandBindings);
+
+            cfgMngr.BindConfigNodeAddedDelegate(new ConfigNodeAddedDelegate(this.OnConfigNodeAdded));
+
+            startupProgress = 14;
+
+            loadStep++;
+
+            pluginMngr.newEventDelegate = new NewEventDelegate(eventManager.OnNewEvent);
+            pluginMngr.dataWrapperDelegate = new DataSourceDataWrapperDelegate(eventManager.OnNewDataSourceEvent);
+            pluginMngr.newPluginLogEventDelegate = new PluginLogEventDelegate(Vectir.Logs.Logger.OnPluginLogEvent);
+            pluginMngr.getMessageTranslationDelegate = new GetMessageTranslationDelegate(MessageProvider.GetMessage);
+            pluginMngr.BindGetProfileNamesDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileNamesDelegate(cfgMngr.GetProfileNames));
+            pluginMngr.BindGetProfileDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegate(cfgMngr.GetRemoteProfile));
+            pluginMngr.BindGetProfileDetailsDelegate(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDetailsDelegate(cfgMngr.GetProfileDetails));
+            pluginMngr.BindGetProfileDelegateL(new VectirInterface.RemoteProfiles.RemoteProfile.GetProfileDelegateL(cfgMngr.GetRemoteProfile));
+            pluginMngr.pluginErrorDelegate = new PluginErrorDelegate(ReportError);
+
+            eventManager.AddEventOkDelegate(new EventOkDelegate(cfgMngr.NewEvent));
+
+            startupProgress = 15;
+
+            eventManager.AddDataSourceEventOkDelegate(new DataSourceEventOkDelegate(cfgMngr.NewDataSourceEvent));
+            eventManager.AddEventSetupDelegate(new EventSetupDelegate(OnEventSetup));
+            eventManager.AddCloseEventDialogDelegate(new CloseEventDialogDelegate(OnCloseEventDialog));
+            setupMngr.showPluginDlgDelegate = new ShowPluginDlgDelegate(pluginMngr.ShowPluginDialog);
+
+            cmndHandler.PluginManager = pluginMngr;
+
+            cfgMngr.SetPluginManagerInterface(pluginMngr);
+
+            startupProgress = 16;
+
+            if (CheckPluginErrors())
+            {
+                Logger.WriteEntry("Plugin check reported errors.", LogCategory.Error);
+            }
+
+            loadStep++;
+
+            UpdateSplashText("Checking Plugins..");
+
+            try
+            {
+                pluginMngr.LoadPlugins();
+
+                UpdateSplashText("Loading Application Plugins..");
+
+                setupMngr.LoadApplicationPlugins(pluginMngr.ApplicationPlugins);
+
+                UpdateSplashText("Loading System Plugins..");
+
+                setupMngr.LoadSystemPlugins(pluginMngr.SystemPlugins);
+
+                UpdateSplashText("Loading Hardware Plugins..");
+
+                setupMngr.LoadHardwarePlugins(pluginMngr.HardwarePlugins);
+
+                startupProgress = 17;
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteEntry("Error loading plugins: " + ex.Message, LogCategory.Error);
+                if (ex.StackTrace != null)
+                    Logger.WriteEntry("Stack trace: " + ex.StackTrace, LogCategory.Error);
+                if (ex.InnerException != null && ex.InnerException.Message != null)
+                    Logger.WriteEntry("Inner exception: " + ex.InnerException.Message, LogCategory.Error);
+            }
+
+            loadStep++;
+
+            UpdateSplashText("Loading Interface..");
+
+            if (SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowLogsKey) == "0")
+            {
+                expanderLogs.IsExpanded = false;
             }
             else
             {
-                SettingsManager.SavePluginSetting(profileId, key, pwd);
-            }
-            return true;
-        }
-
-        private void LoadDefaultProfiles(string pwd)
-        {
-            int typeStart = pwd.IndexOf("[");
-            int typeEnd = pwd.IndexOf("]");
-            int resStart = pwd.IndexOf("[", typeStart + 1);
-            int resEnd = pwd.IndexOf("]", typeEnd + 1);
-
-            if (typeStart == -1 || typeEnd < 1 || resStart < 1 || resEnd < 1)
-            {
-                return;
+                expanderLogs.IsExpanded = true;
             }
 
-            string type = pwd.Substring(typeStart + 1, typeEnd - (typeStart + 1));
-            string item = pwd.Substring(resStart + 1, resEnd - (resStart + 1));
-
-            //compute resolution
-            int xPos = item.IndexOf("x");
-            int xres = 0, yres = 0;
-            string resy = xPos >= 0 ? item.Substring(xPos + 1) : "";
-            string resx = xPos >= 0 ? item.Substring(0, xPos) : "";
-            int.TryParse(resy, out yres);
-            int.TryParse(resx, out xres);
-
-            string file = null;
-            string profile = null;
-            string copyLocation = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Vectir";
-            ImportProfilesDelegate importProfiles = new ImportProfilesDelegate(ImportProfilesOnUIThreadMethod);
-
-            if (type == "tablet" || type == "desktop")
+            if (SettingsManager.GetApplicationSetting(Vectir.Domain.AppRegistry.ShowSetupOptsKey) == "0")
             {
-                if (type == "desktop")
-                {
-                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, TimeSpan.FromSeconds(8), importProfiles, copyLocation + "\\ProLayout1280x1024.vxr", "ProLayout1280x1024");
-                    file = copyLocation + "\\ProLayout800x600.vxr";
-                    profile = "ProLayout800x600";
-                }
-                else
-                {
-                    file = copyLocation + "\\ProLayout720.vxr";
-                    profile = "ProLayout720";
-                }
-            }
-            else if (xres >= 480 && yres >= 800)
-            {
-                file = copyLocation + "\\ProLayout480.vxr";
-                profile = "ProLayout480";
-            }
-            else if (xres == 360 && yres == 640)
-            {
-                file = copyLocation + "\\ProLayout360.vxr";
-                profile = "ProLayout360";
-            }
-            else if (xres >= 320 && yres >= 480) //iphone/ipod
-            {
-                file = copyLocation + "\\ProLayoutIPhone.vxr";
-                profile = "ProLayoutIPhone";
+                expanderSetupOptions.IsExpanded = false;
             }
             else
             {
-                file = copyLocation + "\\Profile-1.vxr";
-                profile = "Profile-1";
+                expanderSetupOptions.IsExpanded = true;
             }
 
-            //copy the specified file into the profile directory
-            Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, TimeSpan.FromSeconds(8), importProfiles, file, profile);
-        }
-
-        private void ImportProfilesOnUIThreadMethod(string fileName, string profileName)
-        {
-            cfgMngr.ImportFile(fileName, profileName, false);
-        }
-
-        private void MainWindow_Activated(object sender, EventArgs e)
-        {
-            if (splash != null)
+            if (SettingsManager.GetApplicationSetting("StartMaximized") == "True" && winLaunch == false)
             {
-                this.Activate();
-                splash.Close();
-                splash = null;
-
-                this.Topmost = true;
-                this.Focus();
-                this.Activate();
-                this.Topmost = false;
+                WindowState = WindowState.Maximized;
             }
-
-            if (SettingsManager.GetApplicationSetting("__CheckUpdates__") == "YES")
+            else
             {
-                if ((DateTime.Now - this.dtLastUpdateCheck).TotalHours > 12)
-                {
-                    this.dtLastUpdateCheck = DateTime.Now;
-                    cmndHandler.CheckVersions(true);
-                }
+                WindowState = WindowState.Normal;
             }
-            
-        }
 
-        private void ShowSplash()
-        {
-            Stream str = Vectir.Resource.ResMgr.GetStream("others.vectirsplsh.png");
-            if( str != null)
+            // the size the window closed with (saved under these names by MainWindow_Closing), where there is one
+            int width = SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2120));
+            int height = SettingsManager.GetIntegerApplicationSetting(EmbeddedBlockVerifier.GetString(2124));
+            if (width > 0 && height > 0)
             {
-                System.Drawing.Image imgSplash;
-                using (System.Drawing.Image loaded = System.Drawing.Image.FromStream(str))
-                    imgSplash = new System.Drawing.Bitmap(loaded);
-                if( imgSplash != null )
-                {
-                    splash = new VectirSplash.SplashScreen(imgSplash);
-                    splash.Show();
-                }
-                str.Close();
-                str.Dispose();
+                this.Width = (double)width;
+                this.Height = (double)height;
             }
-        }
 
-        private void UpdateSplashText(string v)
-        {
-            if(splash != null)
-                splash.SetText(v);
-        }
+            startupProgress = 18;
 
-        private void MainWindow_Loaded(object sender, System.Windows.RoutedEventArgs e)
-        {
-            if (IsTextBoxUndoSupported() == true)
+            if (SettingsManager.GetApplicationSetting(SettingsManager.SETTING_EVENT_LOGGING) != SettingsManager.VALUE_NO)
             {
-                textBoxLog.UndoLimit = 0;
+                EnableEvents();
             }
-
-            if (IsFirstInstall() == true)
+            else
             {
-                //We should put on hold all tasks until this step is done
-                RunHardwareSetup();
+                DisableEvents();
             }
 
-            if (winLaunch == true)
+            GlobalHeap.SetItem("StartupLoadSteps", loadStep.ToString());
+
+            UpdateSplashText("Enabling Plugins..");
+
+            try
             {
-                winLaunch = false;
-
-                //Check if we launched in the background
-                if (SettingsManager.GetApplicationSetting("__StartMinimized__") == "YES")
-                {
-                    this.WindowState = WindowState.Minimized;
-
-                    string hideTaskbar = SettingsManager.GetApplicationSetting("__HideTaskbar__");
-                    if (hideTaskbar == "YES")
-                        this.ShowInTaskbar = false;
-                }
+                pluginMngr.EnablePlugins();
             }
-
-            if (eventManager.IsRegistered == false && trialMessageDisplayed == false)
+            catch (Exception ex)
             {
-                ShowTrialMessage(eventManager.TrialDaysLeft, winLaunchTrialCheck);
-                winLaunchTrialCheck = false;
+                Logger.WriteEntry("Error enabling plugins: " + ex.Message, LogCategory.Error);
             }
 
-            WriteRegAppState(RunLevel.normal);
+            UpdateSplashText("Loading Complete");
 
-            if (this.closing == false && dbError == true)
-            {
-                MessageProvider.ShowMessageBox("vectiruiwindow_6");
-            }
-            else if (this.closing == false && cfgMngr.DataBaseLoadedOk == false)
-            {
-                if (cfgMngr.DatabaseError != null)
-                    MessageProvider.ShowError(cfgMngr.DatabaseError);
-                else
-                    MessageProvider.ShowMessageBox("vectiruiwindow_7");
-            }
-
-            Thread.Sleep(100);
             this.Cursor = Cursors.Arrow;
 
-            windowLoaded = true;
-        }
+            startupProgress = 19;
 
-        public void RunHardwareSetup()
-        {
-            setupMngr.BeginBlockingMode();
+            altTabHiderWindow = new Window();
+            altTabHiderWindow.WindowStyle = WindowStyle.ToolWindow;
+            altTabHiderWindow.Title = "Hidden Owner";
+            altTabHiderWindow.Top = -100;
+            altTabHiderWindow.Left = -100;
+            altTabHiderWindow.Width = 1;
+            altTabHiderWindow.Height = 1;
+            altTabHiderWindow.ShowActivated = true;
+            altTabHiderWindow.Show();
 
-            SetupWindow.WizardFinishedDelegate wizDelegate = new SetupWindow.WizardFinishedDelegate(OnSetupWizardFinished);
-            SetupWindow wiz = new SetupWindow(wizDelegate);
-            wiz.Closed += new EventHandler(setupWindow_Closed);
-            wiz.ShowDialog();
+            SetOwnerDebug = 7;
 
-        }
+            this.Owner = altTabHiderWindow;
 
-        private void setupWindow_Closed(object sender, EventArgs e)
-        {
-            setupMngr.EndBlockingMode();
+            altTabHiderWindow.Hide();
 
-            ///HACK.. on some PC's it is not bring back to the forefront
-            this.Topmost = true;
-            this.Focus();
-            this.Activate();
-            this.Topmost = false;
+            SetOwnerDebug = 77;
 
-        }
+            windowRef = this;
 
-        private void OnSetupWizardFinished(WizardResults results)
-        {
-            if (results.WizardComplete == false)
-                return;
-
-            bool phoneSelected = results.BluetoothEnabled || results.WiFiEnabled;
-
-            if (IsFirstInstall() == false)
-            {
-                if (phoneSelected)
-                {
-                    cfgMngr.ImportDefaultProfiles(results.SelectedPhone, false);
-                }
-
-                if (results.AutoSetupWiFi == true)
-                {
-                    pluginMngr.AutoSetupWiFi();
-                }
-                return;
-            }
-
-            string restartStr = "";
-
-            if (phoneSelected)
-                restartStr = "Installation Complete.";
-
-            if (results.BluetoothEnabled == true)
-                restartStr += "\nYour phone is registered for mobile automation.";
-
-            if (phoneSelected)
-            {
-                cfgMngr.ImportDefaultProfiles(results.SelectedPhone, true);
-                restartStr = restartStr + "\nYour " + ((int)results.SelectedPhone).ToString();
-            }
-
-            if (IsFirstInstall() == true)
-            {
-                ClearFirstInstall();
-
-                FirstInstallDelegate firstInstall = new FirstInstallDelegate(OnFirstInstall);
-                firstInstall.BeginInvoke(restartStr, null, null);
-            }
+            startupProgress = 20;
         }
     }
 }

@@ -1,388 +1,310 @@
-#region using
-
+using Localization;
+using MacroScheduling;
 using System;
-using System.Text;
-using Microsoft.Win32;
-using System.Windows;
-using System.ComponentModel;
-using System.Runtime.Remoting;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
-using System.Windows.Media.Animation;
-using System.Management.Instrumentation;
-
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Windows;
+using Vectir.ConfigTreeView.Config;
+using Vectir.Logs;
 using Vectir.Plugins;
+using VectirInterface;
+using VectirInterface.RemoteProfiles;
 
-#endregion
+namespace Vectir.ConfigTreeView {
+    /**
+	 * @brief	Manager, handles config updates from interested sources.
+	 *
+	 * @date	7/8/2012
+	 */
+    public partial class ConfigManager : INotifyPropertyChanged {
+        private string dataBasePath;
+        private bool configChanged;
+        private Timer autoSaveTmr;
+        private static int BACKUP_PERIOD;
+        private ConfigSearch.SearchCompleteDelegate eventSearchDelegate;
+        private IPluginManager iPluginManager;
+        private object setDataLock;
+        private object configSaveLock;
+        private object getRemoteProfileLock;
+        private string getRemoteProfileDebug;
+        private int profileRenderDebug;
+        private static bool lastProfileLoadFail;
+        private static DateTime lastProfileLoadDateTime;
+        // When config nodes are added, update the connections
+        private ConfigNodeAddedDelegate configNodeAddedDelegate;
+        private bool dataBaseLoadedOk;
+        private string databaseError;
+        private ConfigSearch configSearch;
+        private MacroScheduler macroMngr;
 
-namespace Vectir.ConfigTreeView
-{
-    public partial class ConfigManager : INotifyPropertyChanged
-    {
-        #region Remote Binding Method
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ConfigManager() {
+            InitializeStartup();
 
-        private void BindRemoteProfileDelegates()
-        {
-            List<Config.ConfigNode> remoteProfiles = configSearch.GetAllRemoteProfileNodes();
+            InitializeManager(this);
 
-            foreach (Config.ConfigNode remoteProfile in remoteProfiles)
-            {
-                BindRefreshDataSources(remoteProfile, new Config.ConfigNode.RefreshDataSourcesDelegate(OnRefreshDataSources));
+            setDataLock = new object();
+
+            configSaveLock = new object();
+
+            getRemoteProfileLock = new object();
+
+            dataBasePath = GetApplicationPath() + EmbeddedBlockVerifier.GetString(2684);
+
+            macroMngr = new MacroScheduler();
+
+        }
+
+        // If the database load failed, this has details
+        public bool DataBaseLoadedOk { [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+                return dataBaseLoadedOk;
             }
         }
 
-        #endregion                
-
-        #region Delete
-
-        public bool CanDeleteItem(Config.ConfigNode e)
-        {
-            bool retVal = true;
-
-            //Only standard groups can be deleted
-            if (e.NodeType == ConfigNodeType.Group)
-            {
-                if (e.GroupType != ConfigGroupType.Standard)
-                {
-                    retVal = false;
-                }
-            }
-
-            if (e.NodeType == ConfigNodeType.LaunchMenuCommand ||
-                e.NodeType == ConfigNodeType.CloseMenuCommand ||
-                e.NodeType == ConfigNodeType.SearchMenuCommand ||
-                e.NodeType == ConfigNodeType.DesktopCommand ||
-                e.NodeType == ConfigNodeType.CloseProfileCommand)
-            {
-                retVal = false;
-            }
-            else if (e.NodeType == ConfigNodeType.ProfileDialog)
-            {
-                if (GetGroupType(GetParentNode(e)) == ConfigGroupType.DesktopDialogs)
-                {
-                    retVal = false;
-                }
-            }
-
-            if (e.NodeType == ConfigNodeType.DataSink)
-            {
-                switch (GetDataSinkLocation(e))
-                {
-                    case DataSinkLocation.RemoteProfile:
-                        retVal = false;
-                        break;
-                    default:
-                        break;
-                }
-            }
-            else if (e.NodeType == ConfigNodeType.DataSource)
-            {
-                switch (GetDataSourceLocation(e))
-                {
-                    case DataSourceLocation.RemoteProfile:
-                        retVal = false;
-                        break;
-                    default:
-                        break;
-                }
-            }
-            else if (e.NodeType == ConfigNodeType.DataBinding)
-            {
-                switch (GetGroupType(GetParentNode(e)))
-                {
-                    case ConfigGroupType.ProfileDataBindings:
-                        retVal = false;
-                        break;
-                    case ConfigGroupType.ProfileFixedDatabindings:
-                        //No data bindings are deletable
-                        retVal = false;
-                        break;
-                    default:
-                        break;
-                }
-            }
-
-            return retVal;
-        }
-
-        #endregion
-
-        #region Rename
-        public bool CanRenameItem(Config.ConfigNode e)
-        {
-            bool retVal = true;
-
-            //Only standard groups can be renamed
-            if (e.NodeType == ConfigNodeType.Group)
-            {
-                if (e.GroupType != ConfigGroupType.Standard)
-                {
-                    retVal = false;
-                }
-            }
-
-            if (e.NodeType == ConfigNodeType.ProfileDialog)
-            {
-                retVal = false;
-            }
-            else if (e.NodeType == ConfigNodeType.DataBinding)
-            {
-                switch (GetGroupType(GetParentNode(e)))
-                {
-                    case ConfigGroupType.ProfileDataBindings:
-                        retVal = false;
-                        break;
-                    case ConfigGroupType.ProfileFixedDatabindings:
-                        retVal = false;
-                        break;
-                    default:
-                        break;
-                }
-            }
-
-            return retVal;
-        }
-        #endregion
-
-        #region EnableDelay
-
-        public bool CanEditEnableDelay(Config.ConfigNode e)
-        {
-            bool retVal = false;
-
-            if (e.NodeType == ConfigNodeType.Command)
-            {
-                retVal = true;
-            }
-            else
-            {
-                retVal = false;
-            }
-
-            return retVal;
-        }
-
-        public void EditEnableDelay(Config.ConfigNode e)
-        {
-            EnableDelayDialog macroDurationDlg = new EnableDelayDialog(e.CommandEnableDelay);
-            MainWindow.SetOwnerDebug = 1;
-            Nullable<bool> dlgResult = macroDurationDlg.ShowDialog();
-
-            if(dlgResult.HasValue && dlgResult.Value == true)
-            {
-                e.CommandEnableDelay = macroDurationDlg.EnableDelay;                                                  
-
-                configChanged = true;
-
-                if (configNodeAddedDelegate != null)
-                {
-                    configNodeAddedDelegate(e, true);
-                }
+        // Database error string - can be null if no neer
+        public string DatabaseError { [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+                return databaseError;
             }
         }
 
-        #endregion
+        // Registers plugin manager iface 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPluginManagerInterface(IPluginManager pluginManager) {
+            iPluginManager = pluginManager;
+            InitializePluginHost(macroMngr, pluginManager);
+        }
 
-        #region Rename        
+        // registers a delegate for when a node is added, to tell other parts of the UI (ie, connections
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BindConfigNodeAddedDelegate(ConfigNodeAddedDelegate cnad) {
+            configNodeAddedDelegate = cnad;
+        }
 
-        public void RenameItem(Config.ConfigNode e)
-        {
-            CheckEditedNodeNameDelegate checkNodeName = new CheckEditedNodeNameDelegate(CheckNodeName);
+        // provides access to the config stored in memory. 
+        private ObservableCollection<ConfigNode> configNodes;
 
-            RenameDialog renameDialog = new RenameDialog(e, checkNodeName);
-            MainWindow.SetOwnerDebug = 2;
-
-            Nullable<bool> dlgResult = renameDialog.ShowDialog();
-
-            if (dlgResult.HasValue && dlgResult.Value == true)
-            {
-                if (e.NodeType != ConfigNodeType.RemoteProfile ||
-                    GetRemoteProfileType(e) != RemoteProfileType.Custom)
-                {
-                    e.ItemName = renameDialog.ItemName;
+        public ObservableCollection<ConfigNode> ConfigNodes { [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+                return configNodes;
+            }[MethodImpl(MethodImplOptions.NoInlining)]
+        set {
+                if (configNodes != null) {
+                    configNodes.CollectionChanged -= OnRootCollectionChanged;
                 }
-                else
-                {
-                    RenameRemoteProfile(e, renameDialog.ItemName);
+
+                this.configNodes = value;
+
+                if (value != null) {
+                    value.CollectionChanged += OnRootCollectionChanged;
                 }
+
+                RaisePropertyChangedEvent(EmbeddedBlockVerifier.GetString(2688));
             }
         }
 
-        private void RenameRemoteProfile(Config.ConfigNode profileNode, string newName)
-        {
-            profileNode.ItemName = newName;
+        private ConfigNode selectedNode;
 
-            //Update the name in the DataSinkSource
-            foreach (Config.ConfigNode node in profileNode.SubNodes)
-            {
-                if (node.GroupType == ConfigGroupType.ProfileDataBindings)
-                {
-                    List<Config.ConfigNode> 
-                        dataSources = ConfigSearch.GetDataSourcesFromBindingsFolder(node);
-                    if (dataSources != null)
-                    {
-                        foreach (Config.ConfigNode dataSource in dataSources)
-                        {
-                            if (GetDataSourceLocation(dataSource) == DataSourceLocation.RemoteProfile)
-                            {
-                                GetDataDescriptorOfNode(dataSource).RemoteProfileName = profileNode.ItemName;
-                            }
-                        }
+        public ConfigNode SelectedCfgNode { [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+                return selectedNode;
+            }[MethodImpl(MethodImplOptions.NoInlining)]
+        set {
+                selectedNode = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void OnRootCollectionChanged(object sender, NotifyCollectionChangedEventArgs args) {
+            RaisePropertyChangedEvent(EmbeddedBlockVerifier.GetString(2692));
+            configChanged = true;
+        }
+
+        private PropertyChangedEventHandler propertyChangedHandler;
+
+        // used to notify then config is in a ready state
+        public event PropertyChangedEventHandler PropertyChanged {
+            [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
+            add {
+                propertyChangedHandler = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedHandler, value);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
+            remove {
+                propertyChangedHandler = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedHandler, value);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RaisePropertyChangedEvent(string eventName) {
+            if (propertyChangedHandler != null) {
+                propertyChangedHandler(this, new PropertyChangedEventArgs(eventName));
+            }
+        }
+
+        // Get a list of all current profiles
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<string> GetProfileNames() {
+            return configSearch.GetEnabledRemoteProfileNames();
+        }
+
+        /**
+		 * @brief	Sets profile application status.
+		 *
+		 * @date	12/8/2012
+		 *
+		 * @param	node	The node.
+		 */
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetProfileAppStatus(ConfigNode node) {
+            // Defaults until the live status is known
+            node.RmteProfile.ApplicationName = EmbeddedBlockVerifier.GetString(2696);
+            SetApplicationInstalled(node.RmteProfile, true);
+            SetApplicationOpen(node.RmteProfile, true);
+            SetApplicationOpening(node.RmteProfile, false);
+            SetApplicationClosing(node.RmteProfile, false);
+
+            // Desktop profiles have no application status to query
+            if (node.RmteProfileType == RemoteProfileType.Desktop) {
+                return;
+            }
+
+            // generate a list of the sink source descriptors we need to get
+            List<DataLocator> dataLocator = new List<DataLocator>();
+
+            ConfigNode descNode = GetDataBindingsFolderOf(configSearch, node).SubNodes[0];
+
+            DataSinkSourceDescriptor dssdAppInstalled = null;
+            DataSinkSourceDescriptor dssdAppClosing = null;
+            DataSinkSourceDescriptor dssdAppName = null;
+            DataSinkSourceDescriptor dssdAppOpen = null;
+            DataSinkSourceDescriptor dssdAppOpening = null;
+
+            foreach (ConfigNode sub in descNode.SubNodes) {
+                ConfigNode lookup = (ConfigNode)GetDataSourceOfBinding(configSearch, sub);
+                ConfigNode sink = (ConfigNode)GetDataSinkOfBinding(configSearch, sub);
+
+                if (lookup != null && sink != null) {
+                    DataLocator dl = new DataLocator();
+                    dl.DataID = lookup.DataDescriptor.DataID;
+                    dl.PluginID = lookup.DataDescriptor.PluginID;
+
+                    DataSinkNodeType dsnt = GetDataSinkNodeType(sink);
+                    switch (dsnt) {
+                        case DataSinkNodeType.AppOpening:
+                            dssdAppOpening = GetDataDescriptorOfNode(lookup);
+                            break;
+                        case DataSinkNodeType.AppOpen:
+                            dssdAppOpen = GetDataDescriptorOfNode(lookup);
+                            break;
+                        case DataSinkNodeType.AppClosing:
+                            dssdAppClosing = GetDataDescriptorOfNode(lookup);
+                            break;
+                        case DataSinkNodeType.AppName:
+                            dssdAppName = GetDataDescriptorOfNode(lookup);
+                            break;
+                        case DataSinkNodeType.AppInstalled:
+                            dssdAppInstalled = GetDataDescriptorOfNode(lookup);
+                            break;
+                    } // switch
+
+                    dataLocator.Add(dl);
+                } // lookup
+            } // foreach
+
+            // ignore if no data locators
+            if (dataLocator.Count > 0) {
+                List<DataSourceDataWrapper> result = new List<DataSourceDataWrapper>();
+                
+                try {
+                    result = iPluginManager.GetData(dataLocator);
+                } catch (PluginUnavailableException) {
+                    SetApplicationInstalled(node.RmteProfile, false);
+                } // tyr
+
+                // process these..
+                foreach (DataSourceDataWrapper value in result) {
+                    if (dssdAppInstalled != null && GetWrapperDataId(value) == dssdAppInstalled.DataID) {
+                        SetApplicationInstalled(node.RmteProfile, GetWrapperBooleanData(value));
                     }
-                }
-            }
-        }
-        #endregion
-        #region Add Group
 
-        public bool CanAddGroup(Config.ConfigNode e)
-        {
-            bool retVal = false;
+                    if (dssdAppClosing != null && GetWrapperDataId(value) == dssdAppClosing.DataID) {
+                        SetApplicationClosing(node.RmteProfile, GetWrapperBooleanData(value));
+                    }
 
-            if (e != null)
-            {
-                if (IsNodeEnabled(e) &&
-                    e.NodeType == ConfigNodeType.Group && 
-                    e.GroupType == ConfigGroupType.Standard)
-                {
-                    retVal = true;
-                }
-            }
-            else
-            {
-                retVal = true;
-            }
+                    if (dssdAppName != null && GetWrapperDataId(value) == dssdAppName.DataID) {
+                        SetApplicationName(node.RmteProfile, GetWrapperStringData(value));
+                    }
 
-            return retVal;
+                    if (dssdAppOpen != null && GetWrapperDataId(value) == dssdAppOpen.DataID) {
+                        SetApplicationOpen(node.RmteProfile, GetWrapperBooleanData(value));
+                    }
+
+                    if (dssdAppOpening != null && GetWrapperDataId(value) == dssdAppOpening.DataID) {
+                        SetApplicationOpening(node.RmteProfile, GetWrapperBooleanData(value));
+                    }
+                } // foreach
+            } // count
         }
 
-        public void AddGroup()
-        {
-            Config.ConfigNode newGroup = null;
+        // Gets a remoteprofile from a backing config node
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RemoteProfile GetRemoteProfile(string name, Size size, Version clientVersion) {
+            RemoteProfile rp = null;
+            ConfigNode configNode = null;
+            string errorDetails = null;
 
-            newGroup = CreateGroup(newGroup);
-
-            //Add to the Schema node
-            if (newGroup != null)
-            {
-                ConfigNodes.Add(newGroup);
-
-                configChanged = true;
-
-                //And notify the treeview
-                if (configNodeAddedDelegate != null)
-                {
-                    configNodeAddedDelegate(newGroup, true);
-                }
+            if (name == null) {
+                Logger.WriteEntry(EmbeddedBlockVerifier.GetString(2736), LogCategory.Error);
+                return (null);
             }
+
+            Logger.WriteEntry(name + EmbeddedBlockVerifier.GetString(2700), LogCategory.General);
+
+            configNode = (ConfigNode)GetRemoteProfileNodeByName(configSearch, name);
+
+            if (configNode == null) {
+                Logger.WriteEntry(name + EmbeddedBlockVerifier.GetString(2732), LogCategory.Error);
+                return (null);
+            }
+
+            SetProfileAppStatus(configNode);
+
+            // We lock this code path, so we dont get multiple requests overwiting the connections.
+            if (Monitor.TryEnter(getRemoteProfileLock)) {
+                rp = GetRemoteProfileInternal(configNode, size, clientVersion);
+                Monitor.Exit(getRemoteProfileLock);
+            } else {
+                getRemoteProfileDebug = EmbeddedBlockVerifier.GetString(2704);
+            }
+
+            if (rp == null) {
+                lastProfileLoadFail = true;
+                lastProfileLoadDateTime = DateTime.Now;
+
+                errorDetails = name + EmbeddedBlockVerifier.GetString(2708);
+                Logger.WriteEntry(name + EmbeddedBlockVerifier.GetString(2712), LogCategory.Error);
+                errorDetails = errorDetails + size.ToString() + EmbeddedBlockVerifier.GetString(2716);
+                errorDetails = errorDetails + getRemoteProfileDebug + EmbeddedBlockVerifier.GetString(2720);
+                errorDetails = errorDetails + profileRenderDebug.ToString();
+
+                MainWindow.ReportError(errorDetails);
+                return (rp);
+            }
+
+            if (lastProfileLoadFail) {
+                lastProfileLoadFail = false;
+                TimeSpan t = DateTime.Now - lastProfileLoadDateTime;
+                MainWindow.ReportError(EmbeddedBlockVerifier.GetString(2724) + name + EmbeddedBlockVerifier.GetString(2728) + t.TotalMilliseconds.ToString());
+            }
+
+            return rp;
         }
-
-        public void AddGroup(Config.ConfigNode e)
-        {
-            Config.ConfigNode newChildGroup = null;
-
-            newChildGroup = CreateGroup(e);
-
-            if (newChildGroup != null)
-            {
-                e.SubNodes.Add(newChildGroup);
-
-                configChanged = true;
-
-                if (configNodeAddedDelegate != null)
-                {
-                    configNodeAddedDelegate(newChildGroup, true);
-                }
-            }
-        }
-
-        Config.ConfigNode CreateGroup(Config.ConfigNode e)
-        {
-            string newGroupName = Properties.GlobalResources.GetString("t_NewGroup");
-            Config.ConfigNode newGroup = null;
-            bool nameIsUnique = false;
-            int i = 0;
-
-            //Find a name that is not used yet
-            while (!nameIsUnique)
-            {
-                nameIsUnique = true;
-
-                if (TryFindNodeInParent(e, newGroupName, ConfigNodeType.Group) != null)
-                {
-                    newGroupName = String.Format(Properties.GlobalResources.GetString("t_NamePlus"), i);
-                    nameIsUnique = false;
-                }
-
-                i++;
-            }
-
-            newGroup = null;
-
-            if (e == null)
-            {
-                //top level configuration
-                newGroup = new Config.ConfigNode(newGroupName, ConfigNodeType.Group, null);
-            }
-            else
-            {
-                newGroup = new Config.ConfigNode(newGroupName, ConfigNodeType.Group, e);
-            }
-
-            newGroup.GroupType = ConfigGroupType.Standard;
-
-            return newGroup;
-        }
-
-        #endregion
-
-        #region Start / Stop Macro
-
-        public bool CanStartMacro(Config.ConfigNode e)
-        {
-            bool retVal = false;
-
-            if (e.NodeType == ConfigNodeType.Macro)
-            {
-                if (e.Enabled && !IsMacroItemActive(e))
-                {
-                    retVal = true;
-                }
-            }
-
-            return retVal;
-        }
-
-        public bool CanStopMacro(Config.ConfigNode e)
-        {
-            bool retVal = false;
-
-            if (e.NodeType == ConfigNodeType.Macro)
-            {
-                if (IsNodeEnabled(e) && IsMacroItemActive(e))
-                {
-                    retVal = true;
-                }
-            }
-
-            return retVal;
-        }
-
-        public void StopMacro(Config.ConfigNode e)
-        {
-            if (e.NodeType == ConfigNodeType.Macro)
-            {
-                StopMacroNode(e);
-            }
-        }
-
-        public void StartMacro(Config.ConfigNode e)
-        {
-            if (CanStartMacro(e))
-            {
-                macroMngr.StartMacro(e);
-            }
-        }
-        #endregion
     }
 }
