@@ -1,5 +1,5 @@
 /*
- * Stand-in for az.ChainedExceptionBase, the base class of NestedException in 015_VolumeControl's
+ * Stand-in for az.ChainedExceptionBase, the base class of NestedException in VolumeControl's
  * Types.cs, from a library that is not in the tree: an exception that chains an inner one.
  */
 using System;
