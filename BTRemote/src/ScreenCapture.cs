@@ -646,8 +646,7 @@ namespace BTRemote
         [return: MarshalAs(UnmanagedType.U1)]
         private static bool ThumbnailCallback()
         {
-            bool ret = false;            
-            return ret;
+            return false;
         }//thumbnail callback
 
         public int MaxImageSize

@@ -56,8 +56,7 @@ namespace WindowsControl
         [return: MarshalAs(UnmanagedType.U1)]
         private bool VectirGuiInputIsValid()
         {
-            bool retVal = true;
-            return retVal;
+            return true;
         }
 
         private void OkButtonClickHandler(object sender, System.Windows.RoutedEventArgs e)

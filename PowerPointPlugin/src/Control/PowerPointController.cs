@@ -174,8 +174,7 @@ namespace PowerPointPlugin.Control
 
     public bool RunExtendedCommand(int commandID, ExtendedCommand command)
     {
-      bool blnSuccess = true;
-      return blnSuccess;
+      return true;
     }
 
     public void RefreshDataSource(int dataID)

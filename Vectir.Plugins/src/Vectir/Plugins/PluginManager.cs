@@ -568,9 +568,7 @@ namespace Vectir.Plugins
             var list1 = GetPluginList(PluginType.Hardware);
             var list2 = GetPluginList(PluginType.System);
 
-            var list3 = list0.Concat(list1).Concat(list2);
-
-            return list3;
+            return list0.Concat(list1).Concat(list2);
         }
 
         /// <summary>

@@ -131,8 +131,7 @@ namespace Vectir.ControlLib.Utility
             var array = ConvertImageToSerializedPng(bmp);
             bmp.Dispose();
 
-            var newImg = ByteArrayToImage(array);
-            return newImg;
+            return ByteArrayToImage(array);
         }
 
         public static System.Windows.Media.ImageSource GetWPFImageSource(Bitmap bmp)
@@ -381,8 +380,7 @@ namespace Vectir.ControlLib.Utility
         public static Image ByteArrayToImage(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            Image returnImage = Image.FromStream(ms, true); //last param: useEmbeddedColorManagement
-            return returnImage;
+            return Image.FromStream(ms, true); //last param: useEmbeddedColorManagement
         }
 
         public static BitmapImage ByteArrayToBitmapImage(byte[] imageBytes)
