@@ -222,21 +222,8 @@ namespace Vectir.Plugins
             {
                 if (commandQueue.Count > 0)
                 {
-                    bool lockTaken = false;
-                    try
-                    {
-                        Monitor.Enter(commandQueue, ref lockTaken);
-
-                        RunCommandAsync((PluginCommand)commandQueue.Dequeue());
-
-                        Monitor.Pulse(commandQueue);
-                    }
-                    finally
-                    {
-                        // Ensure that the lock is released.
-                        if (lockTaken)
-                            Monitor.Exit(commandQueue);
-                    }
+                    RunCommandAsync((PluginCommand)commandQueue.Dequeue());
+                    Monitor.Pulse(commandQueue);
                 }
                 else
                     commandLock = false;
@@ -329,21 +316,8 @@ namespace Vectir.Plugins
             {
                 if (dataSinkQueue.Count > 0)
                 {
-                    bool lockTaken = false;
-                    try
-                    {
-                        Monitor.Enter(dataSinkQueue, ref lockTaken);
-
-                        SetDataAsync((DataSourceEventWrapper)dataSinkQueue.Dequeue());
-
-                        Monitor.Pulse(dataSinkQueue);
-                    }
-                    finally
-                    {
-                        // Ensure that the lock is released.
-                        if (lockTaken)
-                            Monitor.Exit(dataSinkQueue);
-                    }
+                    SetDataAsync((DataSourceEventWrapper)dataSinkQueue.Dequeue());
+                    Monitor.Pulse(dataSinkQueue);
                 }
                 else
                     dataSinkLock = false;
