@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using System.Drawing;
-using System.Runtime.InteropServices;
 
 namespace Vectir.ControlLib.Controls
 {
@@ -16,9 +15,6 @@ namespace Vectir.ControlLib.Controls
         private const int BUTTON_WIDTH = 75;
         private const int BUTTON_HEIGHT = 23;
         private const int BUTTON_PADDING = 2;
-
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
 
         # region Controls
 
@@ -323,21 +319,7 @@ namespace Vectir.ControlLib.Controls
         {
             set
             {
-                IntPtr bmpPtr = value.GetHbitmap();
-
-                System.Windows.Media.ImageSource source;
-                try
-                {
-                    source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        bmpPtr,
-                        IntPtr.Zero,
-                        System.Windows.Int32Rect.Empty,
-                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-                }
-                finally
-                {
-                    DeleteObject(bmpPtr);
-                }
+                System.Windows.Media.ImageSource source = Vectir.ControlLib.Utility.Graphics.GetWPFImageSource(value);
 
                 imgIcon.Width = source.Width;
                 imgIcon.Height = source.Height;

@@ -140,10 +140,15 @@ namespace Vectir.ControlLib.Utility
             IntPtr hBitmap = bmp.GetHbitmap();
             // Int32Rect.Empty selects the whole bitmap, IntPtr.Zero passes no palette, and the
             // default size options keep the source dimensions.
-            ImageSource WpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
-            DeleteObject(hBitmap);
-            return WpfBitmap;
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         /// <summary>
