@@ -167,6 +167,7 @@ namespace Vectir.ConfigTreeView
                 new ObjectSurrogate<MobilePropertyDescriptor>());
 
             loadFormatter.SurrogateSelector = surrogateSelector;
+            loadFormatter.Binder = new ImportedFileBinder();
 
             //extract mobile profile
             using (System.IO.FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None))
