@@ -113,9 +113,11 @@ namespace Winamp.Tests
         [Fact]
         public void SortByAlbumReordersTheCallersList()
         {
+            library.Add(Track("n.mp3", "Song N", "Band", null, null, "Rock", 1, 60));
+
             Utility.SortTrackRecordsByAlbum(library);
 
-            Assert.Equal(new[] { "", "Album W", "Album X" }, new[] { library[0].Album, library[1].Album, library[5].Album });
+            Assert.Equal(new[] { null, "", "Album W", "Album X" }, new[] { library[0].Album, library[1].Album, library[2].Album, library[6].Album });
         }
 
         [Fact]

@@ -116,10 +116,11 @@ namespace Winamp
 				{
 					string friendlyPlaylistName = playlistPath.Replace(" ", "-");
 
-					xmlReader = new XmlTextReader("http://www.plugin-downloads.example/download/pc/" + "ml-playlist-" + friendlyPlaylistName + ".xml");
+					xmlReader = new XmlTextReader("https://www.plugin-downloads.example/download/pc/" + "ml-playlist-" + Uri.EscapeDataString(friendlyPlaylistName) + ".xml");
 
 					if (xmlReader != null)
 					{
+						xmlReader.DtdProcessing = DtdProcessing.Ignore;
 						xmlReader.MoveToContent();
 						xmlReader.Close();
 					}
@@ -473,9 +474,9 @@ namespace Winamp
 		/// <returns></returns>
 		public static int CompareTracksByAlbum(TrackRecord x, TrackRecord y)
 		{
-			// string.CompareTo is culture-sensitive, so the album order follows the current
-			// culture's rules rather than ordinal byte order.
-			return x.Album.CompareTo(y.Album);
+			// string.Compare is culture-sensitive, so the album order follows the current
+			// culture's rules rather than ordinal byte order; a track without an album comes first.
+			return string.Compare(x.Album, y.Album);
 		}
 
 		//-----------------------------------------------------------------------------
