@@ -153,7 +153,9 @@ namespace Vectir.VersionCheck
             webClient = new WebClient();
 
             Uri address = new Uri(url);
-            tempFileName = Path.Combine(Path.GetTempPath(), "VectirSetup.exe");
+            //a new folder of a random name, so no file put there beforehand is run as the installer
+            tempFileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "VectirSetup.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(tempFileName));
 
             //create the DownloadWindow
             downloader = new DownloadWindow();
@@ -736,6 +738,22 @@ namespace Vectir.VersionCheck
                     Logger.WriteEntry("No version information is available for Vectir.", LogCategory.Error);
                 }
 
+                Version localVersion;
+                if (shouldCheckForMobileBTVersion && mobileBtVersionInfo != null && Version.TryParse(localMobileBtVersion, out localVersion)
+                    && mobileBtVersionInfo.AssemblyVersion > localVersion)
+                {
+                    isNewMobileBtAvailable = true;
+                    dialog.MobileBtHeader = "Mobile (Bluetooth) " + mobileBtVersionInfo.AssemblyVersion.ToString() + " " + GetVersionOfReleaseType(mobileBtVersionInfo.Release) + " is available";
+                    dialog.MobileBtReleaseNotes = string.Join("\r\n", mobileBtVersionInfo.ReleaseNotes);
+                }
+
+                if (shouldCheckForMobileWifiVersion && mobileWiFiVersionInfo != null && Version.TryParse(localWifiVersion, out localVersion)
+                    && mobileWiFiVersionInfo.AssemblyVersion > localVersion)
+                {
+                    isNewMobileWifiAvailable = true;
+                    dialog.MobileWiFiHeader = "Mobile (Wi-Fi) " + mobileWiFiVersionInfo.AssemblyVersion.ToString() + " " + GetVersionOfReleaseType(mobileWiFiVersionInfo.Release) + " is available";
+                    dialog.MobileWiFiReleaseNotes = string.Join("\r\n", mobileWiFiVersionInfo.ReleaseNotes);
+                }
 
                 step = 4;
                 if (isVectirNewVersionAvailable || isNewMobileBtAvailable || isNewMobileWifiAvailable)
