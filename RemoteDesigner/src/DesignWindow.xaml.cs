@@ -84,12 +84,12 @@ namespace RemoteDesigner
             scrollViewer.Content = scrollGrid;
             scrollGrid.Children.Add(designSurface);
 
+            windowMaxRequest = maximised;
+
             InitialiseDesignWindow();
             
             this.Width = windowSize.Width;
             this.Height = windowSize.Height;
-
-            windowMaxRequest = maximised;
 
             profileIcon = Renderer.GetDefaultProfileIcon();
             imgProfielIcon.Source = profileIcon.GetWPFImageSource();
@@ -148,7 +148,8 @@ namespace RemoteDesigner
                 remoteDesign.IconImage = Renderer.GetDefaultProfileIcon();
             }
             imgProfielIcon.Source = remoteDesign.IconImage.GetWPFImageSource();
-            profileIcon = remoteDesign.IconImage;
+            // a copy of its own, which the default button may dispose while the caller's design keeps its icon
+            profileIcon = remoteDesign.IconImage.DeepCopyImage();
 
             SetDesignZoom(designSurface.Zoom);
         }
@@ -1103,8 +1104,16 @@ namespace RemoteDesigner
 
         private void btnExportAsImage_Click(object sender, RoutedEventArgs e)
         {
+            var dlg = new System.Windows.Forms.SaveFileDialog();
+            dlg.Filter = "PNG Files (*.png)|*.png";
+            dlg.FileName = "exportedDesign.png";
+            if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
+
             ShowHideGridLines(designSurface, false);
-            Renderer.ExportToPng(new Uri(@"C:\Projects\Fenravik\Fenravik Pro WPF\Graphics\Showcase Design\Showcase phone\exportedDesign.png"), designSurface.Child as Canvas);
+            Renderer.ExportToPng(new Uri(dlg.FileName), designSurface.Child as Canvas);
             ShowHideGridLines(designSurface, true);
         }
 
@@ -1262,13 +1271,17 @@ namespace RemoteDesigner
             MIDPFontWeight fontWeight = (MIDPFontWeight)(int)selectedDesignerControl.MIDPFontWeight.Value;
             MIDPFontStyle fontStyle = (MIDPFontStyle)(int)selectedDesignerControl.MIDPFontStyle.Value;
 
-            if ((fontWeight == MIDPFontWeight.Bold) && (fontStyle == MIDPFontStyle.Plain))
+            if (fontWeight == MIDPFontWeight.Bold)
             {
-                fs = System.Drawing.FontStyle.Bold;
+                fs |= System.Drawing.FontStyle.Bold;
             }
-            else if ((fontWeight == MIDPFontWeight.Bold) && (fontStyle == MIDPFontStyle.Italic))
+            if ((fontStyle == MIDPFontStyle.Italic) || (fontStyle == MIDPFontStyle.ItalicUnderlined))
             {
-                fs = System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic;
+                fs |= System.Drawing.FontStyle.Italic;
+            }
+            if ((fontStyle == MIDPFontStyle.Underlined) || (fontStyle == MIDPFontStyle.ItalicUnderlined))
+            {
+                fs |= System.Drawing.FontStyle.Underline;
             }
 
             fontDlg.Font = new System.Drawing.Font(fontName, fontSize, fs);
@@ -1282,10 +1295,18 @@ namespace RemoteDesigner
                 {
                     selectedDesignerControl.MIDPFontWeight.Value = (int)MIDPFontWeight.Bold;
                 }
+                else
+                {
+                    selectedDesignerControl.MIDPFontWeight.Value = (int)MIDPFontWeight.Normal;
+                }
 
                 if (fontDlg.Font.Italic)
                 {
-                    selectedDesignerControl.MIDPFontStyle.Value = (int)MIDPFontStyle.Italic;
+                    selectedDesignerControl.MIDPFontStyle.Value = (int)(fontDlg.Font.Underline ? MIDPFontStyle.ItalicUnderlined : MIDPFontStyle.Italic);
+                }
+                else
+                {
+                    selectedDesignerControl.MIDPFontStyle.Value = (int)(fontDlg.Font.Underline ? MIDPFontStyle.Underlined : MIDPFontStyle.Plain);
                 }
             }
         }
