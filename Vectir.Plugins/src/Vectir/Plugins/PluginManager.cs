@@ -724,7 +724,7 @@ namespace Vectir.Plugins
             else if (args.DataType == typeof(double))
                 dataWrapper = new DataSourceDataWrapper(args.DataID, args.DoubleData);
             else if (args.DataType == typeof(List<int>)) //we currently only support list<int> as a list
-                dataWrapper = new DataSourceDataWrapper(args.DataID, args.IntegerData);
+                dataWrapper = new DataSourceDataWrapper(args.DataID, args.IntegerList == null ? null : new List<int>(args.IntegerList));
             else if (args.DataType == typeof(string))
                 dataWrapper = new DataSourceDataWrapper(args.DataID, args.StringData);
             else if (args.DataType == typeof(List<string>)) //we currently only support list<string> as a list
